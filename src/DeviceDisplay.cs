@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DeviceDisplay : MonoBehaviour{
+	
+	/// <summary>
+	/// Fixed at 1 on every device.
+	/// </summary>
+	public static int scaleFactor{
+		get{
+			int returnValue = 1;
+			return returnValue;
+		}
+	}
+}

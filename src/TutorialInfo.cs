@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or behaviour of its own.
+/// </summary>
+public class TutorialInfo :MonoBehaviour {
+}
