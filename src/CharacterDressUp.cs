@@ -516,7 +516,7 @@ public class CharacterDressUp : MonoBehaviour
 		SoundManager.Instance.PlayClip ("Sounds/Dressup/dress up_reset button", 1f, false);
 		characters.GetChild (2).GetComponent<FashionManager> ().defaultItemNumber = characters.GetChild (2).name;
 		characters.GetChild (2).GetComponent<FashionManager> ().isNeed = false;
-		characters.GetChild (2).GetComponent<FashionManager> ().Init (true);
+		characters.GetChild (2).GetComponent<FashionManager> ().Init (true, null);
 	}
 
 	public void OnClickStore()

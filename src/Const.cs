@@ -106,4 +106,13 @@ public static class Const
     
     public static string COMING_SOON            = "Coming Soon!";
     public static string QUIT_APP               = Localization.instance.GetLocalizedText("Do you want to quit the game?");
+
+    // Tea-party stages (TP_Manager.cs)
+    public const int INTRO          = 0;
+    public const int TEAPOT         = 1;
+    public const int VASE           = 2;
+    public const int PLACESETTING   = 3;
+    public const int TEAANIMATION   = 4;
+    public const int CUPCAKE        = 5;
+    public const int LASTSTORY      = 6;
 }

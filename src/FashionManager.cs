@@ -404,7 +404,7 @@ public class FashionManager : MonoBehaviour ,IPointerEnterHandler, IPointerExitH
         // Marks this character as no longer placed; the character panel is reopened only when that
         // category is currently shown, so the list reflects the change.
         transform.root.FindChild("Collections").GetComponent<CollectionManager>().EditCollectiblePlacedStatus(COLLECTION_TYPE.CHARACTERS, defaultItemNumber, false);
-        if (CollectionManager.currentCateory == CHARACTER_COLLECTIBLES.CHARACTERS)
+        if (CollectionManager.currentCateory == COLLECTION_TYPE.CHARACTERS)
         {
             transform.root.FindChild("Collections").GetComponent<CollectionManager>().OpenCharacterPanel();
         }

@@ -80,6 +80,7 @@ public class GameLauncher : MonoBehaviour
 		// ignored until then.
 		iTween.MoveFrom (namePlate, iTween.Hash ("y", 4, "easetype", iTween.EaseType.easeOutBounce, "time", 1.4f, "oncompletetarget", this.gameObject, "oncomplete", "WobbleAnimation"));
 
+		MySceneManager.sharedInstance.SetLaunchScene ();
 		Analytics.Instance.AddEnterEvent ("s_launch");
 	}
 

@@ -118,7 +118,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
             if (GetComponent<RectTransform>().anchoredPosition3D.y < -350)
             {
                 // for character
-                if (GetComponent<CollectionItem>().collectionType == COLLECTIONTYPE.CHARACER)
+                if (GetComponent<CollectionItem>().collectionType == COLLECTION_TYPE.CHARACTERS)
                 {
                     GetComponent<RectTransform>().anchoredPosition3D = new Vector3(GetComponent<RectTransform>().anchoredPosition3D.x, -349, 0);
                 }
@@ -154,7 +154,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
             if (transform.GetComponent<RectTransform>().anchoredPosition3D.y < -350)
             {
                 // for character
-                if (transform.GetComponent<CollectionItem>().collectionType == COLLECTIONTYPE.CHARACER)
+                if (transform.GetComponent<CollectionItem>().collectionType == COLLECTION_TYPE.CHARACTERS)
                 {
                     transform.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(transform.GetComponent<RectTransform>().anchoredPosition3D.x, -349, 0);
                 }

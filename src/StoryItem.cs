@@ -34,7 +34,7 @@ public class StoryItem : MonoBehaviour {
 
 		// levelContent is only looked up for camille; other characters must set it in the
 		// inspector or the map scroll gets a null target.
-		if (SessionData.CURRENT_CHARACTER == CHARACTER_ID.camille) {
+		if (SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE) {
 			levelContent = transform.root.FindChild ("camille/Panel_Level/Content").gameObject;
 		}
 
@@ -86,7 +86,7 @@ public class StoryItem : MonoBehaviour {
 			// Color takes 0-1 floats; any alpha at or above 1 is fully opaque.
 			descriptionText.color = new Color(0, 0, 0, 255);
 			descriptionText.transform.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, 25f, 0);
-			if(SessionData.CURRENT_CHARACTER == CHARACTER_ID.camille) {		
+			if(SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE) {		
 				// LevelNumber is one-based and MoveContent's cases are zero-based, so level 1 maps
 				// to case 0.
 				MoveContent (storyURLData.LevelNumber - 1, levelContent);

@@ -1,0 +1,150 @@
+// The host's typed commands: click, drag, type, key, wait and show, on objects named by their path
+// from a root (names joined with '/').
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Commands
+    {
+        /// <summary>Registers the placeholders and builds the first scene (or the named one), then runs a frame.</summary>
+        public static void Start(string scene)
+        {
+            Player.Reset();
+            Scenes.ScenePlaceholders.Register();
+            Player.StartScene(scene ?? Player.BuildList[0]);
+            Player.Step();
+        }
+
+        public static void Execute(string line)
+        {
+            string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return;
+            string rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "click": Click(rest); break;
+                case "drag":
+                    string[] ends = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    if (ends.Length < 2) throw new ArgumentException("drag FROM TO");
+                    Drag(ends[0], ends[1]);
+                    break;
+                case "type":
+                    string[] typed = rest.Split(' ', 2);
+                    Type(typed[0], typed.Length > 1 ? typed[1] : "");
+                    break;
+                case "key": Key(rest); break;
+                case "wait": Player.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "show": Console.Write(Show(rest.Length == 0 ? null : rest)); break;
+                default: throw new ArgumentException("unknown command: " + parts[0]);
+            }
+        }
+
+        /// <summary>The object at PATH: a root's name, then child names, joined with '/'.</summary>
+        public static GameObject Find(string path)
+        {
+            string[] names = path.Trim('/').Split('/', 2);
+            foreach (GameObject root in Player.Roots())
+            {
+                if (root.name != names[0]) continue;
+                if (names.Length == 1) return root;
+                Transform found = root.transform.Find(names[1]);
+                if (found != null) return found.gameObject;
+            }
+            throw new ArgumentException("no object at " + path);
+        }
+
+        static PointerEventData Pointer(GameObject at)
+        {
+            Camera cam = Camera.main;
+            Vector3 screen = cam != null ? cam.WorldToScreenPoint(at.transform.position) : at.transform.position;
+            Input.mousePosition = screen;
+            return new PointerEventData { position = screen, pointerPress = at, pointerEnter = at, pressEventCamera = cam };
+        }
+
+        /// <summary>Its interactable Button's onClick, else its pointer down, up and click handlers; then one frame.</summary>
+        public static void Click(string path)
+        {
+            GameObject target = Find(path);
+            Button button = target.GetComponent<Button>();
+            PointerEventData data = Pointer(target);
+            if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
+            else
+            {
+                ExecuteEvents.Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
+                ExecuteEvents.Execute<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
+                ExecuteEvents.Execute<IPointerClickHandler>(target, data, (h, d) => h.OnPointerClick(d));
+            }
+            Player.Step();
+        }
+
+        /// <summary>Drags FROM onto TO through FROM's drag handlers; TO gets its pointer enter and exit; then one frame.</summary>
+        public static void Drag(string fromPath, string toPath)
+        {
+            GameObject from = Find(fromPath), to = Find(toPath);
+            PointerEventData data = Pointer(from);
+            data.pointerDrag = from;
+            ExecuteEvents.Execute<IInitializePotentialDragHandler>(from, data, (h, d) => h.OnInitializePotentialDrag(d));
+            ExecuteEvents.Execute<IBeginDragHandler>(from, data, (h, d) => h.OnBeginDrag(d));
+            PointerEventData over = Pointer(to);
+            data.position = over.position;
+            data.pointerEnter = to;
+            ExecuteEvents.Execute<IPointerEnterHandler>(to, data, (h, d) => h.OnPointerEnter(d));
+            ExecuteEvents.Execute<IDragHandler>(from, data, (h, d) => h.OnDrag(d));
+            ExecuteEvents.Execute<IEndDragHandler>(from, data, (h, d) => h.OnEndDrag(d));
+            ExecuteEvents.Execute<IPointerExitHandler>(to, data, (h, d) => h.OnPointerExit(d));
+            Player.Step();
+        }
+
+        public static void Type(string path, string text)
+        {
+            InputField field = Find(path).GetComponent<InputField>();
+            if (field == null) throw new ArgumentException("no InputField at " + path);
+            field.text = text;
+        }
+
+        /// <summary>A key pressed for one frame.</summary>
+        public static void Key(string name)
+        {
+            KeyCode key;
+            if (!Enum.TryParse(name, out key)) throw new ArgumentException("unknown key " + name);
+            Input.PressKey(key);
+            Player.Step();
+        }
+
+        /// <summary>The active objects under PATH (every root when null): path, then text, sprite and button.</summary>
+        public static string Show(string path)
+        {
+            StringBuilder sb = new StringBuilder();
+            IEnumerable<GameObject> starts = path == null ? Player.Roots() : new[] { Find(path) };
+            foreach (GameObject start in starts)
+            {
+                string prefix = path == null ? "" : path.Substring(0, Math.Max(0, path.TrimEnd('/').LastIndexOf('/') + 1));
+                Describe(start.transform, prefix, sb);
+            }
+            return sb.ToString();
+        }
+
+        static void Describe(Transform t, string prefix, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            string path = prefix + t.name;
+            sb.Append(path);
+            Text text = t.GetComponent<Text>();
+            if (text != null && text.enabled) sb.Append("  text=\"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            InputField input = t.GetComponent<InputField>();
+            if (input != null) sb.Append("  input=\"").Append(input.text).Append('"');
+            Image image = t.GetComponent<Image>();
+            if (image != null && image.enabled && image.sprite != null) sb.Append("  sprite=").Append(image.sprite.name);
+            Button button = t.GetComponent<Button>();
+            if (button != null) sb.Append(button.interactable && button.enabled ? "  [button]" : "  [button, off]");
+            sb.AppendLine();
+            foreach (Transform child in t.Cast<Transform>()) Describe(child, path + "/", sb);
+        }
+    }
+}

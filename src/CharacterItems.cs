@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The character bios panel of the hub (Panel_Bios), opened by its hotspot (SceneHotspot.cs).
+/// </summary>
+public class CharacterItems : MonoBehaviour
+{
+	/// <summary>Closes the panel and brings the hub's music back, as opening it swapped it.</summary>
+	public void OnClickClose ()
+	{
+		SoundManager.Instance.PlayClip ("Sounds/Tap");
+		Analytics.Instance.AddEnterEvent ("s_" + ESCENES.HUB.ToString ().ToLower ());
+		Analytics.Instance.AddExitEvent ("bios", ESCENES.HUB.ToString ().ToLower (), "s_bios");
+		HUDManager.isBiosOpen = false;
+		gameObject.SetActive (false);
+		SoundManager.Instance.PlayMusic ("Sounds/HubMusic", 1, true);
+	}
+}

@@ -1,0 +1,63 @@
+// Stand-in for the Prime31 plug-ins: Google billing (answers unpaid: nothing is owned and every purchase
+// fails, unless a test's own call marks a product owned) and EtceteraAndroid's gallery.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31
+{
+    public class GoogleSkuInfo
+    {
+        public string productId;
+        public string price;
+        public string title;
+    }
+
+    public class GooglePurchase
+    {
+        public string productId;
+    }
+
+    /// <summary>The billing service as the game's IAP class calls it.</summary>
+    public static class GoogleIAB
+    {
+        static readonly HashSet<string> owned = new HashSet<string>();
+
+        public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+        public static event Action<GooglePurchase> purchaseSucceededEvent;
+        public static event Action<string, int> purchaseFailedEvent;
+
+        /// <summary>For tests only: the store will report this product as owned.</summary>
+        public static void MarkOwned(string sku) { owned.Add(sku); }
+
+        public static void init(string publicKey) { Debug.Log("GoogleIAB.init"); }
+
+        /// <summary>Answers the owned products; no sku details come back, as no store is reached.</summary>
+        public static void queryInventory(string[] skus)
+        {
+            Debug.Log("GoogleIAB.queryInventory: " + string.Join(", ", skus));
+            List<GooglePurchase> purchases = new List<GooglePurchase>();
+            foreach (string sku in skus)
+                if (owned.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku });
+            if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, new List<GoogleSkuInfo>());
+        }
+
+        public static void purchaseProduct(string sku)
+        {
+            Debug.Log("GoogleIAB.purchaseProduct: " + sku);
+            if (owned.Contains(sku))
+            {
+                if (purchaseSucceededEvent != null) purchaseSucceededEvent(new GooglePurchase { productId = sku });
+            }
+            else if (purchaseFailedEvent != null) purchaseFailedEvent("Billing is unavailable", 3);
+        }
+    }
+
+    public static class EtceteraAndroid
+    {
+        public static void saveImageToGallery(string pathToPhoto, string title)
+        {
+            Debug.Log("EtceteraAndroid.saveImageToGallery: " + pathToPhoto + " as " + title);
+        }
+    }
+}

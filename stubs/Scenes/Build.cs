@@ -1,0 +1,81 @@
+// Stand-in for the Unity editor's scene files: helpers that build placeholder objects in code, with the
+// components and inspector values the game's scripts look up. No art: sprites are blank placeholders.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Scenes
+{
+    static class Build
+    {
+        /// <summary>A UI object (RectTransform) under parent, or a root when parent is null.</summary>
+        public static GameObject Node(string name, Transform parent, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<RectTransform>();
+            if (parent != null) go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        public static GameObject Node(string name, GameObject parent, bool active = true)
+        {
+            return Node(name, parent == null ? null : parent.transform, active);
+        }
+
+        public static Text Text(string name, GameObject parent, string text = "")
+        {
+            Text t = Node(name, parent).AddComponent<Text>();
+            t.text = text;
+            return t;
+        }
+
+        public static Image Image(string name, GameObject parent, string sprite = null, bool active = true)
+        {
+            Image image = Node(name, parent, active).AddComponent<Image>();
+            if (sprite != null) image.sprite = Resources.Load<Sprite>(sprite);
+            return image;
+        }
+
+        /// <summary>A button whose onClick calls target's method, as wired in the inspector.</summary>
+        public static Button Button(string name, GameObject parent, UnityEngine.Object target, string method, bool active = true)
+        {
+            GameObject go = Image(name, parent, null, active).gameObject;
+            Button button = go.AddComponent<Button>();
+            if (target != null) button.onClick.AddPersistentListener(target, method);
+            return button;
+        }
+
+        /// <summary>The root canvas, scaled so that its pixels fill the camera's view.</summary>
+        public static GameObject Canvas(string name = "Canvas")
+        {
+            GameObject canvas = Node(name, (Transform)null);
+            canvas.AddComponent<Canvas>();
+            float scale = 10f / Screen.height;
+            canvas.transform.localScale = new Vector3(scale, scale, scale);
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            return canvas;
+        }
+
+        public static Camera Camera()
+        {
+            GameObject go = new GameObject("Main Camera");
+            go.tag = "MainCamera";
+            return go.AddComponent<Camera>();
+        }
+
+        /// <summary>The scene's Localization object with its table from Resources/.</summary>
+        public static Localization Localization()
+        {
+            Localization localization = new GameObject("Localization").AddComponent<Localization>();
+            localization.localization_data = Resources.Load<TextAsset>("localization_data");
+            return localization;
+        }
+
+        public static T Component<T>(string name, GameObject parent = null) where T : Component
+        {
+            return Node(name, parent).AddComponent<T>();
+        }
+    }
+}

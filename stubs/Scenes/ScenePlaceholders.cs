@@ -1,0 +1,40 @@
+// Stand-in for the Unity editor's build settings: the build list (each ESCENES value is a build index)
+// and the registered scene and prefab placeholders.
+using UnityEngine;
+
+namespace Scenes
+{
+    public static class ScenePlaceholders
+    {
+        // The scene names of Const.cs, written out: Const's fields need a woken Localization.
+        public const string PermissionScene = "Permission";
+        const string Hub = "Hub", Character = "CharacterSection", MiniGame = "MiniGame", Store = "Store", Loading = "Loading";
+
+        public static void Register()
+        {
+            Player.BuildList[(int)ESCENES.NONE] = PermissionScene;
+            Player.BuildList[(int)ESCENES.LAUNCH] = "Launch";
+            Player.BuildList[(int)ESCENES.HUB] = Hub;
+            Player.BuildList[(int)ESCENES.COLLECTIONS] = Character;
+            Player.BuildList[(int)ESCENES.MINIGAME] = MiniGame;
+            Player.BuildList[(int)ESCENES.STORE] = Store;
+            Player.BuildList[(int)ESCENES.HOG + 1] = Loading;
+
+            Player.RegisterScene(PermissionScene, LaunchScenes.Permission);
+            Player.RegisterScene("Launch", LaunchScenes.Launch);
+            Player.RegisterScene(Loading, LaunchScenes.Loading);
+            Player.RegisterScene(Hub, () => Empty(Hub));
+            Player.RegisterScene(Store, () => Empty(Store));
+
+            Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
+        }
+
+        /// <summary>A scene whose content is not placed yet: a camera and an empty canvas.</summary>
+        static void Empty(string name)
+        {
+            Build.Camera();
+            Build.Localization();
+            Build.Canvas();
+        }
+    }
+}

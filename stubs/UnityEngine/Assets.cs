@@ -1,0 +1,274 @@
+// Stand-in for the Unity engine: assets (blank art placeholders, text assets, textures that keep their
+// bytes) and the non-UI components the game uses (Animator, AudioSource, Camera, Canvas, ...).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    /// <summary>Keeps the bytes it is given; PNG sizes are read from the header.</summary>
+    public class Texture2D : Texture
+    {
+        byte[] data = new byte[0];
+        Color[] pixels;
+
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+        internal Texture2D() : this(2, 2) { }
+
+        public bool LoadImage(byte[] bytes)
+        {
+            data = bytes ?? new byte[0];
+            if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+            }
+            return data.Length > 0;
+        }
+
+        public byte[] EncodeToPNG() { return data; }
+
+        public Color[] GetPixels() { return (Color[])(pixels ?? new Color[width * height]).Clone(); }
+        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
+
+        public Color GetPixel(int x, int y)
+        {
+            if (pixels == null || width == 0 || height == 0) return Color.clear;
+            x = Mathf.Clamp(x, 0, width - 1);
+            y = Mathf.Clamp(y, 0, height - 1);
+            return pixels[y * width + x];
+        }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture.name };
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return Create(texture, rect, pivot, 100f);
+        }
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause { get; set; }
+    }
+
+    /// <summary>Draws nothing: there is no screen.</summary>
+    public static class GUI
+    {
+        public static void DrawTexture(Rect position, Texture image) { }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get { return 1f; } }
+    }
+
+    public class Font : Object { }
+
+    public class Material : Object { }
+
+    public class TextAsset : Object
+    {
+        readonly string content;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { content = text; }
+        public string text { get { return content; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
+    }
+
+    /// <summary>An animation event of a placeholder clip: the method sent to the object at that time.</summary>
+    public struct AnimationEvent
+    {
+        public string functionName;
+        public float time;
+        public AnimationEvent(string functionName, float time) { this.functionName = functionName; this.time = time; }
+    }
+
+    /// <summary>
+    /// Plays placeholder clips. A clip is named after its state or trigger, has a length and may carry
+    /// animation events, which are sent with SendMessage when the clip reaches them. The default clip
+    /// plays when the animator is enabled, as Unity's entry state does.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        public string defaultClip;
+        public float speed = 1f;
+        readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
+        readonly Dictionary<string, List<AnimationEvent>> events = new Dictionary<string, List<AnimationEvent>>();
+        [NonSerialized] string playing;
+        [NonSerialized] float clipTime;
+
+        public string CurrentClip { get { return playing; } }
+
+        public void AddClip(string clip, float length, params AnimationEvent[] clipEvents)
+        {
+            lengths[clip] = length;
+            events[clip] = new List<AnimationEvent>(clipEvents);
+        }
+
+        public void Play(string stateName) { Begin(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Begin(stateName); }
+        public void SetTrigger(string name) { Begin(name); }
+        public void ResetTrigger(string name) { }
+
+        void Begin(string clip)
+        {
+            playing = clip;
+            clipTime = 0f;
+        }
+
+        internal override void Enabled()
+        {
+            if (!string.IsNullOrEmpty(defaultClip) && playing == null) Begin(defaultClip);
+        }
+
+        internal override void Tick()
+        {
+            if (playing == null) return;
+            string clip = playing;
+            float before = clipTime;
+            clipTime += Time.deltaTime * speed;
+            List<AnimationEvent> list;
+            if (events.TryGetValue(clip, out list))
+                foreach (AnimationEvent e in list.ToArray())
+                    if (e.time >= before && e.time < clipTime && playing == clip && !IsDead)
+                        gameObjectField.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+            float length;
+            if (playing == clip && lengths.TryGetValue(clip, out length) && clipTime >= length) playing = null;
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        [NonSerialized] bool playingField;
+
+        public bool isPlaying { get { return playingField; } }
+        public void Play() { playingField = true; }
+        public void Stop() { playingField = false; }
+        public void Pause() { playingField = false; }
+
+        internal override void Enabled() { if (playOnAwake) playingField = true; }
+        internal override void Disabled() { playingField = false; }
+    }
+
+    /// <summary>An orthographic camera at the origin, ten world units high over the screen.</summary>
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5f;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Player.AllObjects())
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
+                return null;
+            }
+        }
+
+        float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
+        }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
+        public Camera worldCamera;
+        public int sortingOrder;
+        public bool overrideSorting;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct MainModule { public float duration; }
+
+        public MainModule main = new MainModule { duration = 1f };
+        [NonSerialized] bool playingField;
+        public bool isPlaying { get { return playingField; } }
+        public void Play() { playingField = true; }
+        public void Stop() { playingField = false; }
+    }
+
+    public class SpriteRenderer : Behaviour
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class Collider2D : Behaviour { }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public static class RectTransformUtility
+    {
+        static Vector3 ToWorld(Vector2 screenPoint, Camera cam)
+        {
+            return cam == null ? new Vector3(screenPoint.x, screenPoint.y, 0) : cam.ScreenToWorldPoint(screenPoint);
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(ToWorld(screenPoint, cam));
+            return true;
+        }
+
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            Vector3 w = ToWorld(screenPoint, cam);
+            worldPoint = new Vector3(w.x, w.y, rect.position.z);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            return rect.rect.Contains((Vector2)rect.InverseTransformPoint(ToWorld(screenPoint, cam)));
+        }
+    }
+}

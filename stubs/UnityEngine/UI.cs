@@ -1,0 +1,314 @@
+// Stand-in for the Unity engine: UnityEngine.Events, UnityEngine.EventSystems and UnityEngine.UI.
+// The UI components hold their values; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
+
+    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+}
+
+namespace UnityEngine.Networking
+{
+    // Only the namespace is named by the game (a using line); a namespace needs a type to exist.
+    static class Namespace { }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>
+    /// Runtime listeners (AddListener) and persistent ones (a target and a method name, as set in the
+    /// inspector). Instantiate copies only the persistent ones, re-pointed to the copy.
+    /// </summary>
+    public abstract class UnityEventBase
+    {
+        internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+        internal readonly List<Delegate> runtime = new List<Delegate>();
+
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+        }
+
+        public void RemoveAllListeners() { runtime.Clear(); }
+
+        public int GetPersistentEventCount() { return persistent.Count; }
+
+        internal UnityEventBase CloneWith(Func<Object, Object> remap)
+        {
+            UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (KeyValuePair<Object, string> p in persistent)
+                copy.persistent.Add(new KeyValuePair<Object, string>(remap(p.Key), p.Value));
+            return copy;
+        }
+
+        protected void InvokeAll(object arg)
+        {
+            foreach (KeyValuePair<Object, string> p in persistent.ToArray())
+            {
+                if (p.Key is MonoBehaviour mb && !mb.IsDead) Player.Call(mb, p.Value, arg, arg != null);
+                else if (p.Key is GameObject go && !go.IsDead && p.Value == "SetActive" && arg is bool b) go.SetActive(b);
+            }
+            foreach (Delegate d in runtime.ToArray())
+            {
+                try
+                {
+                    if (d is UnityAction a) a();
+                    else d.DynamicInvoke(arg);
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex is System.Reflection.TargetInvocationException t ? t.InnerException : ex);
+                }
+            }
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { runtime.Add(call); }
+        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
+        public void Invoke() { InvokeAll(null); }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
+        public void Invoke(T0 arg0) { InvokeAll(arg0); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position;
+        public GameObject pointerEnter;
+        public GameObject pointerPress;
+        public GameObject pointerDrag;
+        public Camera pressEventCamera;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    /// <summary>Sends a pointer event to the handlers of one object, as Unity's ExecuteEvents does.</summary>
+    public static class ExecuteEvents
+    {
+        public static bool Execute<T>(GameObject target, PointerEventData data, Action<T, PointerEventData> handler) where T : IEventSystemHandler
+        {
+            bool any = false;
+            foreach (Component c in target.components.ToArray())
+            {
+                if (!(c is T h) || c.IsDead) continue;
+                if (c is Behaviour b && !b.isActiveAndEnabled) continue;
+                any = true;
+                try { handler(h, data); }
+                catch (Exception ex) { Debug.LogException(ex); }
+            }
+            return any;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+
+        public void SetNativeSize()
+        {
+            if (sprite != null && sprite.texture != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+        public TextAnchor alignment;
+        public bool resizeTextForBestFit;
+        public int resizeTextMinSize = 10;
+        public int resizeTextMaxSize = 40;
+
+        /// <summary>An estimate: half the font size a character, one font size a line.</summary>
+        public float preferredWidth
+        {
+            get
+            {
+                float widest = 0f;
+                foreach (string line in text.Split('\n')) widest = Math.Max(widest, line.Length * fontSize * 0.5f);
+                return widest;
+            }
+        }
+
+        public float preferredHeight { get { return text.Split('\n').Length * fontSize; } }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] bool m_IsOn = true;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float value;
+    }
+
+    public class InputField : Selectable
+    {
+        public class SubmitEvent : UnityEvent<string> { }
+
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public Text textComponent;
+        [SerializeField] string m_Text = "";
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                m_Text = value ?? "";
+                if (textComponent != null) textComponent.text = m_Text;
+            }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public Vector2 velocity;
+        public Scrollbar horizontalScrollbar;
+
+        public float horizontalNormalizedPosition
+        {
+            get
+            {
+                RectTransform view = rectTransform;
+                float room = content.sizeDelta.x - view.sizeDelta.x;
+                return room <= 0f ? 0f : -content.anchoredPosition.x / room;
+            }
+            set
+            {
+                float room = content.sizeDelta.x - rectTransform.sizeDelta.x;
+                content.anchoredPosition = new Vector2(-value * Math.Max(room, 0f), content.anchoredPosition.y);
+            }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get
+            {
+                float room = content.sizeDelta.y - rectTransform.sizeDelta.y;
+                return room <= 0f ? 0f : -content.anchoredPosition.y / room;
+            }
+            set
+            {
+                float room = content.sizeDelta.y - rectTransform.sizeDelta.y;
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x, -value * Math.Max(room, 0f));
+            }
+        }
+
+        RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float value;
+        public float size;
+    }
+
+    public class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic = true;
+    }
+
+    public class Shadow : UIBehaviour
+    {
+        public Color effectColor = Color.black;
+    }
+
+    public class AspectRatioFitter : UIBehaviour
+    {
+        public float aspectRatio = 1f;
+    }
+}
