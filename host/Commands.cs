@@ -67,12 +67,17 @@ namespace Host
             return new PointerEventData { position = screen, pointerPress = at, pointerEnter = at, pressEventCamera = cam };
         }
 
-        /// <summary>Its interactable Button's onClick, else its pointer down, up and click handlers; then one frame.</summary>
+        /// <summary>
+        /// A tap: its interactable Button's onClick, else its pointer down, up and click handlers; then
+        /// one frame, in which the mouse button went down and up at the object's position.
+        /// </summary>
         public static void Click(string path)
         {
             GameObject target = Find(path);
             Button button = target.GetComponent<Button>();
             PointerEventData data = Pointer(target);
+            Input.PressMouse(0);
+            Input.ReleaseMouse(0);
             if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
             else
             {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -92,7 +92,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { content = text; }
         public string text { get { return content; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
     }
 
     /// <summary>An animation event of a placeholder clip: the method sent to the object at that time.</summary>
@@ -111,13 +110,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string defaultClip;
-        public float speed = 1f;
         readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
         readonly Dictionary<string, List<AnimationEvent>> events = new Dictionary<string, List<AnimationEvent>>();
         [NonSerialized] string playing;
         [NonSerialized] float clipTime;
-
-        public string CurrentClip { get { return playing; } }
 
         public void AddClip(string clip, float length, params AnimationEvent[] clipEvents)
         {
@@ -126,9 +122,7 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Begin(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Begin(stateName); }
         public void SetTrigger(string name) { Begin(name); }
-        public void ResetTrigger(string name) { }
 
         void Begin(string clip)
         {
@@ -146,7 +140,7 @@ namespace UnityEngine
             if (playing == null) return;
             string clip = playing;
             float before = clipTime;
-            clipTime += Time.deltaTime * speed;
+            clipTime += Time.deltaTime;
             List<AnimationEvent> list;
             if (events.TryGetValue(clip, out list))
                 foreach (AnimationEvent e in list.ToArray())
@@ -166,7 +160,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         [NonSerialized] bool playingField;
 
-        public bool isPlaying { get { return playingField; } }
         public void Play() { playingField = true; }
         public void Stop() { playingField = false; }
         public void Pause() { playingField = false; }
@@ -205,21 +198,9 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceCamera;
         public Camera worldCamera;
-        public int sortingOrder;
-        public bool overrideSorting;
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class ParticleSystem : Component
@@ -228,7 +209,6 @@ namespace UnityEngine
 
         public MainModule main = new MainModule { duration = 1f };
         [NonSerialized] bool playingField;
-        public bool isPlaying { get { return playingField; } }
         public void Play() { playingField = true; }
         public void Stop() { playingField = false; }
     }
@@ -239,12 +219,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public class Collider2D : Behaviour { }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
+    public class BoxCollider2D : Behaviour { }
 
     public static class RectTransformUtility
     {

@@ -17,7 +17,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, string unused)
+        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObjectField;
@@ -56,7 +56,6 @@ namespace UnityEngine
             Player.BuildingAsset = wasAsset;
             copy.active = source.active;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components)
@@ -90,7 +89,7 @@ namespace UnityEngine
         /// <summary>Unity's rule: public fields and [SerializeField] fields, not [NonSerialized] ones.</summary>
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
@@ -98,7 +97,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Fields(from.GetType()))
             {
-                if (f.IsNotSerialized || f.IsLiteral) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsLiteral) continue;
                 bool engine = IsEngineType(f.DeclaringType);
                 if (!engine && !IsSerialized(f)) continue;
                 if (f.IsInitOnly && !engine) continue;

@@ -7,9 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -19,7 +17,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public HideFlags hideFlags;
 
         internal virtual bool IsDead { get { return destroyed; } }
 
@@ -48,43 +45,16 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
 
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace, null);
+            return Cloner.Clone(original, parent, instantiateInWorldSpace);
         }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Cloner.Clone(original, null, false, null);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object copy = Cloner.Clone(original, parent, true, null);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
+            return (T)Cloner.Clone(original, parent, worldPositionStays);
         }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -95,39 +65,10 @@ namespace UnityEngine
             Player.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Player.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             Transform t = Cloner.TransformOf(target);
             if (t != null) t.root.gameObject.keepOnLoad = true;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Player.AllObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T found) return found;
-            }
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (GameObject go in Player.AllObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T found) list.Add(found);
-            }
-            return list.ToArray();
         }
     }
 
@@ -139,16 +80,10 @@ namespace UnityEngine
         [NonSerialized] internal Transform transformField;
         internal bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool rect)
         {
@@ -185,7 +120,6 @@ namespace UnityEngine
             else if (wasActive && !nowActive) Player.Deactivate(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -219,13 +153,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -234,15 +161,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return transformField.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return transformField.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return transformField.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transformField.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transformField.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public T GetComponentInChildren<T>() { return transformField.FindInChildren<T>(); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -258,14 +177,17 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(name)) return null;
             if (name.Contains("/"))
             {
+                // A path walks the hierarchy: from a root when it starts with '/', else from any object
+                // named like its first part. It finds the object even when it is switched off, so the
+                // game can switch it back on.
                 string path = name.TrimStart('/');
                 int slash = path.IndexOf('/');
                 string first = path.Substring(0, slash);
-                foreach (GameObject root in Player.Roots())
+                foreach (GameObject start in name.StartsWith("/") ? Player.Roots() : Player.AllObjects())
                 {
-                    if (root.name != first) continue;
-                    Transform found = root.transformField.Find(path.Substring(slash + 1));
-                    if (found != null && found.gameObjectField.activeInHierarchy) return found.gameObjectField;
+                    if (start.name != first) continue;
+                    Transform found = start.transformField.Find(path.Substring(slash + 1));
+                    if (found != null) return found.gameObjectField;
                 }
                 return null;
             }
@@ -274,22 +196,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Player.AllObjects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Player.AllObjects())
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -301,23 +207,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectField; } }
         public Transform transform { get { return gameObjectField == null ? null : gameObjectField.transformField; } }
         public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
-        public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObjectField.tag == t; }
-
-        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObjectField.SendMessage(methodName, options); }
+        public T GetComponentInChildren<T>() { return transform.FindInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -345,34 +237,20 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo m = Player.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) return null;
-            IEnumerator e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            Coroutine c = Player.StartCoroutine(this, e);
-            if (c != null) c.methodName = methodName;
-            return c;
+            MethodInfo m = Player.FindMethod(GetType(), methodName, 0);
+            return m == null ? null : Player.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopCoroutine(IEnumerator routine) { Player.StopCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Player.StopCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { Player.StopCoroutine(this, methodName); }
-        public void StopAllCoroutines() { Player.StopAllCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Player.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Player.IsInvoking(this, null); }
+        public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time); }
+        public void CancelInvoke() { Player.CancelInvoke(this); }
         public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
     }
 
@@ -396,23 +274,6 @@ namespace UnityEngine
         public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
 }

@@ -36,14 +36,11 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
         // ---- registration (scene and prefab placeholders) ----
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
         public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
 
@@ -236,7 +233,7 @@ namespace UnityEngine
             if (b is MonoBehaviour mb)
             {
                 StopAllCoroutines(mb);
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 if (b.awoken) Call(mb, "OnDestroy", null, false);
             }
             c.destroyed = true;
@@ -365,13 +362,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object which)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine which)
         {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.owner != owner) continue;
-                if (which == c || which == c.routine || (which is string s && s == c.methodName)) Finish(c);
-            }
+            if (which != null && ReferenceEquals(which.owner, owner)) Finish(which);
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -382,19 +375,19 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
         }
 
         internal static bool IsInvoking(MonoBehaviour owner, string method)
         {
-            return invokes.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+            return invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
         }
 
         static void RunInvokes()
@@ -403,8 +396,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i) || Time.time < i.time - 0.0001f) continue;
                 if (i.owner.IsDead) { invokes.Remove(i); continue; }
-                if (i.repeat > 0f) i.time += i.repeat;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 Call(i.owner, i.method, null, false);
             }
         }

@@ -11,18 +11,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int waitFrame;
         internal float resumeTime;
         internal bool done;
-        internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
     }
@@ -46,24 +43,20 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public bool allowSceneActivation = true;
 
         internal void Complete() { isDone = true; }
     }
 
     /// <summary>Reads file:// addresses for real; anything else fails, as this machine reaches no server.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
-        public readonly string url;
         public byte[] bytes { get; private set; }
-        public string error { get; private set; }
         public bool isDone { get { return true; } }
         public override bool keepWaiting { get { return false; } }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 Uri uri = new Uri(url);
@@ -72,12 +65,10 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
+                Debug.LogError("WWW " + url + ": " + e.Message);
                 bytes = new byte[0];
-                error = e.Message;
             }
         }
-
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture
         {
@@ -88,8 +79,6 @@ namespace UnityEngine
                 return t;
             }
         }
-
-        public void Dispose() { }
     }
 
     public static class Resources
@@ -146,14 +135,12 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             AsyncOperation op = new AsyncOperation();
-            Player.RequestScene(sceneName, op);
+            Player.RequestScene(NameOf(sceneBuildIndex), op);
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
 
         static string NameOf(int index)
         {

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Polish = 27, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42 }
 
@@ -155,11 +155,7 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 
-        public static void DeleteAll() { Values.Clear(); Save(); }
-
         public static void SetInt(string key, int value) { Set(key, value); }
-
-        public static void SetFloat(string key, float value) { Set(key, value); }
 
         public static void SetString(string key, string value) { Set(key, value); }
 
@@ -169,14 +165,6 @@ namespace UnityEngine
         {
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
 
         public static string GetString(string key) { return GetString(key, ""); }

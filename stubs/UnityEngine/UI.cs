@@ -39,8 +39,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { runtime.Clear(); }
 
-        public int GetPersistentEventCount() { return persistent.Count; }
-
         internal UnityEventBase CloneWith(Func<Object, Object> remap)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
@@ -74,14 +72,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
         public void Invoke() { InvokeAll(null); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }
 }
@@ -109,7 +105,6 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
     public abstract class UIBehaviour : MonoBehaviour { }
 
@@ -153,7 +148,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
 
         public void SetNativeSize()
         {
@@ -227,17 +221,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
-    {
-        public float value;
-    }
-
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
 
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public Text textComponent;
+        /// <summary>Called when the text changes, also when a script sets it, as in Unity.</summary>
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
         [SerializeField] string m_Text = "";
 
         public string text
@@ -245,8 +234,9 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set
             {
+                if (m_Text == (value ?? "")) return;
                 m_Text = value ?? "";
-                if (textComponent != null) textComponent.text = m_Text;
+                onValueChanged.Invoke(m_Text);
             }
         }
     }
@@ -257,7 +247,6 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
         public Vector2 velocity;
-        public Scrollbar horizontalScrollbar;
 
         public float horizontalNormalizedPosition
         {
@@ -294,17 +283,11 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float value;
-        public float size;
     }
 
     public class Mask : UIBehaviour
     {
         public bool showMaskGraphic = true;
-    }
-
-    public class Shadow : UIBehaviour
-    {
-        public Color effectColor = Color.black;
     }
 
     public class AspectRatioFitter : UIBehaviour
