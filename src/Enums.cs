@@ -61,7 +61,6 @@ public enum EFASHION_PACKS
 
 public enum TUTORIAL_TYPE
 {
-	NONE,
 	HUB
 }
 
@@ -89,7 +88,6 @@ public enum EPACK_TYPE
 
 public enum EPARTYCUSTOM_ITEM
 {
-	NONE
 }
 
 public enum PopUpType

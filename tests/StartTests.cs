@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Host;
@@ -137,6 +138,39 @@ namespace Tests
             Game.Wait(1);
             Assert.Equal("Store", Player.ActiveScene);
             Assert.Contains(TreasureData.Events, e => e.Value.TryGetValue("location_to", out object to) && (string)to == "store");
+        }
+    
+        static Dictionary<string, object> LastNavigation()
+        {
+            return TreasureData.Events.Select(e => e.Value).Last(e => (string)e["eventname"] == "navigation");
+        }
+
+        [Fact]
+        public void NavigationEventsNameTheScreenLeftAndTheMiniGame()
+        {
+            Game.Start();
+            MySceneManager scenes = MySceneManager.sharedInstance;
+            scenes.SetLaunchScene();
+            scenes.LoadsceneAsync(ESCENES.HUB);
+            scenes.LoadsceneAsync(ESCENES.STORE);
+            Assert.Equal("hub", LastNavigation()["location_from"]);
+            Assert.Equal("store", LastNavigation()["location_to"]);
+            Assert.True(LastNavigation().ContainsKey("time_spend"));
+
+            scenes.LoadsceneAsync(ESCENES.HUB);
+            Assert.Equal("store", LastNavigation()["location_from"]);
+
+            SessionData.CURRENT_CHARACTER = ECHARACTER_TYPES.ASHLYNN;
+            scenes.LoadsceneAsync(ESCENES.MINIGAME);
+            Assert.Equal("minigame_teaparty", LastNavigation()["location_to"]);
+            Assert.Equal("ashlynn", LastNavigation()["character_name"]);
+            scenes.LoadsceneAsync(ESCENES.STORE);
+            Assert.Equal("minigame_teaparty", LastNavigation()["location_from"]);
+
+            SessionData.CURRENT_CHARACTER = ECHARACTER_TYPES.KENDALL;
+            scenes.LoadsceneAsync(ESCENES.COLLECTIONS);
+            scenes.LoadsceneAsync(ESCENES.STORE);
+            Assert.Equal("minigame_dressup", LastNavigation()["location_from"]);
         }
     }
 }

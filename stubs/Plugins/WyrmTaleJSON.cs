@@ -81,7 +81,7 @@ namespace WyrmTale
 
         public int ToInt(string key) { return Convert.ToInt32(this[key] ?? 0, CultureInfo.InvariantCulture); }
 
-        public float ToFloat(string key) { return Convert.ToSingle(this[key] ?? 0, CultureInfo.InvariantCulture); }
+        float ToFloat(string key) { return Convert.ToSingle(this[key] ?? 0, CultureInfo.InvariantCulture); }
 
         public string ToString(string key) { object v = this[key]; return v == null ? "" : Convert.ToString(v, CultureInfo.InvariantCulture); }
 

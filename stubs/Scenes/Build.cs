@@ -60,9 +60,7 @@ namespace Scenes
 
         public static Camera Camera()
         {
-            GameObject go = new GameObject("Main Camera");
-            go.tag = "MainCamera";
-            return go.AddComponent<Camera>();
+            return new GameObject("Main Camera").AddComponent<Camera>();
         }
 
         /// <summary>The scene's Localization object with its table from Resources/.</summary>

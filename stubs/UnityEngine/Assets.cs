@@ -168,22 +168,25 @@ namespace UnityEngine
         internal override void Disabled() { playingField = false; }
     }
 
-    /// <summary>An orthographic camera at the origin, ten world units high over the screen.</summary>
+    /// <summary>An orthographic camera, ten world units high over the screen; main is the scene's first.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        const float OrthographicSize = 5f;
 
         public static Camera main
         {
             get
             {
                 foreach (GameObject go in Player.AllObjects())
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
+                {
+                    Camera cam = go.GetComponent<Camera>();
+                    if (cam != null && cam.isActiveAndEnabled) return cam;
+                }
                 return null;
             }
         }
 
-        float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
+        float UnitsPerPixel { get { return OrthographicSize * 2f / Screen.height; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

@@ -55,7 +55,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, rect);
             Player.BuildingAsset = wasAsset;
             copy.active = source.active;
-            copy.tag = source.tag;
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components)

@@ -79,7 +79,6 @@ namespace UnityEngine
         [NonSerialized] internal bool isAsset;
         [NonSerialized] internal Transform transformField;
         internal bool active = true;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
@@ -146,7 +145,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
@@ -195,7 +194,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-
     }
 
     public class Component : Object

@@ -419,7 +419,7 @@ namespace UnityEngine
                 if (b.started && b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null, false);
         }
 
-        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy, scene load.</summary>
+        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, animators, LateUpdate, OnGUI, end of frame, Destroy, scene load.</summary>
         public static void Step()
         {
             Time.Advance();
@@ -431,6 +431,7 @@ namespace UnityEngine
             foreach (Behaviour b in live.ToArray())
                 if (b.started && b.isActiveAndEnabled) b.Tick();
             Each("LateUpdate");
+            Each("OnGUI");
             RunCoroutines(true);
             foreach (KeyValuePair<Object, float> d in destroys.ToArray())
             {
