@@ -110,7 +110,7 @@ namespace UnityEngine
                 JsonElement e = node.GetValue<JsonElement>();
                 return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             }
-            if (type.IsEnum) return Enum.ToObject(type, Number(node));
+            if (type.IsEnum) return Enum.ToObject(type, (long)Number(node));
             if (type == typeof(bool))
             {
                 JsonElement e = node.GetValue<JsonElement>();
