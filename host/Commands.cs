@@ -39,7 +39,12 @@ namespace Host
                     Type(typed[0], typed.Length > 1 ? typed[1] : "");
                     break;
                 case "key": Key(rest); break;
-                case "wait": Player.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                        throw new ArgumentException("wait SECONDS");
+                    Player.Run(seconds);
+                    break;
                 case "show": Console.Write(Show(rest.Length == 0 ? null : rest)); break;
                 default: throw new ArgumentException("unknown command: " + parts[0]);
             }

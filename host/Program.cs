@@ -9,8 +9,12 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            Console.Out.Flush();
-            Commands.Start(args.Length > 0 ? args[0] : null);
+            try { Commands.Start(args.Length > 0 ? args[0] : null); }
+            catch (ArgumentException e)
+            {
+                Console.WriteLine(e.Message);
+                return 2;
+            }
             string line;
             while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
             {

@@ -102,6 +102,8 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
+        // A copy made by Instantiate carries no tween.
+        if (args == null) { Destroy(this); return; }
         elapsed += Time.deltaTime;
         float p = duration <= 0f ? 1f : Mathf.Clamp01(elapsed / duration);
         Apply(forward ? p : 1f - p);

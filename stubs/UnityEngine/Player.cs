@@ -74,6 +74,7 @@ namespace UnityEngine
 
         public static void StartScene(string name)
         {
+            if (!scenes.ContainsKey(name)) throw new ArgumentException("no scene named " + name);
             pendingScene = name;
             LoadPendingScene();
         }
