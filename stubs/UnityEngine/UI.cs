@@ -241,19 +241,23 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    /// <summary>
+    /// Dragging moves the content with the pointer (along the enabled axes); no inertia. The normalized
+    /// positions take the content as anchored at the view's top left.
+    /// </summary>
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
         public Vector2 velocity;
+        Vector2 pointerStart, contentStart;
 
         public float horizontalNormalizedPosition
         {
             get
             {
-                RectTransform view = rectTransform;
-                float room = content.sizeDelta.x - view.sizeDelta.x;
+                float room = content.sizeDelta.x - rectTransform.sizeDelta.x;
                 return room <= 0f ? 0f : -content.anchoredPosition.x / room;
             }
             set
@@ -268,16 +272,38 @@ namespace UnityEngine.UI
             get
             {
                 float room = content.sizeDelta.y - rectTransform.sizeDelta.y;
-                return room <= 0f ? 0f : -content.anchoredPosition.y / room;
+                return room <= 0f ? 0f : 1f - content.anchoredPosition.y / room;
             }
             set
             {
                 float room = content.sizeDelta.y - rectTransform.sizeDelta.y;
-                content.anchoredPosition = new Vector2(content.anchoredPosition.x, -value * Math.Max(room, 0f));
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x, (1f - value) * Math.Max(room, 0f));
             }
         }
 
         RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        Vector2 Local(PointerEventData data)
+        {
+            Vector2 local;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, data.position, data.pressEventCamera, out local);
+            return local;
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            pointerStart = Local(eventData);
+            contentStart = content.anchoredPosition;
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            Vector2 moved = Local(eventData) - pointerStart;
+            Vector2 now = content.anchoredPosition;
+            content.anchoredPosition = new Vector2(horizontal ? contentStart.x + moved.x : now.x, vertical ? contentStart.y + moved.y : now.y);
+        }
+
+        public void OnEndDrag(PointerEventData eventData) { velocity = Vector2.zero; }
     }
 
     public class Scrollbar : Selectable
