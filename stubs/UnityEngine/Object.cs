@@ -166,7 +166,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !c.destroyed && Player.Call(mb, methodName, value, true)) received = true;
+                if (c is MonoBehaviour mb && !c.destroyed && Player.Call(mb, methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

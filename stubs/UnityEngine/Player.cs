@@ -97,7 +97,6 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToArray())
                 if (!go.keepOnLoad) DestroyNow(go);
             ActiveScene = name;
-            Time.levelLoadTime = Time.time;
             BeginBuild();
             try { scenes[name](); }
             finally { EndBuild(); }
@@ -146,13 +145,13 @@ namespace UnityEngine
             {
                 b.awoken = true;
                 live.Add(b);
-                if (b is MonoBehaviour mb) Call(mb, "Awake", null, false);
+                if (b is MonoBehaviour mb) Call(mb, "Awake", null);
             }
             if (b.enabledField && !b.onEnabled && !b.IsDead && b.gameObjectField.activeInHierarchy)
             {
                 b.onEnabled = true;
                 b.Enabled();
-                if (b is MonoBehaviour mb) Call(mb, "OnEnable", null, false);
+                if (b is MonoBehaviour mb) Call(mb, "OnEnable", null);
             }
         }
 
@@ -179,7 +178,7 @@ namespace UnityEngine
             {
                 b.onEnabled = false;
                 b.Disabled();
-                if (b is MonoBehaviour mb) Call(mb, "OnDisable", null, false);
+                if (b is MonoBehaviour mb) Call(mb, "OnDisable", null);
             }
             if (stopCoroutines && b is MonoBehaviour m) StopAllCoroutines(m);
         }
@@ -235,7 +234,7 @@ namespace UnityEngine
             {
                 StopAllCoroutines(mb);
                 CancelInvoke(mb);
-                if (b.awoken) Call(mb, "OnDestroy", null, false);
+                if (b.awoken) Call(mb, "OnDestroy", null);
             }
             c.destroyed = true;
         }
@@ -261,10 +260,13 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>Calls a method by name; an exception is printed and the frame goes on, as in Unity.</summary>
-        public static bool Call(MonoBehaviour target, string name, object arg, bool withArg)
+        /// <summary>
+        /// Calls a method by name, with arg when it is given and the method takes one; an exception is
+        /// printed and the frame goes on, as in Unity.
+        /// </summary>
+        public static bool Call(MonoBehaviour target, string name, object arg)
         {
-            MethodInfo m = FindMethod(target.GetType(), name, withArg && arg != null ? 1 : 0);
+            MethodInfo m = FindMethod(target.GetType(), name, arg != null ? 1 : 0);
             if (m == null) return false;
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
@@ -284,7 +286,7 @@ namespace UnityEngine
         public static void Broadcast(string name, object arg)
         {
             foreach (Behaviour b in live.ToArray())
-                if (b is MonoBehaviour mb && !mb.IsDead && mb.awoken) Call(mb, name, arg, arg != null);
+                if (b is MonoBehaviour mb && !mb.IsDead && mb.awoken) Call(mb, name, arg);
         }
 
         // ---- coroutines ----
@@ -349,7 +351,6 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.time >= c.resumeTime - 0.0001f;
             if (w is Coroutine other) return other.done;
             if (w is AsyncOperation op) return op.isDone;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return Time.frameCount > c.waitFrame;
         }
 
@@ -398,7 +399,7 @@ namespace UnityEngine
                 if (!invokes.Contains(i) || Time.time < i.time - 0.0001f) continue;
                 if (i.owner.IsDead) { invokes.Remove(i); continue; }
                 invokes.Remove(i);
-                Call(i.owner, i.method, null, false);
+                Call(i.owner, i.method, null);
             }
         }
 
@@ -410,14 +411,14 @@ namespace UnityEngine
             {
                 if (b.started || !b.isActiveAndEnabled) continue;
                 b.started = true;
-                if (b is MonoBehaviour mb) Call(mb, "Start", null, false);
+                if (b is MonoBehaviour mb) Call(mb, "Start", null);
             }
         }
 
         static void Each(string message)
         {
             foreach (Behaviour b in live.ToArray())
-                if (b.started && b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null, false);
+                if (b.started && b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null);
         }
 
         /// <summary>Runs one frame: Start, Update, Invoke, coroutines, animators, LateUpdate, OnGUI, end of frame, Destroy, scene load.</summary>

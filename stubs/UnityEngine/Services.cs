@@ -17,10 +17,9 @@ namespace UnityEngine
         public static float deltaTime { get { return Player.FrameTime; } }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        internal static float levelLoadTime;
 
         internal static void Advance() { frameCount++; time = frameCount * Player.FrameTime; }
-        internal static void Reset() { time = 0; frameCount = 0; levelLoadTime = 0; }
+        internal static void Reset() { time = 0; frameCount = 0; }
     }
 
     /// <summary>Keys and the mouse as the host feeds them, each press lasting one frame.</summary>

@@ -51,7 +51,7 @@ namespace UnityEngine.Events
         {
             foreach (KeyValuePair<Object, string> p in persistent.ToArray())
             {
-                if (p.Key is MonoBehaviour mb && !mb.IsDead) Player.Call(mb, p.Value, arg, arg != null);
+                if (p.Key is MonoBehaviour mb && !mb.IsDead) Player.Call(mb, p.Value, arg);
                 else if (p.Key is GameObject go && !go.IsDead && p.Value == "SetActive" && arg is bool b) go.SetActive(b);
             }
             foreach (Delegate d in runtime.ToArray())
