@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CharacterItems : MonoBehaviour
 {
-	/// <summary>Closes the panel and brings the hub's music back, as opening it swapped it.</summary>
+	/// <summary>Closes the panel and swaps the bios music back for the hub's, as opening it swapped them.</summary>
 	public void OnClickClose ()
 	{
 		SoundManager.Instance.PlayClip ("Sounds/Tap");
@@ -13,6 +13,9 @@ public class CharacterItems : MonoBehaviour
 		Analytics.Instance.AddExitEvent ("bios", ESCENES.HUB.ToString ().ToLower (), "s_bios");
 		HUDManager.isBiosOpen = false;
 		gameObject.SetActive (false);
+		if (GameObject.Find ("Audio: bios_music") != null) {
+			Destroy (GameObject.Find ("Audio: bios_music"));
+		}
 		SoundManager.Instance.PlayMusic ("Sounds/HubMusic", 1, true);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -26,7 +27,50 @@ namespace Tests
             NoodlePermissionGranter.Status = permission;
             NoodlePermissionGranter.NextGrant = true;
             NoodlePermissionGranter.NextAlwaysDeny = false;
+            Prime31.GoogleIAB.ResetOwned();
+            ResetStatics();
             Commands.Start(scene);
+        }
+
+        /// <summary>The game's static state, as a new start of the app has it.</summary>
+        static void ResetStatics()
+        {
+            HUDManager.triggerCount = 0;
+            HUDManager.isBiosOpen = false;
+            HUDManager.isdressUpOpen = false;
+            Utility.sharedInstance.isPopUpOpen = false;
+            Utility.sharedInstance.isParentGateOpen = false;
+            TutorialManager.sharedInstance.isAnyTutorialRunning = false;
+            DailyActivityManager.isGardenOpen = false;
+            foreach (FieldInfo f in typeof(SessionData).GetFields(BindingFlags.Public | BindingFlags.Static))
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        }
+
+        /// <summary>What the game prints (Debug.Log) while the action runs.</summary>
+        public static string Log(Action action)
+        {
+            TextWriter was = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { action(); }
+            finally { Console.SetOut(was); }
+            return log.ToString();
+        }
+
+        /// <summary>A start through Launch's Play to the hub, with the first visit's welcome tutorial closed.</summary>
+        public static void Hub(bool keepData = false)
+        {
+            Start(keepData: keepData);
+            Wait(3);
+            Commands.Click("Canvas/Panel_Board/Image_Play");
+            Wait(2);
+            if (Exists("PopUpCanvas/Popup_Tutorial(Clone)")) Commands.Key("Escape");
+        }
+
+        public static bool Exists(string path)
+        {
+            try { return Commands.Find(path) != null; }
+            catch (ArgumentException) { return false; }
         }
 
         public static void Wait(float seconds) { Player.Run(seconds); }
@@ -34,5 +78,50 @@ namespace Tests
         public static GameObject Find(string path) { return Commands.Find(path); }
 
         public static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
+    }
+}
+
+namespace Tests
+{
+    /// <summary>
+    /// Routes the game's internet check through a proxy on 127.0.0.1 that answers every request with
+    /// a page of the kind the check looks for (Utility.CheckInternetConnectivity).
+    /// </summary>
+    public sealed class Online : IDisposable
+    {
+        readonly System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        readonly System.Net.IWebProxy was = System.Net.WebRequest.DefaultWebProxy;
+
+        public Online()
+        {
+            listener.Start();
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+            System.Threading.Tasks.Task.Run(Serve);
+        }
+
+        void Serve()
+        {
+            const string page = "<html itemscope itemtype=\"http://schema.org/WebPage\"><body></body></html>";
+            while (true)
+            {
+                System.Net.Sockets.TcpClient client;
+                try { client = listener.AcceptTcpClient(); }
+                catch (System.Net.Sockets.SocketException) { return; }
+                using (client)
+                using (System.Net.Sockets.NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream);
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + page.Length + "\r\nConnection: close\r\n\r\n" + page);
+                    stream.Write(reply, 0, reply.Length);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            System.Net.WebRequest.DefaultWebProxy = was;
+            listener.Stop();
+        }
     }
 }

@@ -30,6 +30,9 @@ namespace Prime31
         /// <summary>For tests only: the store will report this product as owned.</summary>
         public static void MarkOwned(string sku) { owned.Add(sku); }
 
+        /// <summary>For tests only: nothing is owned again, as on a new device.</summary>
+        public static void ResetOwned() { owned.Clear(); }
+
         public static void init(string publicKey) { Debug.Log("GoogleIAB.init"); }
 
         /// <summary>Answers the owned products; no sku details come back, as no store is reached.</summary>

@@ -38,12 +38,12 @@ namespace Scenes
             return image;
         }
 
-        /// <summary>A button whose onClick calls target's method, as wired in the inspector.</summary>
-        public static Button Button(string name, GameObject parent, UnityEngine.Object target, string method, bool active = true)
+        /// <summary>A button whose onClick calls target's method (with the inspector's argument, if any), as wired in the inspector.</summary>
+        public static Button Button(string name, GameObject parent, UnityEngine.Object target, string method, bool active = true, object argument = null)
         {
             GameObject go = Image(name, parent, null, active).gameObject;
             Button button = go.AddComponent<Button>();
-            if (target != null) button.onClick.AddPersistentListener(target, method);
+            if (target != null) button.onClick.AddPersistentListener(target, method, argument);
             return button;
         }
 

@@ -20,5 +20,77 @@ namespace Scenes
             Build.Image("Image_Char", bg);
             return root;
         }
+
+        /// <summary>Prefabs/Common/ParentGate (ParentGate.cs): the question, the typed answer and the keypad.</summary>
+        public static GameObject ParentGate()
+        {
+            GameObject root = Build.Node("ParentGate", (Transform)null);
+            ParentGate gate = root.AddComponent<ParentGate>();
+            GameObject bg = Build.Image("BG", Build.Node("PG", root)).gameObject;
+            Build.Text("NumbersText", bg);
+            Build.Text("Text", Build.Image("UserText", bg).gameObject);
+            for (int digit = 0; digit <= 9; digit++) Build.Button("Button_" + digit, bg, gate, "OnClickNumber", argument: digit.ToString());
+            Build.Button("Button_Delete", bg, gate, "OnDelete");
+            Build.Button("Button_Submit", bg, gate, "OnSubmit");
+            Build.Button("Button_Close", bg, gate, "OnClickClose");
+            return root;
+        }
+
+        /// <summary>Prefabs/Common/PurchasePopUp (PurchasePopUp.cs): an acorn price with a thumbnail, or a pack.</summary>
+        public static GameObject PurchasePopUp()
+        {
+            GameObject root = Build.Node("PurchasePopUp", (Transform)null);
+            root.AddComponent<PurchasePopUp>();
+            GameObject bg = Build.Image("Bg", root).gameObject;
+            GameObject acorns = Build.Node("Acorns", bg);
+            Build.Text("Text_Unlock", acorns);
+            Build.Text("Text_Acorns", acorns);
+            Build.Node("Packs", bg);
+            Build.Text("Text_Header", bg, "Purchase");
+            Build.Image("Image_Thumbnail", bg);
+            Build.Button("Button_Yes", bg, null, null);
+            Build.Button("Button_No", bg, null, null);
+            Build.Button("Button_Ok", bg, null, null);
+            return root;
+        }
+
+        /// <summary>Prefabs/Common/RewardsPopup2 (RewardsPopUp.cs, Utility.cs): the acorns won, the trophies and the buttons.</summary>
+        public static GameObject RewardsPopUp()
+        {
+            GameObject root = Build.Node("RewardsPopup2", (Transform)null);
+            root.AddComponent<RewardsPopUp>();
+            Build.Text("Acorns", root);
+            GameObject bg = Build.Image("BG", root).gameObject;
+            Build.Image("Trophy_Easy", bg, null, false);
+            Build.Text("Text", Build.Image("Image_Board", Build.Image("Trophy _Medium", bg).gameObject).gameObject);
+            Build.Image("Trophy_hard", bg, null, false);
+            Build.Button("Button_Home", bg, null, null);
+            Build.Button("Button_Map", bg, null, null);
+            Build.Button("Button_Play", bg, null, null);
+            return root;
+        }
+
+        /// <summary>
+        /// Prefabs/Tutorial/Popup_Tutorial (HubTutorial.cs): the character pop-up, the bios pop-up and the
+        /// hub's entry steps, with a HubTutorial of its own whose later step buttons call OnClickNext.
+        /// </summary>
+        public static GameObject PopupTutorial()
+        {
+            GameObject root = Build.Node("Popup_Tutorial", (Transform)null);
+            HubTutorial tutorial = root.AddComponent<HubTutorial>();
+            GameObject panel = Build.Node("PopUpPanel", root);
+            Build.Image("Character", panel);
+            Build.Text("Text", Build.Image("PopUp", panel).gameObject);
+            Build.Button("Button_Close", panel, null, null);
+            Build.Button("PopUp_Bios", root, null, null, false);
+            GameObject entry = Build.Node("PopupPanel_Entry", root, false);
+            for (int step = 1; step <= 3; step++)
+            {
+                GameObject page = Build.Node("Step" + step, entry, false);
+                Build.Text("Text", Build.Image("PopUp", page).gameObject);
+                Build.Button("Button_Close", page, step == 1 ? null : tutorial, "OnClickNext");
+            }
+            return root;
+        }
     }
 }

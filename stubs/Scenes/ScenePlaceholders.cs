@@ -23,10 +23,14 @@ namespace Scenes
             Player.RegisterScene(PermissionScene, LaunchScenes.Permission);
             Player.RegisterScene("Launch", LaunchScenes.Launch);
             Player.RegisterScene(Loading, LaunchScenes.Loading);
-            Player.RegisterScene(Hub, () => Empty(Hub));
+            Player.RegisterScene(Hub, HubScene.Hub);
             Player.RegisterScene(Store, () => Empty(Store));
 
             Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
+            Player.RegisterPrefab("Prefabs/Common/ParentGate", Prefabs.ParentGate);
+            Player.RegisterPrefab("Prefabs/Common/PurchasePopUp", Prefabs.PurchasePopUp);
+            Player.RegisterPrefab("Prefabs/Common/RewardsPopup2", Prefabs.RewardsPopUp);
+            Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
         }
 
         /// <summary>A scene whose content is not placed yet: a camera and an empty canvas.</summary>

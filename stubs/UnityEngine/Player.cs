@@ -50,12 +50,18 @@ namespace UnityEngine
             if (prefabs.TryGetValue(path, out prefab)) return prefab;
             Func<GameObject> build;
             if (!prefabBuilders.TryGetValue(path, out build)) return null;
-            bool was = BuildingAsset;
-            BuildingAsset = true;
-            try { prefab = build(); }
-            finally { BuildingAsset = was; }
+            prefab = BuildAsset(build);
             prefabs[path] = prefab;
             return prefab;
+        }
+
+        /// <summary>A prefab asset, outside every scene: what an inspector field that names a prefab holds.</summary>
+        public static GameObject BuildAsset(Func<GameObject> build)
+        {
+            bool was = BuildingAsset;
+            BuildingAsset = true;
+            try { return build(); }
+            finally { BuildingAsset = was; }
         }
 
         /// <summary>Clears every object, scene and setting, as a fresh start of the player does.</summary>

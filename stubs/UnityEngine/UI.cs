@@ -29,12 +29,20 @@ namespace UnityEngine.Events
     /// </summary>
     public abstract class UnityEventBase
     {
-        internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+        /// <summary>A persistent listener: its target, method and the static argument the inspector gives it (or null).</summary>
+        internal sealed class Persistent
+        {
+            public Object target;
+            public string method;
+            public object argument;
+        }
+
+        internal readonly List<Persistent> persistent = new List<Persistent>();
         internal readonly List<Delegate> runtime = new List<Delegate>();
 
-        public void AddPersistentListener(Object target, string methodName)
+        public void AddPersistentListener(Object target, string methodName, object argument = null)
         {
-            persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+            persistent.Add(new Persistent { target = target, method = methodName, argument = argument });
         }
 
         public void RemoveAllListeners() { runtime.Clear(); }
@@ -42,17 +50,18 @@ namespace UnityEngine.Events
         internal UnityEventBase CloneWith(Func<Object, Object> remap)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            foreach (KeyValuePair<Object, string> p in persistent)
-                copy.persistent.Add(new KeyValuePair<Object, string>(remap(p.Key), p.Value));
+            foreach (Persistent p in persistent)
+                copy.persistent.Add(new Persistent { target = remap(p.target), method = p.method, argument = p.argument is Object o ? remap(o) : p.argument });
             return copy;
         }
 
         protected void InvokeAll(object arg)
         {
-            foreach (KeyValuePair<Object, string> p in persistent.ToArray())
+            foreach (Persistent p in persistent.ToArray())
             {
-                if (p.Key is MonoBehaviour mb && !mb.IsDead) Player.Call(mb, p.Value, arg);
-                else if (p.Key is GameObject go && !go.IsDead && p.Value == "SetActive" && arg is bool b) go.SetActive(b);
+                object value = p.argument ?? arg;
+                if (p.target is MonoBehaviour mb && !mb.IsDead) Player.Call(mb, p.method, value);
+                else if (p.target is GameObject go && !go.IsDead && p.method == "SetActive" && value is bool b) go.SetActive(b);
             }
             foreach (Delegate d in runtime.ToArray())
             {

@@ -1,0 +1,157 @@
+// Stand-in for the Unity editor's scene files: placeholder of the Hub scene. The root Canvas holds the
+// scrolling garden (Layer2 and its parallax layers, the hotspots, the acorn layer); PopUpCanvas holds
+// the HUD and the bios panel, as HUDManager.cs and SceneHotspot.cs look them up.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Scenes
+{
+    static class HubScene
+    {
+        /// <summary>Where the hub opens, and where the game's resets put it back (HUDManager.cs).</summary>
+        static readonly Vector3 Start = new Vector3(-1450, 0, 0);
+
+        public static void Hub()
+        {
+            Build.Camera();
+            Build.Localization();
+
+            GameObject canvas = Build.Canvas();
+            GameObject layer1 = Build.Node("Layer1", canvas);
+            GameObject layer2 = Build.Node("Layer2", canvas);
+            GameObject layer3 = Build.Node("Layer3", canvas);
+            GameObject content = Build.Node("Content", layer2);
+            ((RectTransform)content.transform).sizeDelta = new Vector2(6000, 1536);
+            content.transform.localPosition = Start;
+            ScrollRect scroll = layer2.AddComponent<ScrollRect>();
+            scroll.content = (RectTransform)content.transform;
+            scroll.vertical = false;
+            ParallaxHub parallax = layer2.AddComponent<ParallaxHub>();
+            parallax.AllLayers = new List<ParallaxScrolls>
+            {
+                new ParallaxScrolls { content = Build.Node("Content", layer1).transform, speed = 0.5f },
+                new ParallaxScrolls { content = Build.Node("Content", layer3).transform, speed = 1.5f },
+            };
+            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), content);
+
+            GardenHotspot(content, 2, "HotspotTeaPartyGarden", ECHARACTER_TYPES.ASHLYNN, null);
+            SceneHotspot stage = GardenHotspot(content, 3, "HotspotStageGarden", ECHARACTER_TYPES.EMERSON, "SignStage");
+            SceneHotspot shed = GardenHotspot(content, 4, "HotspotShedGarden", ECHARACTER_TYPES.KENDALL, "SignShed");
+            SceneHotspot hutch = GardenHotspot(content, 7, "HotspotHutchGarden", ECHARACTER_TYPES.WILLA, "SignHutch");
+            GardenHotspot(content, 8, "HotspotCamilleGarden", ECHARACTER_TYPES.CAMILLE, null);
+            parallax.LockItems = new List<LockedData>
+            {
+                new LockedData { lockImage = MiniGameHotspot(content, 2, "HotspotTeaParty", ECHARACTER_TYPES.ASHLYNN), activityName = ProductID.com_galvivan_welliewishers_game2 },
+                new LockedData { lockImage = MiniGameHotspot(content, 8, "HotspotHiddenObject", ECHARACTER_TYPES.CAMILLE), activityName = ProductID.com_galvivan_welliewishers_game1 },
+            };
+            // A lockable character's other hotspots share its garden's lock, as their Start shows it.
+            MiniGameHotspot(content, 3, "HotspotStage", ECHARACTER_TYPES.EMERSON, stage.lockButton);
+            MiniGameHotspot(content, 4, "HotspotShed", ECHARACTER_TYPES.KENDALL, shed.lockButton);
+            MiniGameHotspot(content, 7, "HotspotHutch", ECHARACTER_TYPES.WILLA, hutch.lockButton);
+            Hotspot(content, 5, "HotspotBios", "OnClickHotSpot").sceneToNavigate = ESCENES.BIOS;
+
+            GameObject acornsContent = Build.Node("Content", Build.Node("LayerAcorns", canvas));
+            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), acornsContent);
+            Build.Node("AcornReference", canvas);
+
+            GameObject popUpCanvas = Build.Canvas("PopUpCanvas");
+            Hud(popUpCanvas);
+            GameObject biosPanel = Build.Node("Panel_Bios", popUpCanvas, false);
+            CharacterItems items = biosPanel.AddComponent<CharacterItems>();
+            Build.Button("Button_Close", biosPanel, items, "OnClickClose");
+        }
+
+        static GameObject Child(GameObject content, int part) { return content.transform.Find(part.ToString()).gameObject; }
+
+        /// <summary>A tappable hotspot in a part of the garden, its button calling the SceneHotspot's method.</summary>
+        static SceneHotspot Hotspot(GameObject content, int part, string name, string method)
+        {
+            Button button = Build.Button(name, Child(content, part), null, null);
+            SceneHotspot hotspot = button.gameObject.AddComponent<SceneHotspot>();
+            button.onClick.AddPersistentListener(hotspot, method);
+            return hotspot;
+        }
+
+        /// <summary>A garden's hotspot; a lockable garden has its sign (with the glow) and its lock button.</summary>
+        static SceneHotspot GardenHotspot(GameObject content, int part, string name, ECHARACTER_TYPES character, string sign)
+        {
+            SceneHotspot hotspot = Hotspot(content, part, name, "OnClickHotSpot");
+            hotspot.sceneToNavigate = ESCENES.COLLECTIONS;
+            hotspot.selectedCharacter = character;
+            hotspot.currentTutorial = TUTORIAL_TYPE.HUB;
+            if (sign == null) return hotspot;
+            Build.Image("hub_sign_glow_board", Build.Image(sign, Child(content, part)).gameObject);
+            hotspot.lockButton = Build.Button("Button_Lock", hotspot.gameObject, hotspot, "OnClickLock").gameObject;
+            return hotspot;
+        }
+
+        /// <summary>A mini-game's hotspot; gives its lock image (shown while the game is unpaid).</summary>
+        static GameObject MiniGameHotspot(GameObject content, int part, string name, ECHARACTER_TYPES character, GameObject lockButton = null)
+        {
+            SceneHotspot hotspot = Hotspot(content, part, name, "OnClickMinigame");
+            hotspot.lockButton = lockButton;
+            hotspot.sceneToNavigate = ESCENES.MINIGAME;
+            hotspot.selectedCharacter = character;
+            return Build.Image("Image_Lock", hotspot.gameObject).gameObject;
+        }
+
+        /// <summary>The HUD: HUDManager with every child its Start finds and its inspector fields.</summary>
+        static void Hud(GameObject popUpCanvas)
+        {
+            GameObject hudObject = Build.Node("HUD", popUpCanvas);
+            HUDManager hud = hudObject.AddComponent<HUDManager>();
+            Build.Button("Button_Collections", hudObject, hud, "OnClickCollections");
+            Build.Button("Button_Home", hudObject, hud, "OnClickHome");
+            Build.Button("Button_Settings", hudObject, hud, "OnClickSettings");
+            Build.Button("Button_Store", hudObject, hud, "OnClickStore");
+
+            GameObject acorns = Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject;
+            acorns.AddComponent<Animator>();
+            Build.Text("Text1", acorns);
+            Build.Text("Text2", acorns);
+            acorns.AddComponent<GameEconomyManager>();
+            Build.Text("Text", Build.Node("AcornTutorial_Hub", hudObject, false), "Tap the garden to find acorns.");
+            Build.Node("AcornTutorial_Collection", hudObject, false);
+
+            GameObject bg = Build.Image("Bg", Build.Node("Panel_Settings", hudObject, false)).gameObject;
+            Build.Button("Button_Back", bg, hud, "OnClickBackToSettings");
+            Build.Button("Button_Close", bg, hud, "OnClickSettingsClose");
+            GameObject menu = Build.Node("Menu_Settings", bg);
+            GameObject sound = Build.Button("Image_Sound", menu, hud, "OnClickSettingsSound").gameObject;
+            Build.Image("Image_Icon", Build.Image("Image_Sound", sound).gameObject);
+            Build.Button("Button_Settings", menu, hud, "OnClickSettingsMenu");
+            Build.Button("Button_Credits", menu, hud, "OnClickCredits");
+            GameObject subMenu = Build.Node("SubMenu_Settings", bg, false);
+            Build.Button("Button_ResetTutorials", subMenu, hud, "OnClickResetTutorial");
+            Build.Button("Button_ResetGame", subMenu, hud, "OnClickResetGame");
+            Build.Button("Button_Eula", subMenu, hud, "OnClickEula");
+            Build.Button("Button_Privacy", subMenu, hud, "OnClickPrivacy");
+            hud.button_RestorePurchases = Build.Button("Button_RestorePurchases", subMenu, hud, "OnClickRestorePurchases").gameObject;
+
+            hud.eulaAdroid = Player.BuildAsset(() => LinkPanel("EULA", "CloseButton", "https://www.example.com/eula"));
+            hud.eulaIos = hud.eulaAdroid;
+            hud.privacyPolicyPrefab = Player.BuildAsset(() => LinkPanel("PrivacyPolicy", "Button", "https://www.example.com/privacy"));
+            hud.creditsPrefab = Player.BuildAsset(() =>
+            {
+                GameObject credits = Build.Node("Credits", (Transform)null);
+                Build.Text("Text", credits, "Credits");
+                Build.Button("Button_Close", credits, null, null);
+                return credits;
+            });
+            hud.handDrag = Player.BuildAsset(() => Build.Image("Hand", null).gameObject);
+        }
+
+        /// <summary>The EULA or privacy panel: its text in Viewport/Content, a close button, and a link that opens its address behind the parent gate.</summary>
+        static GameObject LinkPanel(string name, string closeButton, string address)
+        {
+            GameObject panel = Build.Node(name, (Transform)null);
+            EulaAndPrivacy links = panel.AddComponent<EulaAndPrivacy>();
+            GameObject text = Build.Node("Content", Build.Node("Viewport", panel));
+            Build.Text("Text", text, name);
+            Build.Button("Button_Link", text, links, "ShowCaptchaScreen", argument: address);
+            Build.Button(closeButton, panel, null, null);
+            return panel;
+        }
+    }
+}
