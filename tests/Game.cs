@@ -17,8 +17,11 @@ namespace Tests
     {
         public static readonly string Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
-        /// <summary>A start of the game; permission is the device's answer (-1 granted, 0 not yet, 1 denied for good).</summary>
-        public static void Start(string scene = null, bool keepData = false, int permission = -1)
+        /// <summary>
+        /// A start of the game; permission is the device's answer (-1 granted, 0 not yet, 1 denied for good);
+        /// owned names the products that billing reports owned.
+        /// </summary>
+        public static void Start(string scene = null, bool keepData = false, int permission = -1, params string[] owned)
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Persistent);
             if (!keepData && Directory.Exists(Persistent)) Directory.Delete(Persistent, true);
@@ -28,6 +31,7 @@ namespace Tests
             NoodlePermissionGranter.NextGrant = true;
             NoodlePermissionGranter.NextAlwaysDeny = false;
             Prime31.GoogleIAB.ResetOwned();
+            foreach (string sku in owned) Prime31.GoogleIAB.MarkOwned(sku);
             ResetStatics();
             Commands.Start(scene);
         }
@@ -58,9 +62,9 @@ namespace Tests
         }
 
         /// <summary>A start through Launch's Play to the hub, with the first visit's welcome tutorial closed.</summary>
-        public static void Hub(bool keepData = false)
+        public static void Hub(bool keepData = false, params string[] owned)
         {
-            Start(keepData: keepData);
+            Start(keepData: keepData, owned: owned);
             Wait(3);
             Commands.Click("Canvas/Panel_Board/Image_Play");
             Wait(2);

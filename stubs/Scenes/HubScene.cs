@@ -28,39 +28,50 @@ namespace Scenes
             scroll.content = (RectTransform)content.transform;
             scroll.vertical = false;
             ParallaxHub parallax = layer2.AddComponent<ParallaxHub>();
+            scroll.onValueChanged.AddPersistentListener(parallax, "OnScrolled");
             parallax.AllLayers = new List<ParallaxScrolls>
             {
                 new ParallaxScrolls { content = Build.Node("Content", layer1).transform, speed = 0.5f },
                 new ParallaxScrolls { content = Build.Node("Content", layer3).transform, speed = 1.5f },
             };
-            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), content);
+            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), content).transform.localPosition = Part(i);
 
             GardenHotspot(content, 2, "HotspotTeaPartyGarden", ECHARACTER_TYPES.ASHLYNN, null);
             SceneHotspot stage = GardenHotspot(content, 3, "HotspotStageGarden", ECHARACTER_TYPES.EMERSON, "SignStage");
             SceneHotspot shed = GardenHotspot(content, 4, "HotspotShedGarden", ECHARACTER_TYPES.KENDALL, "SignShed");
             SceneHotspot hutch = GardenHotspot(content, 7, "HotspotHutchGarden", ECHARACTER_TYPES.WILLA, "SignHutch");
+            stage.acornCost = 100;
+            shed.acornCost = 150;
+            hutch.acornCost = 200;
             GardenHotspot(content, 8, "HotspotCamilleGarden", ECHARACTER_TYPES.CAMILLE, null);
             parallax.LockItems = new List<LockedData>
             {
-                new LockedData { lockImage = MiniGameHotspot(content, 2, "HotspotTeaParty", ECHARACTER_TYPES.ASHLYNN), activityName = ProductID.com_galvivan_welliewishers_game2 },
-                new LockedData { lockImage = MiniGameHotspot(content, 8, "HotspotHiddenObject", ECHARACTER_TYPES.CAMILLE), activityName = ProductID.com_galvivan_welliewishers_game1 },
+                new LockedData { lockImage = Build.Image("Image_Lock", MiniGameHotspot(content, 2, "HotspotTeaParty", ECHARACTER_TYPES.ASHLYNN)).gameObject, activityName = ProductID.com_galvivan_welliewishers_game2 },
+                new LockedData { lockImage = Build.Image("Image_Lock", MiniGameHotspot(content, 8, "HotspotHiddenObject", ECHARACTER_TYPES.CAMILLE)).gameObject, activityName = ProductID.com_galvivan_welliewishers_game1 },
             };
             // A lockable character's other hotspots share its garden's lock, as their Start shows it.
             MiniGameHotspot(content, 3, "HotspotStage", ECHARACTER_TYPES.EMERSON, stage.lockButton);
             MiniGameHotspot(content, 4, "HotspotShed", ECHARACTER_TYPES.KENDALL, shed.lockButton);
             MiniGameHotspot(content, 7, "HotspotHutch", ECHARACTER_TYPES.WILLA, hutch.lockButton);
             Hotspot(content, 5, "HotspotBios", "OnClickHotSpot").sceneToNavigate = ESCENES.BIOS;
+            TapProp(content, 1, "Prop_Flowers");
+            TapProp(content, 6, "Prop_Birdhouse");
 
             GameObject acornsContent = Build.Node("Content", Build.Node("LayerAcorns", canvas));
-            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), acornsContent);
-            Build.Node("AcornReference", canvas);
+            for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), acornsContent).transform.localPosition = Part(i);
+            Build.Node("AcornReference", canvas).transform.localPosition = new Vector3(-900, 700, 0);
 
             GameObject popUpCanvas = Build.Canvas("PopUpCanvas");
-            Hud(popUpCanvas);
+            HUDManager hud = Hud(popUpCanvas);
+            Build.Button("Button_AshlynnGlow", Child(content, 2), hud, "OnClickAshlynnGlow");
+            Build.Button("Button_CamilleGlow", Child(content, 8), hud, "OnClickCamilleGlow");
             GameObject biosPanel = Build.Node("Panel_Bios", popUpCanvas, false);
             CharacterItems items = biosPanel.AddComponent<CharacterItems>();
             Build.Button("Button_Close", biosPanel, items, "OnClickClose");
         }
+
+        /// <summary>The garden's parts side by side along the 6000-wide content.</summary>
+        static Vector3 Part(int part) { return new Vector3(part * 600 - 3000, 0, 0); }
 
         static GameObject Child(GameObject content, int part) { return content.transform.Find(part.ToString()).gameObject; }
 
@@ -86,18 +97,30 @@ namespace Scenes
             return hotspot;
         }
 
-        /// <summary>A mini-game's hotspot; gives its lock image (shown while the game is unpaid).</summary>
+        /// <summary>A mini-game's hotspot.</summary>
         static GameObject MiniGameHotspot(GameObject content, int part, string name, ECHARACTER_TYPES character, GameObject lockButton = null)
         {
             SceneHotspot hotspot = Hotspot(content, part, name, "OnClickMinigame");
             hotspot.lockButton = lockButton;
             hotspot.sceneToNavigate = ESCENES.MINIGAME;
             hotspot.selectedCharacter = character;
-            return Build.Image("Image_Lock", hotspot.gameObject).gameObject;
+            return hotspot.gameObject;
+        }
+
+        /// <summary>A prop that plays its clip when tapped (its event ends it) and then drops a pile of acorns in its layer part.</summary>
+        static void TapProp(GameObject content, int part, string name)
+        {
+            GameObject prop = Build.Button(name, Child(content, part), null, null).gameObject;
+            Animator animator = prop.AddComponent<Animator>();
+            animator.AddClip("Tap", 1f, new AnimationEvent("DisableAnimation", 0.9f));
+            animator.defaultClip = "Tap";
+            TapAnimation tap = prop.AddComponent<TapAnimation>();
+            tap.thisAnimator = animator;
+            tap.parentLayer = part;
         }
 
         /// <summary>The HUD: HUDManager with every child its Start finds and its inspector fields.</summary>
-        static void Hud(GameObject popUpCanvas)
+        static HUDManager Hud(GameObject popUpCanvas)
         {
             GameObject hudObject = Build.Node("HUD", popUpCanvas);
             HUDManager hud = hudObject.AddComponent<HUDManager>();
@@ -107,7 +130,10 @@ namespace Scenes
             Build.Button("Button_Store", hudObject, hud, "OnClickStore");
 
             GameObject acorns = Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject;
-            acorns.AddComponent<Animator>();
+            // The counter's clip ends in UpdateAcorns, which shows and saves the balance.
+            Animator counter = acorns.AddComponent<Animator>();
+            counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));
+            counter.defaultClip = "Acorns";
             Build.Text("Text1", acorns);
             Build.Text("Text2", acorns);
             acorns.AddComponent<GameEconomyManager>();
@@ -140,6 +166,7 @@ namespace Scenes
                 return credits;
             });
             hud.handDrag = Player.BuildAsset(() => Build.Image("Hand", null).gameObject);
+            return hud;
         }
 
         /// <summary>The EULA or privacy panel: its text in Viewport/Content, a close button, and a link that opens its address behind the parent gate.</summary>

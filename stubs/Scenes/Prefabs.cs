@@ -70,6 +70,23 @@ namespace Scenes
             return root;
         }
 
+        /// <summary>Prefabs/Effects/AcornsDrop&lt;count&gt; (GameEconomyManager.cs, AcornTap.cs): a dropping pile of that many acorns.</summary>
+        public static GameObject AcornsDrop(int count)
+        {
+            GameObject root = Build.Node("AcornsDrop" + count, (Transform)null);
+            Animator drop = root.AddComponent<Animator>();
+            drop.AddClip("Drop", 1f);
+            drop.defaultClip = "Drop";
+            for (int i = 1; i <= count; i++)
+            {
+                GameObject acorn = Build.Button("Acorn" + i, root, null, null).gameObject;
+                acorn.AddComponent<AcornTap>();
+                Build.Image("Image_TapArea", acorn);
+                Build.Image("Image_Sparkle", acorn, null, false);
+            }
+            return root;
+        }
+
         /// <summary>
         /// Prefabs/Tutorial/Popup_Tutorial (HubTutorial.cs): the character pop-up, the bios pop-up and the
         /// hub's entry steps, with a HubTutorial of its own whose later step buttons call OnClickNext.

@@ -31,6 +31,7 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Common/PurchasePopUp", Prefabs.PurchasePopUp);
             Player.RegisterPrefab("Prefabs/Common/RewardsPopup2", Prefabs.RewardsPopUp);
             Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
+            Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
         }
 
         /// <summary>A scene whose content is not placed yet: a camera and an empty canvas.</summary>

@@ -105,7 +105,7 @@ namespace UnityEngine
     /// <summary>
     /// Plays placeholder clips. A clip is named after its state or trigger, has a length and may carry
     /// animation events, which are sent with SendMessage when the clip reaches them. The default clip
-    /// plays when the animator is enabled, as Unity's entry state does.
+    /// plays from its start whenever the animator is enabled, as Unity 5's entry state does.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -132,7 +132,7 @@ namespace UnityEngine
 
         internal override void Enabled()
         {
-            if (!string.IsNullOrEmpty(defaultClip) && playing == null) Begin(defaultClip);
+            if (!string.IsNullOrEmpty(defaultClip)) Begin(defaultClip);
         }
 
         internal override void Tick()

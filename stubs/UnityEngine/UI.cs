@@ -256,11 +256,25 @@ namespace UnityEngine.UI
     /// </summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
         public Vector2 velocity;
+        /// <summary>Raised in the frame's late update when the content has moved (a drag, or its position set), as in Unity.</summary>
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 pointerStart, contentStart;
+        [NonSerialized] Vector2 previous;
+
+        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } }
+
+        internal override void Tick()
+        {
+            if (content == null || (Vector3)content.anchoredPosition == previous) return;
+            previous = content.anchoredPosition;
+            onValueChanged.Invoke(normalizedPosition);
+        }
 
         public float horizontalNormalizedPosition
         {
