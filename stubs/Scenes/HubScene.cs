@@ -92,7 +92,9 @@ namespace Scenes
             hotspot.selectedCharacter = character;
             hotspot.currentTutorial = TUTORIAL_TYPE.HUB;
             if (sign == null) return hotspot;
-            Build.Image("hub_sign_glow_board", Build.Image(sign, Child(content, part)).gameObject);
+            GameObject board = Build.Image(sign, Child(content, part)).gameObject;
+            board.AddComponent<ImageLocalizer>()._imageName = sign;
+            Build.Image("hub_sign_glow_board", board);
             hotspot.lockButton = Build.Button("Button_Lock", hotspot.gameObject, hotspot, "OnClickLock").gameObject;
             return hotspot;
         }
@@ -137,31 +139,34 @@ namespace Scenes
             Build.Text("Text1", acorns);
             Build.Text("Text2", acorns);
             acorns.AddComponent<GameEconomyManager>();
-            Build.Text("Text", Build.Node("AcornTutorial_Hub", hudObject, false), "Tap the garden to find acorns.");
+            Build.Text("Text", Build.Node("AcornTutorial_Hub", hudObject, false), "hub_acorns_tip").gameObject.AddComponent<TextLocalizer>();
             Build.Node("AcornTutorial_Collection", hudObject, false);
 
             GameObject bg = Build.Image("Bg", Build.Node("Panel_Settings", hudObject, false)).gameObject;
+            Label(bg, "Settings");
             Build.Button("Button_Back", bg, hud, "OnClickBackToSettings");
             Build.Button("Button_Close", bg, hud, "OnClickSettingsClose");
             GameObject menu = Build.Node("Menu_Settings", bg);
             GameObject sound = Build.Button("Image_Sound", menu, hud, "OnClickSettingsSound").gameObject;
             Build.Image("Image_Icon", Build.Image("Image_Sound", sound).gameObject);
-            Build.Button("Button_Settings", menu, hud, "OnClickSettingsMenu");
-            Build.Button("Button_Credits", menu, hud, "OnClickCredits");
+            Label(sound, "Sound");
+            Label(Build.Button("Button_Settings", menu, hud, "OnClickSettingsMenu").gameObject, "Settings");
+            Label(Build.Button("Button_Credits", menu, hud, "OnClickCredits").gameObject, "Credits");
             GameObject subMenu = Build.Node("SubMenu_Settings", bg, false);
-            Build.Button("Button_ResetTutorials", subMenu, hud, "OnClickResetTutorial");
-            Build.Button("Button_ResetGame", subMenu, hud, "OnClickResetGame");
-            Build.Button("Button_Eula", subMenu, hud, "OnClickEula");
-            Build.Button("Button_Privacy", subMenu, hud, "OnClickPrivacy");
+            Label(Build.Button("Button_ResetTutorials", subMenu, hud, "OnClickResetTutorial").gameObject, "Reset Tutorials");
+            Label(Build.Button("Button_ResetGame", subMenu, hud, "OnClickResetGame").gameObject, "Reset Game");
+            Label(Build.Button("Button_Eula", subMenu, hud, "OnClickEula").gameObject, "Terms of Use");
+            Label(Build.Button("Button_Privacy", subMenu, hud, "OnClickPrivacy").gameObject, "Privacy Policy");
             hud.button_RestorePurchases = Build.Button("Button_RestorePurchases", subMenu, hud, "OnClickRestorePurchases").gameObject;
+            Label(hud.button_RestorePurchases, "Restore Purchases");
 
-            hud.eulaAdroid = Player.BuildAsset(() => LinkPanel("EULA", "CloseButton", "https://www.example.com/eula"));
+            hud.eulaAdroid = Player.BuildAsset(() => LinkPanel("EULA", "Terms of Use", "CloseButton", "https://www.example.com/eula"));
             hud.eulaIos = hud.eulaAdroid;
-            hud.privacyPolicyPrefab = Player.BuildAsset(() => LinkPanel("PrivacyPolicy", "Button", "https://www.example.com/privacy"));
+            hud.privacyPolicyPrefab = Player.BuildAsset(() => LinkPanel("PrivacyPolicy", "Privacy Policy", "Button", "https://www.example.com/privacy"));
             hud.creditsPrefab = Player.BuildAsset(() =>
             {
                 GameObject credits = Build.Node("Credits", (Transform)null);
-                Build.Text("Text", credits, "Credits");
+                Label(credits, "Credits");
                 Build.Button("Button_Close", credits, null, null);
                 return credits;
             });
@@ -169,13 +174,19 @@ namespace Scenes
             return hud;
         }
 
+        /// <summary>A label of fixed English words, translated by its Text_Localizer.</summary>
+        static void Label(GameObject parent, string words)
+        {
+            Build.Text("Text", parent, words).gameObject.AddComponent<Text_Localizer>();
+        }
+
         /// <summary>The EULA or privacy panel: its text in Viewport/Content, a close button, and a link that opens its address behind the parent gate.</summary>
-        static GameObject LinkPanel(string name, string closeButton, string address)
+        static GameObject LinkPanel(string name, string title, string closeButton, string address)
         {
             GameObject panel = Build.Node(name, (Transform)null);
             EulaAndPrivacy links = panel.AddComponent<EulaAndPrivacy>();
             GameObject text = Build.Node("Content", Build.Node("Viewport", panel));
-            Build.Text("Text", text, name);
+            Label(text, title);
             Build.Button("Button_Link", text, links, "ShowCaptchaScreen", argument: address);
             Build.Button(closeButton, panel, null, null);
             return panel;

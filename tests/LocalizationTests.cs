@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The game's texts in the device's language, and LocalizationText's keyed table.</summary>
+    public class LocalizationTests
+    {
+        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
+
+        /// <summary>The host as its own process with the machine's locale set, fed typed commands.</summary>
+        static string RunHost(string locale, string commands)
+        {
+            string persistent = Path.Combine(Path.GetTempPath(), "game-tests-host-" + Guid.NewGuid());
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["LANG"] = start.Environment["LC_ALL"] = locale;
+            start.Environment["PERSISTENT_DATA_PATH"] = persistent;
+            try
+            {
+                using (Process host = Process.Start(start))
+                {
+                    host.StandardInput.Write(commands);
+                    host.StandardInput.Close();
+                    string output = host.StandardOutput.ReadToEnd();
+                    host.WaitForExit();
+                    return output;
+                }
+            }
+            finally { Directory.Delete(persistent, true); }
+        }
+
+        [Fact]
+        public void InLatinAmericanSpanishTheHubsTextsAreSpanish()
+        {
+            string output = RunHost("es_MX.UTF-8", "wait 3\nclick Canvas/Panel_Board/Image_Play\nwait 2\nshow PopUpCanvas/Popup_Tutorial(Clone)\nkey Escape\n" +
+                "key Escape\nshow PopUpCanvas/Panel_PopUp\nclick PopUpCanvas/Panel_PopUp/Bg/Button_No\nclick PopUpCanvas/HUD/Button_Settings\nshow PopUpCanvas/HUD/Panel_Settings\n");
+            Assert.Contains("text=\"¡Bienvenida a\\nWellieWishers Garden Fun!\\nDesliza y toca para explorar.\"", output);
+            Assert.Contains("text=\"¿Quieres salir del juego?\"", output);
+            Assert.Contains("Panel_Settings/Bg/Text  text=\"Ajustes\"", output);
+            Assert.Contains("Menu_Settings/Button_Credits/Text  text=\"Créditos\"", output);
+        }
+
+        [Fact]
+        public void TheParentGateAsksInTheDevicesLanguageAndAMissingTextStaysAsItIs()
+        {
+            CultureInfo was = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("es-MX");
+            try
+            {
+                Game.Hub();
+                Utility.sharedInstance.CreateParentGate(new ParentGateInfo(), Game.Find("PopUpCanvas").transform);
+                Assert.Matches("^Ingresa los números (uno|dos|tres|cuatro|cinco|seis|siete|ocho|nueve), [a-z]+ y [a-z]+$", Text("PopUpCanvas/ParentGate(Clone)/PG/BG/NumbersText"));
+                string log = Game.Log(() => Assert.Equal("No such words", Localization.instance.GetLocalizedText("No such words")));
+                Assert.Contains("can't find the language text for this  ==No such words", log);
+            }
+            finally { CultureInfo.CurrentCulture = was; }
+        }
+
+        [Fact]
+        public void LocalizationTextGivesAKeysEnglishTextAndTheSignsTheirImages()
+        {
+            Assert.Equal("Tap the garden to find acorns.", LocalizationText.GetText("hub_acorns_tip"));
+            Assert.Equal("TAP THE GARDEN TO FIND ACORNS.", LocalizationText.GetText("hub_acorns_tip", true));
+            Assert.Equal("no_such_key", LocalizationText.GetText("no_such_key"));
+            Assert.Equal("SignShed_en-us", LocalizationText.GetImageText("SignShed"));
+
+            Game.Hub();
+            Assert.Equal("SignShed_en-us", Game.Find("Canvas/Layer2/Content/4/SignShed").GetComponent<Image>().sprite.name);
+            Commands.Click("PopUpCanvas/HUD/Acorns");
+            Assert.Equal("Tap the garden to find acorns.", Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
+        }
+    }
+}
