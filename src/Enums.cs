@@ -131,6 +131,8 @@ public enum ProductID
 	com_galvivan_welliewishers_fashion1 = 3,
 	com_galvivan_welliewishers_fashion2 = 4,
 	com_galvivan_welliewishers_fashion3 = 5,
+	/// <summary>The all-packs item of the store (Store/StoreItems.JSON, id 1).</summary>
+	com_galvivan_welliewishers_allpacks = 6,
 	PACK1 = com_galvivan_welliewishers_fashion1,
 	PACK2 = com_galvivan_welliewishers_fashion2,
 	PACK3 = com_galvivan_welliewishers_fashion3

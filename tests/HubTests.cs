@@ -19,14 +19,14 @@ namespace Tests
         static bool HasRoot(string name) { return Player.Roots().Any(r => r.name == name); }
 
         /// <summary>The digits the parent gate asks for in words ("Enter the numbers four, seven and two").</summary>
-        static string Answer(string gate)
+        internal static string Answer(string gate)
         {
             string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
             string asked = Text(gate + "/PG/BG/NumbersText").Substring("Enter the numbers ".Length);
             return string.Concat(asked.Replace(" and ", ", ").Split(", ").Select(w => (Array.IndexOf(words, w) + 1).ToString()));
         }
 
-        static void Type(string gate, string digits)
+        internal static void Type(string gate, string digits)
         {
             foreach (char digit in digits) Commands.Click(gate + "/PG/BG/Button_" + digit);
             Commands.Click(gate + "/PG/BG/Button_Submit");

@@ -24,7 +24,7 @@ namespace Scenes
             Player.RegisterScene("Launch", LaunchScenes.Launch);
             Player.RegisterScene(Loading, LaunchScenes.Loading);
             Player.RegisterScene(Hub, HubScene.Hub);
-            Player.RegisterScene(Store, () => Empty(Store));
+            Player.RegisterScene(Store, StoreScene.Store);
 
             Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
             Player.RegisterPrefab("Prefabs/Common/ParentGate", Prefabs.ParentGate);
@@ -32,14 +32,6 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Common/RewardsPopup2", Prefabs.RewardsPopUp);
             Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
-        }
-
-        /// <summary>A scene whose content is not placed yet: a camera and an empty canvas.</summary>
-        static void Empty(string name)
-        {
-            Build.Camera();
-            Build.Localization();
-            Build.Canvas();
         }
     }
 }
