@@ -72,18 +72,29 @@ namespace Host
             return new PointerEventData { position = screen, pointerPress = at, pointerEnter = at, pressEventCamera = cam };
         }
 
+        /// <summary>Whether the pointer reaches the object: no raycast filter on it or its parents turns it away, as in Unity.</summary>
+        static bool Reached(GameObject at, PointerEventData data)
+        {
+            for (Transform t = at.transform; t != null; t = t.parent)
+                foreach (ICanvasRaycastFilter filter in t.gameObject.GetComponents<ICanvasRaycastFilter>())
+                    if (!filter.IsRaycastLocationValid(data.position, data.pressEventCamera)) return false;
+            return true;
+        }
+
         /// <summary>
         /// A tap: its interactable Button's onClick, else its pointer down, up and click handlers; then
         /// one frame, in which the mouse button went down and up at the object's position.
         /// </summary>
-        public static void Click(string path)
+        public static void Click(string path) { Click(Find(path)); }
+
+        public static void Click(GameObject target)
         {
-            GameObject target = Find(path);
             Button button = target.GetComponent<Button>();
             PointerEventData data = Pointer(target);
             Input.PressMouse(0);
             Input.ReleaseMouse(0);
-            if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
+            if (!Reached(target, data)) { }
+            else if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
             else
             {
                 ExecuteEvents.Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
@@ -94,10 +105,16 @@ namespace Host
         }
 
         /// <summary>Drags FROM onto TO through FROM's drag handlers; TO gets its pointer enter and exit; then one frame.</summary>
-        public static void Drag(string fromPath, string toPath)
+        public static void Drag(string fromPath, string toPath) { Drag(Find(fromPath), Find(toPath)); }
+
+        public static void Drag(GameObject from, GameObject to)
         {
-            GameObject from = Find(fromPath), to = Find(toPath);
             PointerEventData data = Pointer(from);
+            if (!Reached(from, data))
+            {
+                Player.Step();
+                return;
+            }
             data.pointerDrag = from;
             ExecuteEvents.Execute<IInitializePotentialDragHandler>(from, data, (h, d) => h.OnInitializePotentialDrag(d));
             ExecuteEvents.Execute<IBeginDragHandler>(from, data, (h, d) => h.OnBeginDrag(d));

@@ -122,16 +122,17 @@ namespace Scenes
         }
 
         /// <summary>The HUD: HUDManager with every child its Start finds and its inspector fields.</summary>
-        static HUDManager Hud(GameObject popUpCanvas)
+        internal static HUDManager Hud(GameObject popUpCanvas)
         {
             GameObject hudObject = Build.Node("HUD", popUpCanvas);
             HUDManager hud = hudObject.AddComponent<HUDManager>();
-            Build.Button("Button_Collections", hudObject, hud, "OnClickCollections");
-            Build.Button("Button_Home", hudObject, hud, "OnClickHome");
-            Build.Button("Button_Settings", hudObject, hud, "OnClickSettings");
-            Build.Button("Button_Store", hudObject, hud, "OnClickStore");
+            Build.Button("Button_Collections", hudObject, hud, "OnClickCollections").transform.localPosition = new Vector3(900, -650, 0);
+            Build.Button("Button_Home", hudObject, hud, "OnClickHome").transform.localPosition = new Vector3(-900, 650, 0);
+            Build.Button("Button_Settings", hudObject, hud, "OnClickSettings").transform.localPosition = new Vector3(-900, 650, 0);
+            Build.Button("Button_Store", hudObject, hud, "OnClickStore").transform.localPosition = new Vector3(-750, 650, 0);
 
             GameObject acorns = Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject;
+            acorns.transform.localPosition = new Vector3(960, 680, 0);
             // The counter's clip ends in UpdateAcorns, which shows and saves the balance.
             Animator counter = acorns.AddComponent<Animator>();
             counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));

@@ -87,6 +87,25 @@ namespace Scenes
             return root;
         }
 
+        /// <summary>Prefabs/Tutorial/Overlay (GardenTutorial.cs, DirectionalTutorial.cs): the pointing hand and the tutorial's text.</summary>
+        public static GameObject Overlay()
+        {
+            GameObject root = Build.Node("Overlay", (Transform)null);
+            Build.Image("Hand", root).gameObject.AddComponent<Animator>();
+            Build.Text("Text", Build.Image("PopUp", Build.Node("PopUpPanel", root)).gameObject);
+            return root;
+        }
+
+        /// <summary>Prefabs/Tutorial/MaskBg: the tutorial's screen-wide tap area (a root Button) and its two masks.</summary>
+        public static GameObject MaskBg()
+        {
+            GameObject root = Build.Button("MaskBg", null, null, null).gameObject;
+            root.AddComponent<DirectionalTutorial>();
+            Build.Image("Mask1", root);
+            Build.Image("Mask2", root);
+            return root;
+        }
+
         /// <summary>
         /// Prefabs/Tutorial/Popup_Tutorial (HubTutorial.cs): the character pop-up, the bios pop-up and the
         /// hub's entry steps, with a HubTutorial of its own whose later step buttons call OnClickNext.

@@ -25,6 +25,7 @@ namespace Scenes
             Player.RegisterScene(Loading, LaunchScenes.Loading);
             Player.RegisterScene(Hub, HubScene.Hub);
             Player.RegisterScene(Store, StoreScene.Store);
+            Player.RegisterScene(Character, CollectionsScene.CharacterSection);
 
             Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
             Player.RegisterPrefab("Prefabs/Common/ParentGate", Prefabs.ParentGate);
@@ -32,6 +33,8 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Common/RewardsPopup2", Prefabs.RewardsPopUp);
             Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
+            Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
+            Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
         }
     }
 }

@@ -133,7 +133,7 @@ namespace UnityEngine
                 ok = true;
                 return copy;
             }
-            if (!engine && t.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
             {
                 object copy = Activator.CreateInstance(t, true);
                 foreach (FieldInfo f in Fields(t))

@@ -1,0 +1,153 @@
+// Stand-in for the Unity editor's scene files: placeholder of the Collections scene (CharacterSection),
+// a character's garden. Under the root: ScrollRect (BgContent with the backgrounds, CollectionContent
+// with the placed items), Collections (CollectionManager, its tray and buttons) and HUD, as
+// CollectionManager.cs, HUDManager.cs and Sticker.cs look them up.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Scenes
+{
+    static class CollectionsScene
+    {
+        public static void CharacterSection()
+        {
+            Build.Camera();
+            Build.Localization();
+
+            GameObject canvas = Build.Canvas();
+            GameObject scrollObject = Build.Node("ScrollRect", canvas);
+            GameObject bgContent = Build.Node("BgContent", scrollObject);
+            ((RectTransform)bgContent.transform).sizeDelta = new Vector2(8192, 1536);
+            bgContent.AddComponent<StickersManager>();
+            GameObject bg = Build.Node("BG", bgContent);
+            for (int i = 1; i <= 4; i++) Build.Image(i.ToString(), bg).transform.localPosition = new Vector3(i * 2048 - 5120, 0, 0);
+            GameObject placed = Build.Image("CollectionContent", scrollObject).gameObject;
+            ((RectTransform)placed.transform).sizeDelta = new Vector2(8192, 1536);
+            ScrollRect scroll = scrollObject.AddComponent<ScrollRect>();
+            scroll.content = (RectTransform)bgContent.transform;
+            scroll.vertical = false;
+
+            GameObject collections = Build.Node("Collections", canvas);
+            collections.transform.localPosition = new Vector3(0, -600, 0);
+            CollectionManager manager = collections.AddComponent<CollectionManager>();
+            scroll.onValueChanged.AddPersistentListener(manager, "OnBgContentValueChange");
+            Build.Button("Button_Collections", collections, manager, "OnClickCollectionsClose");
+            Button left = Build.Button("Button_Left", collections, null, null);
+            Button right = Build.Button("Button_Right", collections, null, null);
+            TrayScrollHandler tray = Build.Component<TrayScrollHandler>("ThumbnailsContent", Build.Node("Collections", collections));
+            tray.LeftArrow = left;
+            tray.RightArrow = right;
+            tray.trayCapacity = 4;
+            tray.scrollTime = 0.3f;
+            tray.targetDistance = 250;
+            GameObject buttons = Build.Node("Buttons", collections);
+            Build.Button("Button_Pets", buttons, manager, "OnClickPets");
+            Build.Button("Button_Accessories", buttons, manager, "OnClickAccessories");
+            Build.Button("Button_Plants", buttons, manager, "OnClickPlants");
+
+            manager.characterButton = Build.Button("Button_Characters", canvas, manager, "OnClickCharacters").gameObject;
+            manager.dressUpButton = Build.Button("Button_DressUp", canvas, manager, "OnClickDressUp").gameObject;
+            Set(manager, "dressUpPanel", Build.Node("DressUpPanel", canvas));
+            Set(manager, "petsContent", Player.BuildAsset(() => Tray("PetsTray")));
+            Set(manager, "plantsContent", Player.BuildAsset(() => Tray("PlantsTray")));
+            Set(manager, "accessoriesContent", Player.BuildAsset(() => Tray("AccessoriesTray")));
+            Set(manager, "collectionThumbnail", Player.BuildAsset(() => Thumbnail("CollectionThumbnail", null)));
+            Set(manager, "collectionItem", Player.BuildAsset(Item));
+            manager.placedEffect = Player.BuildAsset(() => Build.Component<AutoDestroy>("PlacedEffect").gameObject);
+            manager.handSwipe = Player.BuildAsset(() => Build.Image("HandSwipe", null).gameObject);
+            manager.handCollection = Player.BuildAsset(() => Build.Image("HandCollection", null).gameObject);
+            manager.handDressUp = Player.BuildAsset(() => Build.Image("HandDressUp", null).gameObject);
+
+            manager.collectionsButton = HubScene.Hud(canvas).transform.Find("Button_Collections").gameObject;
+        }
+
+        /// <summary>An inspector value of a private [SerializeField] field.</summary>
+        static void Set(Object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>A tray thumbnail: the picture, the acorn lock (tapped, it offers the unlock) and the trail its dragged copy shows.</summary>
+        static GameObject Thumbnail(string name, GameObject parent)
+        {
+            GameObject thumb = Build.Node(name, parent);
+            CollectionThumbnail thumbnail = thumb.AddComponent<CollectionThumbnail>();
+            Build.Image("Thumb", thumb);
+            GameObject lockImage = Build.Image("Image", Build.Button("Lock", thumb, thumbnail, "OnClickLock").gameObject).gameObject;
+            Build.Text("Text1", lockImage);
+            Build.Text("Text2", lockImage);
+            Build.Image("CollectionTrail", thumb, null, false);
+            return thumb;
+        }
+
+        /// <summary>A category tray (CollectionsWeirdTray): two groups of two slots, paged by the arrows.</summary>
+        static GameObject Tray(string name)
+        {
+            GameObject tray = Build.Node(name, (Transform)null);
+            tray.AddComponent<CollectionsWeirdTray>().totalGroups = 2;
+            for (int group = 1; group <= 2; group++)
+            {
+                GameObject slots = Build.Node("Group" + group, tray);
+                slots.transform.localPosition = new Vector3((group - 1) * 2300, 0, 0);
+                for (int slot = 1; slot <= 2; slot++) Thumbnail("Slot" + slot, slots).transform.localPosition = new Vector3(slot * 500 - 750, 0, 0);
+            }
+            return tray;
+        }
+
+        /// <summary>
+        /// A placed item (Sticker, CollectionItem): its picture with the character's outfit layers, and its
+        /// tools: rotate and resize handles wired through EventTriggers, delete and dress-up.
+        /// </summary>
+        static GameObject Item()
+        {
+            GameObject item = Build.Node("CollectionItem", (Transform)null);
+            Sticker sticker = item.AddComponent<Sticker>();
+            item.AddComponent<CollectionItem>();
+            Image image = Build.Image("Image", item);
+            image.gameObject.AddComponent<BoxCollider2D>().enabled = false;
+            GameObject assets = Build.Node("Assets", image.gameObject);
+            foreach (string layer in new[] { "fairybackside", "body", "skirt", "top", "dress", "shoes", "hairband", "glass", "fairyfrontside", "stick" })
+                Build.Image(layer, assets);
+
+            GameObject tools = Build.Node("Resiziers", item, false);
+            sticker.resizeToolsRef = tools;
+            Image rotate = Build.Image("Rotate", tools);
+            rotate.transform.localPosition = new Vector3(200, 200, 0);
+            RotateImage rotator = rotate.gameObject.AddComponent<RotateImage>();
+            rotator.TargetImage = image;
+            rotator.accesoryPosition = (RectTransform)item.transform;
+            rotator.RotatePannel = rotate.rectTransform;
+            rotator.ArrowImage = rotate;
+            rotator.PivotPoint = (RectTransform)item.transform;
+            Trigger(rotate.gameObject, EventTriggerType.BeginDrag, rotator, "PointerDown");
+            Trigger(rotate.gameObject, EventTriggerType.Drag, rotator, "pointerDraging");
+            Trigger(rotate.gameObject, EventTriggerType.EndDrag, rotator, "pointerUp");
+
+            Image resize = Build.Image("Resize", tools);
+            resize.transform.localPosition = new Vector3(200, -200, 0);
+            ResizeImageScript resizer = resize.gameObject.AddComponent<ResizeImageScript>();
+            resizer.TargetImage = image;
+            resizer.ZoomPannel = resize.rectTransform;
+            resizer.arrowImage = resize;
+            foreach (string button in new[] { "Plus", "Minus" })
+            {
+                GameObject press = Build.Image(button, resize.gameObject).gameObject;
+                Trigger(press, EventTriggerType.PointerDown, resizer, button + "Clicked");
+                Trigger(press, EventTriggerType.PointerUp, resizer, "DisableThePlusMinusClick");
+            }
+            Build.Button("Delete", tools, sticker, "DeleteSticker").transform.localPosition = new Vector3(-200, 200, 0);
+            Build.Button("DRessup", tools, null, null, false).transform.localPosition = new Vector3(-200, -200, 0);
+            return item;
+        }
+
+        /// <summary>A pointer event of the object wired to target's method, as an EventTrigger set in the inspector.</summary>
+        static void Trigger(GameObject on, EventTriggerType type, Object target, string method)
+        {
+            EventTrigger trigger = on.GetComponent<EventTrigger>() ?? on.AddComponent<EventTrigger>();
+            EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddPersistentListener(target, method);
+            trigger.triggers.Add(entry);
+        }
+    }
+}
