@@ -16,18 +16,18 @@ namespace Tests
         static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
 
         /// <summary>A garden opened from the hub as the game does, its first-visit tutorial closed when asked.</summary>
-        static void Garden(ECHARACTER_TYPES character, bool closeTutorial = true, bool keepData = false)
+        internal static void Garden(ECHARACTER_TYPES character, bool closeTutorial = true, bool keepData = false, params string[] owned)
         {
-            Game.Hub(keepData);
+            Game.Hub(keepData, owned);
             SessionData.CURRENT_CHARACTER = character;
             MySceneManager.sharedInstance.LoadsceneAsync(ESCENES.COLLECTIONS);
             Game.Wait(1.5f);
             if (closeTutorial && Game.Exists("Canvas/MaskBg(Clone)")) Commands.Click("Canvas/MaskBg(Clone)");
         }
 
-        static GameObject[] Items() { return Game.Find(Placed).transform.Cast<Transform>().Select(t => t.gameObject).ToArray(); }
+        internal static GameObject[] Items() { return Game.Find(Placed).transform.Cast<Transform>().Select(t => t.gameObject).ToArray(); }
 
-        static string SavedGarden(string character) { return File.ReadAllText(Path.Combine(Game.Persistent, "Collections", character + "Collections.JSON")); }
+        internal static string SavedGarden(string character) { return File.ReadAllText(Path.Combine(Game.Persistent, "Collections", character + "Collections.JSON")); }
 
         static CollectibleData Collectible(string catalogue, string name)
         {

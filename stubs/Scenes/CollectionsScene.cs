@@ -28,6 +28,8 @@ namespace Scenes
             scroll.content = (RectTransform)bgContent.transform;
             scroll.vertical = false;
 
+            // The HUD comes before the dress-up panel, so that its Escape sees the panel still open.
+            HUDManager hud = HubScene.Hud(canvas);
             GameObject collections = Build.Node("Collections", canvas);
             collections.transform.localPosition = new Vector3(0, -600, 0);
             CollectionManager manager = collections.AddComponent<CollectionManager>();
@@ -48,7 +50,8 @@ namespace Scenes
 
             manager.characterButton = Build.Button("Button_Characters", canvas, manager, "OnClickCharacters").gameObject;
             manager.dressUpButton = Build.Button("Button_DressUp", canvas, manager, "OnClickDressUp").gameObject;
-            Set(manager, "dressUpPanel", Build.Node("DressUpPanel", canvas));
+            manager.collectionsButton = hud.transform.Find("Button_Collections").gameObject;
+            Set(manager, "dressUpPanel", DressUpPanel(canvas));
             Set(manager, "petsContent", Player.BuildAsset(() => Tray("PetsTray")));
             Set(manager, "plantsContent", Player.BuildAsset(() => Tray("PlantsTray")));
             Set(manager, "accessoriesContent", Player.BuildAsset(() => Tray("AccessoriesTray")));
@@ -58,8 +61,78 @@ namespace Scenes
             manager.handSwipe = Player.BuildAsset(() => Build.Image("HandSwipe", null).gameObject);
             manager.handCollection = Player.BuildAsset(() => Build.Image("HandCollection", null).gameObject);
             manager.handDressUp = Player.BuildAsset(() => Build.Image("HandDressUp", null).gameObject);
+        }
 
-            manager.collectionsButton = HubScene.Hud(canvas).transform.Find("Button_Collections").gameObject;
+        /// <summary>
+        /// The dress-up panel (CharacterDressUp): the five characters (child 2 is the one being dressed, the others
+        /// switch to themselves), the three packs' category buttons and trays, and its buttons.
+        /// </summary>
+        static GameObject DressUpPanel(GameObject canvas)
+        {
+            GameObject panel = Build.Node("DressUpPanel", canvas);
+            CharacterDressUp dressUp = panel.AddComponent<CharacterDressUp>();
+            GameObject characters = Build.Node("Characters", panel);
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject character = Build.Node((i + 1).ToString(), characters);
+                character.transform.localPosition = new Vector3(i * 300 - 600, 0, 0);
+                if (i == 2)
+                {
+                    Dressable(character);
+                    character.AddComponent<FashionManager>();
+                    continue;
+                }
+                Build.Image("Thumb", character);
+                character.AddComponent<Button>().onClick.AddPersistentListener(dressUp, "AskToSaveCurrentCharacter", i);
+            }
+            GameObject categories = Build.Node("Categories", panel);
+            foreach (string pack in new[] { "Costumes", "Sleepwear", "Sunnywear" })
+            {
+                GameObject button = Build.Button("Button_" + pack, categories, dressUp, pack == "Costumes" ? "OnClickCostumes" : pack == "Sleepwear" ? "OnClickSleepWear" : "OnClickSunnyWear").gameObject;
+                Build.Image("Image_Icon", button);
+                Build.Text("Text", button);
+            }
+            GameObject trayBg = Build.Image("TrayBg", panel).gameObject;
+            Build.Node("Scroll", trayBg).AddComponent<ScrollRect>().vertical = false;
+            Build.Node("Content", trayBg);
+            Build.Text("Text", Build.Image("Image_Header", trayBg).gameObject);
+            Build.Image("Image_Lock", trayBg);
+            Build.Button("Button_CloseTrayBG", panel, dressUp, "OnClickCloseTray");
+            Build.Button("Button_Yes", panel, dressUp, "OnClickYes");
+            Build.Button("Button_No", panel, dressUp, "OnClickNo");
+            Build.Button("Button_Reset", panel, dressUp, "OnClickReset");
+            Build.Button("Button_Store", panel, dressUp, "OnClickStore");
+            dressUp.panelCostumes = Player.BuildAsset(() => PackTray("CostumesTray"));
+            dressUp.panelpSleewear = Player.BuildAsset(() => PackTray("SleepwearTray"));
+            dressUp.panelSunnywear = Player.BuildAsset(() => PackTray("SunnywearTray"));
+            return panel;
+        }
+
+        /// <summary>A pack's tray: a slot for each of its four items (child 1 the picture, the glow and the tick of a worn item).</summary>
+        static GameObject PackTray(string name)
+        {
+            GameObject tray = Build.Node(name, (Transform)null);
+            for (int i = 1; i <= 4; i++)
+            {
+                GameObject slot = Build.Image("Slot" + i, tray).gameObject;
+                slot.transform.localPosition = new Vector3(i * 300 - 750, 0, 0);
+                Build.Image("Image", slot);
+                Build.Image("Image_Glow", slot, null, false);
+                Build.Image("Image_Checkmark", slot, null, false);
+            }
+            return tray;
+        }
+
+        /// <summary>A character's picture with the outfit layers that FashionManager dresses.</summary>
+        static Image Dressable(GameObject item)
+        {
+            item.AddComponent<CollectionItem>();
+            Image image = Build.Image("Image", item);
+            image.gameObject.AddComponent<BoxCollider2D>().enabled = false;
+            GameObject assets = Build.Node("Assets", image.gameObject);
+            foreach (string layer in new[] { "fairybackside", "body", "skirt", "top", "dress", "shoes", "hairband", "glass", "fairyfrontside", "stick" })
+                Build.Image(layer, assets);
+            return image;
         }
 
         /// <summary>An inspector value of a private [SerializeField] field.</summary>
@@ -103,12 +176,7 @@ namespace Scenes
         {
             GameObject item = Build.Node("CollectionItem", (Transform)null);
             Sticker sticker = item.AddComponent<Sticker>();
-            item.AddComponent<CollectionItem>();
-            Image image = Build.Image("Image", item);
-            image.gameObject.AddComponent<BoxCollider2D>().enabled = false;
-            GameObject assets = Build.Node("Assets", image.gameObject);
-            foreach (string layer in new[] { "fairybackside", "body", "skirt", "top", "dress", "shoes", "hairband", "glass", "fairyfrontside", "stick" })
-                Build.Image(layer, assets);
+            Image image = Dressable(item);
 
             GameObject tools = Build.Node("Resiziers", item, false);
             sticker.resizeToolsRef = tools;
