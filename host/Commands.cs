@@ -82,6 +82,21 @@ namespace Host
         }
 
         /// <summary>
+        /// Asks the raycast filters of every graphic under the pointer, in drawing order, as Unity's raycaster
+        /// does when the mouse button goes down or up (some filters note what lies under the finger).
+        /// </summary>
+        static void Raycast(PointerEventData data)
+        {
+            foreach (GameObject go in Player.AllObjects().ToArray())
+            {
+                Graphic graphic = go.GetComponent<Graphic>();
+                if (graphic != null && graphic.raycastTarget && graphic.isActiveAndEnabled
+                    && RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, data.position, data.pressEventCamera))
+                    Reached(go, data);
+            }
+        }
+
+        /// <summary>
         /// A tap: its interactable Button's onClick, else its pointer down, up and click handlers; then
         /// one frame, in which the mouse button went down and up at the object's position.
         /// </summary>
@@ -93,6 +108,7 @@ namespace Host
             PointerEventData data = Pointer(target);
             Input.PressMouse(0);
             Input.ReleaseMouse(0);
+            Raycast(data);
             if (!Reached(target, data)) { }
             else if (button != null && button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
             else
@@ -116,6 +132,8 @@ namespace Host
                 return;
             }
             data.pointerDrag = from;
+            Input.PressMouse(0);
+            Raycast(data);
             ExecuteEvents.Execute<IInitializePotentialDragHandler>(from, data, (h, d) => h.OnInitializePotentialDrag(d));
             ExecuteEvents.Execute<IBeginDragHandler>(from, data, (h, d) => h.OnBeginDrag(d));
             PointerEventData over = Pointer(to);
@@ -123,6 +141,8 @@ namespace Host
             data.pointerEnter = to;
             ExecuteEvents.Execute<IPointerEnterHandler>(to, data, (h, d) => h.OnPointerEnter(d));
             ExecuteEvents.Execute<IDragHandler>(from, data, (h, d) => h.OnDrag(d));
+            Input.ReleaseMouse(0);
+            Raycast(data);
             ExecuteEvents.Execute<IEndDragHandler>(from, data, (h, d) => h.OnEndDrag(d));
             ExecuteEvents.Execute<IPointerExitHandler>(to, data, (h, d) => h.OnPointerExit(d));
             Player.Step();

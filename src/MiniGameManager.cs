@@ -2,13 +2,18 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Root of the mini-game scene: keeps the current character's story progress, read from and saved to
+/// Root of the mini-game scene: runs the current character's mini-game (ashlynn's tea party or camille's
+/// hidden-object game) and keeps its story progress, read from and saved to
 /// MiniGame/CharactersMiniGameInfo.JSON through SessionData.CHARACTER_MINIGAME_INFO.
 /// </summary>
 public class MiniGameManager : MonoBehaviour
 {
 	void Awake ()
 	{
+		transform.FindChild ("ashlynn").gameObject.SetActive (SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.ASHLYNN);
+		transform.FindChild ("camille").gameObject.SetActive (SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE);
+		// Each visit takes the entry of the character that is playing, whatever an earlier visit left.
+		SessionData.CHARACTER_MINIGAME_INFO = null;
 		LoadMiniGameInfo ();
 	}
 

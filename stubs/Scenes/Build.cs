@@ -47,11 +47,11 @@ namespace Scenes
             return button;
         }
 
-        /// <summary>The root canvas, scaled so that its pixels fill the camera's view.</summary>
+        /// <summary>The root canvas, scaled so that its pixels fill the view of the scene's camera (built first).</summary>
         public static GameObject Canvas(string name = "Canvas")
         {
             GameObject canvas = Node(name, (Transform)null);
-            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<Canvas>().worldCamera = UnityEngine.Camera.main;
             float scale = 10f / Screen.height;
             canvas.transform.localScale = new Vector3(scale, scale, scale);
             ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);

@@ -26,6 +26,7 @@ namespace Scenes
             Player.RegisterScene(Hub, HubScene.Hub);
             Player.RegisterScene(Store, StoreScene.Store);
             Player.RegisterScene(Character, CollectionsScene.CharacterSection);
+            Player.RegisterScene(MiniGame, MiniGameScene.MiniGame);
 
             Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
             Player.RegisterPrefab("Prefabs/Common/ParentGate", Prefabs.ParentGate);
@@ -35,6 +36,11 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
             Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
             Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
+            for (int i = 0; i <= (int)TP_ITEM_TYPE.PLACE_SETTINGS; i++)
+            {
+                TP_ITEM_TYPE type = (TP_ITEM_TYPE)i;
+                Player.RegisterPrefab("Prefabs/MiniGames/ashlynn/Content_" + type.ToString().ToLower(), () => MiniGameScene.Tray(type));
+            }
         }
     }
 }

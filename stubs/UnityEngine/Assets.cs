@@ -34,7 +34,8 @@ namespace UnityEngine
             return data.Length > 0;
         }
 
-        public byte[] EncodeToPNG() { return data; }
+        /// <summary>The bytes it was given, else its pixels written as a PNG (8-bit RGBA).</summary>
+        public byte[] EncodeToPNG() { return data.Length > 0 ? data : Png.Encode(width, height, pixels); }
 
         public Color[] GetPixels() { return (Color[])(pixels ?? new Color[width * height]).Clone(); }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
@@ -50,10 +51,89 @@ namespace UnityEngine
         public void Apply() { }
     }
 
+    /// <summary>A plain PNG writer for EncodeToPNG.</summary>
+    static class Png
+    {
+        static readonly uint[] Table = CrcTable();
+
+        static uint[] CrcTable()
+        {
+            uint[] table = new uint[256];
+            for (uint n = 0; n < 256; n++)
+            {
+                uint c = n;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+                table[n] = c;
+            }
+            return table;
+        }
+
+        static void Chunk(System.IO.BinaryWriter w, string type, byte[] body)
+        {
+            byte[] head = System.Text.Encoding.ASCII.GetBytes(type);
+            w.Write(Big((uint)body.Length));
+            w.Write(head);
+            w.Write(body);
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in head) crc = Table[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            foreach (byte b in body) crc = Table[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            w.Write(Big(crc ^ 0xFFFFFFFFu));
+        }
+
+        static byte[] Big(uint v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+
+        internal static byte[] Encode(int width, int height, Color[] pixels)
+        {
+            System.IO.MemoryStream raw = new System.IO.MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    Color c = pixels == null ? Color.clear : pixels[y * width + x];
+                    raw.Write(new[] { (byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255), (byte)(c.a * 255) }, 0, 4);
+                }
+            }
+            System.IO.MemoryStream png = new System.IO.MemoryStream();
+            System.IO.BinaryWriter w = new System.IO.BinaryWriter(png);
+            w.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            byte[] header = new byte[13];
+            Big((uint)width).CopyTo(header, 0);
+            Big((uint)height).CopyTo(header, 4);
+            header[8] = 8;
+            header[9] = 6;
+            Chunk(w, "IHDR", header);
+            System.IO.MemoryStream packed = new System.IO.MemoryStream();
+            using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(packed, System.IO.Compression.CompressionLevel.Fastest, true))
+                raw.WriteTo(z);
+            Chunk(w, "IDAT", packed.ToArray());
+            Chunk(w, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+    }
+
     public class Sprite : Object
     {
+        /// <summary>The pixels of blank art: opaque, as a picture's inside is.</summary>
+        static readonly Texture2D Opaque = OpaqueTexture();
+
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
+
+        static Texture2D OpaqueTexture()
+        {
+            Texture2D texture = new Texture2D(100, 100);
+            Color[] pixels = new Color[100 * 100];
+            Array.Fill(pixels, Color.white);
+            texture.SetPixels(pixels);
+            return texture;
+        }
+
+        /// <summary>A blank placeholder for a sprite of the game's art.</summary>
+        internal static Sprite Blank(string name)
+        {
+            return new Sprite { texture = Opaque, rect = new Rect(0, 0, Opaque.width, Opaque.height), name = name };
+        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {

@@ -48,7 +48,10 @@ namespace UnityEngine
         internal void Complete() { isDone = true; }
     }
 
-    /// <summary>Reads file:// addresses for real; anything else fails, as this machine reaches no server.</summary>
+    /// <summary>
+    /// Reads file:// addresses for real (also "file:///" + an absolute path, as Unity does); anything else
+    /// fails, as this machine reaches no server.
+    /// </summary>
     public class WWW : CustomYieldInstruction
     {
         public byte[] bytes { get; private set; }
@@ -59,9 +62,8 @@ namespace UnityEngine
         {
             try
             {
-                Uri uri = new Uri(url);
-                if (!uri.IsFile) throw new IOException("Cannot connect to destination host");
-                bytes = File.ReadAllBytes(uri.LocalPath);
+                if (!url.StartsWith("file://")) throw new IOException("Cannot connect to destination host");
+                bytes = File.ReadAllBytes("/" + Uri.UnescapeDataString(url.Substring("file://".Length)).TrimStart('/'));
             }
             catch (Exception e)
             {
@@ -95,6 +97,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return Player.LoadPrefab(path);
             if (type == typeof(TextAsset)) return LoadText(path);
+            if (type == typeof(Sprite)) return Sprite.Blank(path.Substring(path.LastIndexOf('/') + 1));
             if (typeof(Object).IsAssignableFrom(type))
             {
                 Object art = (Object)Activator.CreateInstance(type, true);

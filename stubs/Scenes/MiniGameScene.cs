@@ -1,0 +1,199 @@
+// Stand-in for the Unity editor's scene files: placeholder of the MiniGame scene. The root Canvas holds
+// MiniGameManager, the two mini-games (ashlynn's tea party, camille's hidden-object game) and an acorn
+// counter; the tea party is laid out as TP_Manager.cs looks it up.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Scenes
+{
+    static class MiniGameScene
+    {
+        public static void MiniGame()
+        {
+            Build.Camera();
+            Build.Localization();
+
+            GameObject canvas = Build.Canvas();
+            canvas.AddComponent<MiniGameManager>();
+            TeaParty(Build.Node("ashlynn", canvas));
+            Build.Node("camille", canvas);
+            Counter(canvas);
+        }
+
+        /// <summary>An acorn counter (GameEconomyManager), whose clip ends in UpdateAcorns, so rewards are shown and saved.</summary>
+        internal static void Counter(GameObject parent)
+        {
+            GameObject acorns = Build.Node("Acorns", parent);
+            acorns.transform.localPosition = new Vector3(960, 680, 0);
+            Animator counter = acorns.AddComponent<Animator>();
+            counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));
+            counter.defaultClip = "Acorns";
+            Build.Text("Text1", acorns);
+            Build.Text("Text2", acorns);
+            acorns.AddComponent<GameEconomyManager>();
+        }
+
+        static void TeaParty(GameObject game)
+        {
+            TP_Manager manager = game.AddComponent<TP_Manager>();
+
+            // The story pages, one a stage (TP_Manager's stage numbers), and the last story's page.
+            GameObject story = Build.Node("Panel_Story", game);
+            for (int stage = 0; stage <= 7; stage++)
+            {
+                GameObject page = Build.Button("Story" + stage, story, manager, stage == 7 ? "OnClickLastStory" : "OnClickStory").gameObject;
+                Build.Text("Text", page, "Story page " + stage);
+                if (stage != 0) continue;
+                GameObject letter = Build.Node("Letter", Build.Node("Invite", page));
+                Build.Image("Image", Build.Node("Criteria", letter));
+                Build.Text("Text_Description1", letter);
+                Build.Node("Intro", page);
+            }
+
+            GameObject items = Build.Node("Panel_Items", game);
+            TeaPot(items, manager);
+            GameObject vase = Item("FlowerVase", items, manager);
+            vase.AddComponent<TP_PointerData>();
+            Build.Image("Color_Pattern", Build.Image("Mask", vase).gameObject).gameObject.AddComponent<TP_DraggableItem>().parentObject = vase;
+            Build.Image("Border", vase);
+            Build.Image("Shadow", vase);
+            Build.Image("Flowers", vase);
+            Item("PlaceSetting", items, manager);
+            GameObject cakeParent = Build.Image("ParentCake", items).gameObject;
+            cakeParent.AddComponent<Mask>();
+            GameObject cake = Item("CupCake", cakeParent, manager);
+            foreach (string layer in new[] { "Cake", "Frosting", "Liner", "Sprinkler" }) Build.Image(layer, cake);
+            Item("TeaPouringAnimationA", items, manager);
+            Item("TeaPouringAnimationB", items, manager).transform.localPosition = new Vector3(-66, -137, 0);
+
+            GameObject splash = Build.Image("Panel_Splash", game).gameObject;
+            Build.Text("Text", splash, "Tea Party");
+
+            GameObject custom = Build.Node("Panel_Customisation", game);
+            GameObject menu = Build.Node("Content", Build.Node("Scroll_MainMenu", custom));
+            string[] buttons = { "Image_Pot", "Image_Vase", "Image_Flower", "Image_Color", "Image_Pattern", "Image_Sticker", "Image_Cake", "Image_Frosting", "Image_Liner", "Image_Sprinkles" };
+            for (int i = 0; i < buttons.Length; i++)
+                Build.Image("Selected", Build.Button(buttons[i], menu, manager, "OnClickMenuItem", argument: i).gameObject, null, false);
+            GameObject trash = Build.Image("Image_Trash", custom).gameObject;
+            trash.transform.localPosition = new Vector3(-850, -500, 0);
+            trash.AddComponent<TP_PointerData>().isTrash = true;
+            Build.Button("Button_Left", custom, null, null);
+            Build.Button("Button_Right", custom, null, null);
+            Build.Node("Scroll_SubMenu", custom).transform.localPosition = new Vector3(0, -600, 0);
+            Build.Image("Image_Criteria", Build.Node("Image_Mask", Build.Image("Image_Bubble", Build.Node("Reminder", Build.Node("CustomArea", custom), false)).gameObject));
+
+            GameObject hud = Build.Node("Panel_HUD", game);
+            Build.Button("Image_Back", hud, manager, "OnClickBack");
+            Build.Button("Image_Home", hud, manager, "OnClickHome");
+            GameObject next = Build.Button("Image_Next", hud, manager, "OnClickApprove").gameObject;
+            next.AddComponent<Animator>().enabled = false;
+            Build.Button("Image_Camera", hud, manager, "OnClickCamera");
+            Build.Button("Image_Play", hud, manager, "OnClickSplash");
+            Build.Button("Image_Store", hud, manager, "OnClickSplash");
+
+            Build.Image("Image_ScreenShot", Build.Node("ScreenShot", Build.Node("Panel_Screenshot", game))).gameObject.AddComponent<AspectRatioFitter>();
+            GameObject pause = Build.Image("Panel_Menu", game).gameObject;
+            Build.Button("Button_Play", pause, manager, "MenuPlay");
+            Build.Button("Button_StoryMode", pause, manager, "OnClickStoryMode");
+            Build.Button("Button_Home", pause, manager, "OnClickHome");
+            Build.Button("Button_Video", pause, manager, "OnClickVideo");
+
+            GameObject characters = Build.Node("Characters", Build.Image("Image_MainBg", game).gameObject);
+            foreach (string friend in new[] { "Ashlynn", "Camille", "Kendall" })
+            {
+                GameObject character = Build.Image(friend, characters).gameObject;
+                character.AddComponent<Animator>();
+                Build.Image("StaticEye", character, null, false);
+                Build.Node("Cake", character);
+            }
+            Build.Image("Panel_Frame", game);
+
+            manager.maskprite = Resources.Load<Sprite>("Sprites/ashlynn/CircleMask");
+            manager.TP_GhostHand = Player.BuildAsset(() => Build.Component<AutoDestroy>("TP_GhostHand").gameObject);
+            manager.TP_GhostHandCake = Player.BuildAsset(() => Build.Component<AutoDestroy>("TP_GhostHandCake").gameObject);
+            typeof(TP_Manager).GetField("stickerPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(manager, Player.BuildAsset(Sticker));
+        }
+
+        /// <summary>A tappable item of the party: its picture, a Button calling OnClickItem, its animator and its glow.</summary>
+        static GameObject Item(string name, GameObject parent, TP_Manager manager)
+        {
+            GameObject item = Build.Button(name, parent, manager, "OnClickItem").gameObject;
+            item.AddComponent<Animator>();
+            Build.Image("Glow", item);
+            return item;
+        }
+
+        /// <summary>
+        /// The teapot: three colourable layers under its Mask (each picked by its RaycastMask and dragged to the
+        /// trash through its TP_DraggableItem, with a pattern child), its stickers, and the DragDrop that pours.
+        /// </summary>
+        static void TeaPot(GameObject items, TP_Manager manager)
+        {
+            GameObject pot = Item("TeaPot", items, manager);
+            pot.AddComponent<TP_PointerData>();
+            GameObject mask = Build.Image("Mask", pot).gameObject;
+            for (int i = 1; i <= 3; i++)
+            {
+                GameObject layer = Build.Image("Layer" + i, mask).gameObject;
+                layer.AddComponent<RaycastMask>();
+                TP_DraggableItem draggable = layer.AddComponent<TP_DraggableItem>();
+                draggable.parentObject = pot;
+                draggable.managerInstance = manager;
+                Build.Image("Pattern", layer, null, false);
+            }
+            Build.Image("Border", pot);
+            Build.Image("Shadow", pot);
+            Build.Node("Stickers", pot).AddComponent<StickersManager>();
+            DragDrop pour = pot.AddComponent<DragDrop>();
+            pour.Minigame = true;
+            pour.destination = new Vector3(-66, -137, 0);
+            pour.m_event = new UnityEngine.Events.UnityEvent();
+            pour.m_event.AddPersistentListener(manager, "OnClickItem");
+        }
+
+        /// <summary>The sticker prefab: the sticker's picture inside a mask of the teapot's shape, and its tools.</summary>
+        static GameObject Sticker()
+        {
+            GameObject root = Build.Node("Sticker", (Transform)null);
+            GameObject image = Build.Image("Image", Build.Image("Mask", root).gameObject).gameObject;
+            image.AddComponent<TP_DraggableItem>().itemType = TP_ITEM_TYPE.STICKERS;
+            GameObject tools = Build.Node("Resiziers", root, false);
+            Sticker sticker = image.AddComponent<Sticker>();
+            sticker.resizeToolsRef = tools;
+            Build.Button("Delete", tools, sticker, "DeleteSticker");
+            return root;
+        }
+
+        /// <summary>
+        /// Prefabs/MiniGames/ashlynn/Content_&lt;type&gt;: a tray (TrayScrollHandler) of four TP_ThumbItems numbered by
+        /// their place; a colour's thumb is its entry's second child and carries the colour.
+        /// </summary>
+        internal static GameObject Tray(TP_ITEM_TYPE type)
+        {
+            GameObject tray = Build.Node("Content_" + type.ToString().ToLower(), (Transform)null);
+            TrayScrollHandler scroller = tray.AddComponent<TrayScrollHandler>();
+            scroller.trayCapacity = 4;
+            scroller.scrollTime = 0.3f;
+            scroller.targetDistance = 250;
+            Color[] colours = { new Color(1, 0.5f, 0.5f, 1), new Color(0.5f, 0.5f, 1, 1), new Color(1, 1, 0.5f, 1), Color.white };
+            for (int i = 1; i <= 4; i++)
+            {
+                GameObject entry = Build.Node(i.ToString(), tray);
+                entry.transform.localPosition = new Vector3(i * 250 - 625, 0, 0);
+                GameObject thumb = entry;
+                if (type == TP_ITEM_TYPE.COLOR)
+                {
+                    Build.Image("Glow", Build.Node("Bg", entry), null, false);
+                    thumb = Build.Node("Thumb", entry);
+                }
+                Build.Image("Selected", thumb, null, false);
+                Image picture = Build.Image("Image", thumb, "Sprites/ashlynn/Thumbnails/" + i);
+                if (type == TP_ITEM_TYPE.COLOR) picture.color = colours[i - 1];
+                thumb.AddComponent<Button>();
+                thumb.AddComponent<TP_ThumbItem>();
+            }
+            return tray;
+        }
+    }
+}
