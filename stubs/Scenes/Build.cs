@@ -71,6 +71,18 @@ namespace Scenes
             return localization;
         }
 
+        /// <summary>An acorn counter (GameEconomyManager) at the top right, whose clip ends in UpdateAcorns, which shows and saves the balance.</summary>
+        public static void AcornCounter(GameObject acorns)
+        {
+            acorns.transform.localPosition = new Vector3(960, 680, 0);
+            Animator counter = acorns.AddComponent<Animator>();
+            counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));
+            counter.defaultClip = "Acorns";
+            Text("Text1", acorns);
+            Text("Text2", acorns);
+            acorns.AddComponent<GameEconomyManager>();
+        }
+
         public static T Component<T>(string name, GameObject parent = null) where T : Component
         {
             return Node(name, parent).AddComponent<T>();

@@ -131,15 +131,7 @@ namespace Scenes
             Build.Button("Button_Settings", hudObject, hud, "OnClickSettings").transform.localPosition = new Vector3(-900, 650, 0);
             Build.Button("Button_Store", hudObject, hud, "OnClickStore").transform.localPosition = new Vector3(-750, 650, 0);
 
-            GameObject acorns = Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject;
-            acorns.transform.localPosition = new Vector3(960, 680, 0);
-            // The counter's clip ends in UpdateAcorns, which shows and saves the balance.
-            Animator counter = acorns.AddComponent<Animator>();
-            counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));
-            counter.defaultClip = "Acorns";
-            Build.Text("Text1", acorns);
-            Build.Text("Text2", acorns);
-            acorns.AddComponent<GameEconomyManager>();
+            Build.AcornCounter(Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject);
             Build.Text("Text", Build.Node("AcornTutorial_Hub", hudObject, false), "hub_acorns_tip").gameObject.AddComponent<TextLocalizer>();
             Build.Node("AcornTutorial_Collection", hudObject, false);
 

@@ -17,20 +17,7 @@ namespace Scenes
             canvas.AddComponent<MiniGameManager>();
             TeaParty(Build.Node("ashlynn", canvas));
             Build.Node("camille", canvas);
-            Counter(canvas);
-        }
-
-        /// <summary>An acorn counter (GameEconomyManager), whose clip ends in UpdateAcorns, so rewards are shown and saved.</summary>
-        internal static void Counter(GameObject parent)
-        {
-            GameObject acorns = Build.Node("Acorns", parent);
-            acorns.transform.localPosition = new Vector3(960, 680, 0);
-            Animator counter = acorns.AddComponent<Animator>();
-            counter.AddClip("Acorns", 0.5f, new AnimationEvent("UpdateAcorns", 0.4f));
-            counter.defaultClip = "Acorns";
-            Build.Text("Text1", acorns);
-            Build.Text("Text2", acorns);
-            acorns.AddComponent<GameEconomyManager>();
+            Build.AcornCounter(Build.Node("Acorns", canvas));
         }
 
         static void TeaParty(GameObject game)
