@@ -136,7 +136,7 @@ namespace Scenes
         }
 
         /// <summary>An inspector value of a private [SerializeField] field.</summary>
-        static void Set(Object target, string field, object value)
+        internal static void Set(Object target, string field, object value)
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }

@@ -16,7 +16,7 @@ namespace Scenes
             GameObject canvas = Build.Canvas();
             canvas.AddComponent<MiniGameManager>();
             TeaParty(Build.Node("ashlynn", canvas));
-            Build.Node("camille", canvas);
+            HiddenObject(Build.Node("camille", canvas));
             Build.AcornCounter(Build.Node("Acorns", canvas));
         }
 
@@ -98,8 +98,99 @@ namespace Scenes
             manager.maskprite = Resources.Load<Sprite>("Sprites/ashlynn/CircleMask");
             manager.TP_GhostHand = Player.BuildAsset(() => Build.Component<AutoDestroy>("TP_GhostHand").gameObject);
             manager.TP_GhostHandCake = Player.BuildAsset(() => Build.Component<AutoDestroy>("TP_GhostHandCake").gameObject);
-            typeof(TP_Manager).GetField("stickerPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(manager, Player.BuildAsset(Sticker));
+            CollectionsScene.Set(manager, "stickerPrefab", Player.BuildAsset(Sticker));
+        }
+
+        /// <summary>
+        /// Camille's hidden-object game (HOG_Handler): the splash, the level map of six levels, the tiers, the pause
+        /// panel, the game panel the levels open in, and the HUD.
+        /// </summary>
+        static void HiddenObject(GameObject game)
+        {
+            HOG_Handler handler = game.AddComponent<HOG_Handler>();
+            Build.Image("BG", game);
+            GameObject content = Build.Node("Content", Build.Node("Panel_Level", game));
+            for (int i = 0; i < 3; i++) Build.Image("Path" + i, content);
+            GameObject map = Build.Image("Image", content).gameObject;
+            for (int level = 1; level <= 6; level++)
+            {
+                GameObject item = Build.Button("Level" + level, map, null, null).gameObject;
+                item.transform.localPosition = new Vector3(level * 300 - 1050, 0, 0);
+                HOG_Map_Item mapItem = item.AddComponent<HOG_Map_Item>();
+                item.GetComponent<Button>().onClick.AddPersistentListener(mapItem, "OnClickLevelMap");
+                Build.Text("Text", item);
+            }
+            Build.Node("Panel_Game", game);
+            GameObject pause = Build.Image("Panel_Pause", game).gameObject;
+            Build.Text("Items", pause);
+            Build.Button("MainMenu", pause, handler, "OnClickMainMenu");
+            Build.Button("Resume", pause, handler, "OnClickResume");
+            Build.Button("Home", pause, handler, "OnClickBackToMenu");
+            Build.Button("Restart", pause, handler, "OnClickRestart");
+            GameObject tiers = Build.Image("Panel_Challenge", game).gameObject;
+            string[] names = { "Easy", "Medium", "Hard" };
+            for (int tier = 0; tier < 3; tier++)
+                Build.Text("Text_" + names[tier], Build.Button(names[tier], tiers, handler, "OnClickChallaenge", argument: tier).gameObject, names[tier]);
+            Build.Image("Image_Bird", tiers);
+            Build.Button("Panel_Splash", game, handler, "OnClickSplash");
+            GameObject hud = Build.Node("HUD", game);
+            Build.Button("ReplayStory", hud, handler, "OnClickReplayStory");
+            Build.Button("Back", hud, handler, "OnClickBackToMenu");
+            Build.Button("Home_Button", hud, handler, "OnClickBackToMenu");
+            Build.Button("Button_Store", hud, handler, "OnClickSplash");
+            Build.Button("Button_Play", hud, handler, "OnClickSplash");
+            Build.Button("Button_Video", hud, handler, "OnClickVideo");
+
+            CollectionsScene.Set(handler, "gameTimer", Player.BuildAsset(() =>
+            {
+                GameObject timer = Build.Node("Timer", (Transform)null);
+                Build.Text("Text", timer).gameObject.AddComponent<TimerTools>();
+                return timer;
+            }));
+            CollectionsScene.Set(handler, "LevelPrefab", Player.BuildAsset(Level));
+        }
+
+        /// <summary>
+        /// The level prefab (HOG_Level_Info): the scrolling scene the hidden items are placed on, the tray of
+        /// items to find with its arrows, Pause, and the Hint with its count.
+        /// </summary>
+        static GameObject Level()
+        {
+            GameObject level = Build.Node("Level", (Transform)null);
+            HOG_Level_Info info = level.AddComponent<HOG_Level_Info>();
+            GameObject bgScroll = Build.Node("BgScroll", level);
+            Image bg = Build.Image("Bg", bgScroll);
+            ScrollRect scroll = bgScroll.AddComponent<ScrollRect>();
+            scroll.content = bg.rectTransform;
+            GameObject trayScroll = Build.Node("TrayScroll", level);
+            trayScroll.transform.localPosition = new Vector3(0, -650, 0);
+            TrayScrollHandler tray = Build.Component<TrayScrollHandler>("Content", trayScroll);
+            tray.LeftArrow = Build.Button("Button_Left", trayScroll, null, null);
+            tray.RightArrow = Build.Button("Button_Right", trayScroll, null, null);
+            tray.trayCapacity = 4;
+            tray.scrollTime = 0.3f;
+            tray.targetDistance = 200;
+            Build.Button("Pause", level, null, null);
+            Build.Text("Text", Build.Image("HintCount", Build.Button("Hint", level, null, null).gameObject).gameObject);
+            CollectionsScene.Set(info, "levelItemPrefab", Player.BuildAsset(() =>
+            {
+                GameObject item = Build.Button("HiddenItem", null, null, null).gameObject;
+                item.AddComponent<Mask>();
+                HOG_Object_Item found = item.AddComponent<HOG_Object_Item>();
+                item.GetComponent<Button>().onClick.AddPersistentListener(found, "OnClickItem");
+                Build.Image("Image", item);
+                return item;
+            }));
+            CollectionsScene.Set(info, "trayItemPrefab", Player.BuildAsset(() =>
+            {
+                GameObject item = Build.Node("TrayItem", (Transform)null);
+                Build.Image("Image", item);
+                Image tick = Build.Image("Tick", item);
+                tick.type = Image.Type.Filled;
+                tick.fillAmount = 0f;
+                return item;
+            }));
+            return level;
         }
 
         /// <summary>A tappable item of the party: its picture, a Button calling OnClickItem, its animator and its glow.</summary>

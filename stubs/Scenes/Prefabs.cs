@@ -87,6 +87,32 @@ namespace Scenes
             return root;
         }
 
+        /// <summary>
+        /// Prefabs/Story/StoryItem_New (StoryItem.cs): a story page, tapped to turn; its text, bubble, the level's
+        /// picture and glow, and the characters placed from the story's data.
+        /// </summary>
+        public static GameObject StoryItem()
+        {
+            GameObject root = Build.Button("StoryItem_New", null, null, null).gameObject;
+            StoryItem story = root.AddComponent<StoryItem>();
+            root.GetComponent<Button>().onClick.AddPersistentListener(story, "OnClickButton");
+            GameObject bg = Build.Image("Image_BG", root).gameObject;
+            Build.Image("Direction_Image", bg);
+            Build.Text("Text_Description", bg);
+            Build.Image("Image", Build.Image("Image_level", bg, null, false).gameObject, null, false);
+            Build.Image("Image_glow", bg, null, false);
+            Build.Image("Text_Image", bg);
+            Build.Node("Characters", root);
+            story.imagePrefab = Player.BuildAsset(() => Build.Image("Character", null).gameObject);
+            return root;
+        }
+
+        /// <summary>A short-lived effect, gone after its time (AutoDestroy).</summary>
+        public static GameObject Effect(string name)
+        {
+            return Build.Component<AutoDestroy>(name).gameObject;
+        }
+
         /// <summary>Prefabs/Tutorial/Overlay (GardenTutorial.cs, DirectionalTutorial.cs): the pointing hand and the tutorial's text.</summary>
         public static GameObject Overlay()
         {
@@ -96,11 +122,11 @@ namespace Scenes
             return root;
         }
 
-        /// <summary>Prefabs/Tutorial/MaskBg: the tutorial's screen-wide tap area (a root Button) and its two masks.</summary>
+        /// <summary>Prefabs/Tutorial/MaskBg: the tutorial's screen-wide tap area (a root Button that moves DirectionalTutorial on) and its two masks.</summary>
         public static GameObject MaskBg()
         {
             GameObject root = Build.Button("MaskBg", null, null, null).gameObject;
-            root.AddComponent<DirectionalTutorial>();
+            root.GetComponent<Button>().onClick.AddPersistentListener(root.AddComponent<DirectionalTutorial>(), "OnClickNext");
             Build.Image("Mask1", root);
             Build.Image("Mask2", root);
             return root;
@@ -115,7 +141,7 @@ namespace Scenes
             GameObject root = Build.Node("Popup_Tutorial", (Transform)null);
             HubTutorial tutorial = root.AddComponent<HubTutorial>();
             GameObject panel = Build.Node("PopUpPanel", root);
-            Build.Image("Character", panel);
+            Build.Image("Image", Build.Image("Character", panel).gameObject);
             Build.Text("Text", Build.Image("PopUp", panel).gameObject);
             Build.Button("Button_Close", panel, null, null);
             Build.Button("PopUp_Bios", root, null, null, false);

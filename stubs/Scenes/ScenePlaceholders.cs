@@ -36,6 +36,9 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
             Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
             Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
+            Player.RegisterPrefab("Prefabs/Story/StoryItem_New", Prefabs.StoryItem);
+            Player.RegisterPrefab("Prefabs/Effects/HOGItemFound", () => Prefabs.Effect("HOGItemFound"));
+            Player.RegisterPrefab("Prefabs/Effects/HOGTrayItemFound", () => Prefabs.Effect("HOGTrayItemFound"));
             for (int i = 0; i <= (int)TP_ITEM_TYPE.PLACE_SETTINGS; i++)
             {
                 TP_ITEM_TYPE type = (TP_ITEM_TYPE)i;

@@ -427,7 +427,18 @@ namespace UnityEngine
                 if (b.started && b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null);
         }
 
-        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, animators, LateUpdate, OnGUI, end of frame, Destroy, scene load.</summary>
+        /// <summary>Destroys what is due: after the frame's updates, before rendering and the end of the frame, as in Unity.</summary>
+        static void RunDestroys()
+        {
+            foreach (KeyValuePair<Object, float> d in destroys.ToArray())
+            {
+                if (Time.time < d.Value - 0.0001f) continue;
+                destroys.Remove(d);
+                if (!d.Key.destroyed) DestroyNow(d.Key);
+            }
+        }
+
+        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, animators, LateUpdate, Destroy, OnGUI, end of frame, scene load.</summary>
         public static void Step()
         {
             Time.Advance();
@@ -439,14 +450,10 @@ namespace UnityEngine
             foreach (Behaviour b in live.ToArray())
                 if (b.started && b.isActiveAndEnabled) b.Tick();
             Each("LateUpdate");
+            RunDestroys();
             Each("OnGUI");
             RunCoroutines(true);
-            foreach (KeyValuePair<Object, float> d in destroys.ToArray())
-            {
-                if (Time.time < d.Value - 0.0001f) continue;
-                destroys.Remove(d);
-                if (!d.Key.destroyed) DestroyNow(d.Key);
-            }
+            RunDestroys();
             live.RemoveAll(b => b.IsDead);
             if (pendingScene != null) LoadPendingScene();
             Input.EndFrame();
