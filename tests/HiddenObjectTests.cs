@@ -170,7 +170,7 @@ namespace Tests
             Assert.False(Game.Find(Hog + "Panel_Challenge/Hard").GetComponent<Button>().enabled);
             Commands.Click(Hog + "Panel_Challenge/Medium");
             Game.Wait(0.1f);
-            Assert.Equal("04 : 00", Text(GamePanel + "Timer(Clone)/Text").Substring(0, 2) == "04" ? "04 : 00" : Text(GamePanel + "Timer(Clone)/Text"));
+            Assert.Equal("04 : 00", Text(GamePanel + "Timer(Clone)/Text"));
             Game.Wait(241);
             Assert.Equal("Sorry! Time over. Please try again later.", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Ok");
