@@ -38,6 +38,11 @@ namespace Host
                     string[] typed = rest.Split(' ', 2);
                     Type(typed[0], typed.Length > 1 ? typed[1] : "");
                     break;
+                case "swipe":
+                    float[] points = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+                    if (points.Length != 4 || points.Any(float.IsNaN)) throw new ArgumentException("swipe X1 Y1 X2 Y2");
+                    Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
+                    break;
                 case "key": Key(rest); break;
                 case "wait":
                     float seconds;
@@ -153,6 +158,22 @@ namespace Host
             InputField field = Find(path).GetComponent<InputField>();
             if (field == null) throw new ArgumentException("no InputField at " + path);
             field.text = text;
+        }
+
+        /// <summary>A swipe across the screen: the mouse button goes down at FROM, moves over a few frames and is released at TO.</summary>
+        public static void Swipe(Vector2 from, Vector2 to)
+        {
+            Input.mousePosition = from;
+            Input.PressMouse(0);
+            Player.Step();
+            for (int i = 1; i <= 3; i++)
+            {
+                Input.mousePosition = Vector3.Lerp(from, to, i / 4f);
+                Player.Step();
+            }
+            Input.mousePosition = to;
+            Input.ReleaseMouse(0);
+            Player.Step();
         }
 
         /// <summary>A key pressed for one frame.</summary>

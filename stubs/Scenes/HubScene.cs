@@ -62,6 +62,7 @@ namespace Scenes
             Build.Node("AcornReference", canvas).transform.localPosition = new Vector3(-900, 700, 0);
 
             GameObject popUpCanvas = Build.Canvas("PopUpCanvas");
+            GardenScene.Garden(canvas, content, popUpCanvas);
             HUDManager hud = Hud(popUpCanvas);
             Build.Button("Button_AshlynnGlow", Child(content, 2), hud, "OnClickAshlynnGlow");
             Build.Button("Button_CamilleGlow", Child(content, 8), hud, "OnClickCamilleGlow");

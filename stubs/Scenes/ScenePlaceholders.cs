@@ -34,6 +34,8 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Common/RewardsPopup2", Prefabs.RewardsPopUp);
             Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
+            Player.RegisterPrefab("Prefabs/Effects/AcornsDrop5", () => Prefabs.AcornsDrop(5));
+            GardenScene.RegisterPrefabs();
             Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
             Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
             Player.RegisterPrefab("Prefabs/Story/StoryItem_New", Prefabs.StoryItem);

@@ -133,7 +133,9 @@ namespace UnityEngine
                 ok = true;
                 return copy;
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
+            // The game's [Serializable] classes, and the engine's own (an EventTrigger's entries), are copied;
+            // the engine's other references (an Animator's clips) are shared, as they do not change.
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate) && (!engine || IsEngineType(t)))
             {
                 object copy = Activator.CreateInstance(t, true);
                 foreach (FieldInfo f in Fields(t))
