@@ -70,12 +70,12 @@ namespace Tests
         [Fact]
         public void LocalizationTextGivesAKeysEnglishTextAndTheSignsTheirImages()
         {
+            // The game's constants are read once a scene's Localization has woken, as in the game.
+            Game.Hub();
             Assert.Equal("Tap the garden to find acorns.", LocalizationText.GetText("hub_acorns_tip"));
             Assert.Equal("TAP THE GARDEN TO FIND ACORNS.", LocalizationText.GetText("hub_acorns_tip", true));
             Assert.Equal("no_such_key", LocalizationText.GetText("no_such_key"));
             Assert.Equal("SignShed_en-us", LocalizationText.GetImageText("SignShed"));
-
-            Game.Hub();
             Assert.Equal("SignShed_en-us", Game.Find("Canvas/Layer2/Content/4/SignShed").GetComponent<Image>().sprite.name);
             Commands.Click("PopUpCanvas/HUD/Acorns");
             Assert.Equal("Tap the garden to find acorns.", Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
