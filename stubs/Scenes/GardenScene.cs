@@ -15,6 +15,7 @@ namespace Scenes
             GameObject part = content.transform.Find("9").gameObject;
             garden.GardenParentObject = Build.Node("Garden", part).transform;
             garden.gardenVine = Build.Image("Vine", part, null, false).gameObject;
+            Build.Button("Button_Close", garden.gardenVine, garden, "OnClickGardenClose");
             garden.seedBoard = Build.Image("SeedBoard", part).gameObject;
             Build.Image("sign", garden.seedBoard);
             garden.seedPacket = Build.Button("SeedPacket", part, garden, "OnTapGesture", false).gameObject;
