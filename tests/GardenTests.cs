@@ -129,6 +129,23 @@ namespace Tests
         }
 
         [Fact]
+        public void APestDraggedIntoTheBowlEndsItsStage()
+        {
+            Named("Ana");
+            Later(i =>
+            {
+                for (int s = 0; s < 5; s++) i.DailyActivities[s].activityCompleted = true;
+                i.latestActivity = 6;
+            });
+            Assert.Equal("Uh, oh! Time to move our snail friend.", Text("Canvas/TutorialInfo/aleart/info"));
+            Game.Wait(1.5f);
+            Commands.Drag(Part + "Garden/bug6", Part + "Bowl");
+            Game.Wait(1);
+            Assert.False(Game.Exists(Part + "Garden/bug6"));
+            Assert.Equal(7, Saved().latestActivity);
+        }
+
+        [Fact]
         public void TheLastStageHarvestsTheVegetableWithItsRewardAndTheNextOneFollows()
         {
             Named("Ana");
