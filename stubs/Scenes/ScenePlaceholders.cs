@@ -27,6 +27,7 @@ namespace Scenes
             Player.RegisterScene(Store, StoreScene.Store);
             Player.RegisterScene(Character, CollectionsScene.CharacterSection);
             Player.RegisterScene(MiniGame, MiniGameScene.MiniGame);
+            Player.RegisterScene(EditorScene.Name, EditorScene.LevelEditor);
 
             Player.RegisterPrefab("Prefabs/Common/PopUp", Prefabs.PopUp);
             Player.RegisterPrefab("Prefabs/Common/ParentGate", Prefabs.ParentGate);
@@ -36,6 +37,8 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop5", () => Prefabs.AcornsDrop(5));
             GardenScene.RegisterPrefabs();
+            Player.RegisterPrefab("HOG_Editor/Image", EditorScene.MenuImage);
+            Player.RegisterPrefab("HOG_Editor/HiddenItem", EditorScene.HiddenItem);
             Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
             Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
             Player.RegisterPrefab("Prefabs/Story/StoryItem_New", Prefabs.StoryItem);
