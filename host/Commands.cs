@@ -43,6 +43,13 @@ namespace Host
                     if (points.Length != 4 || points.Any(float.IsNaN)) throw new ArgumentException("swipe X1 Y1 X2 Y2");
                     Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
                     break;
+                case "hold":
+                    string[] held = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    float time;
+                    if (held.Length != 2 || !float.TryParse(held[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out time))
+                        throw new ArgumentException("hold PATH SECONDS");
+                    Hold(Find(held[0]), time);
+                    break;
                 case "key": Key(rest); break;
                 case "wait":
                     float seconds;
@@ -173,6 +180,20 @@ namespace Host
             }
             Input.mousePosition = to;
             Input.ReleaseMouse(0);
+            Player.Step();
+        }
+
+        /// <summary>A press on the object held for that much time: its pointer down handlers, the time, its pointer up handlers.</summary>
+        public static void Hold(GameObject target, float seconds)
+        {
+            PointerEventData data = Pointer(target);
+            Input.PressMouse(0);
+            Raycast(data);
+            if (Reached(target, data)) ExecuteEvents.Execute<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
+            Player.Run(seconds);
+            Input.mousePosition = data.position;
+            Input.ReleaseMouse(0);
+            ExecuteEvents.Execute<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
             Player.Step();
         }
 

@@ -14,6 +14,11 @@ public class ScrollbarSnap : MonoBehaviour
 	//Decrease this value to make the snap loose
 	private int 				snapValue = 10;
 
+	void Start()
+	{
+		Init();
+	}
+
 	public void Init()
 	{
 		// screenSize must be at least 2; with 5 screens the snap points are 0, 0.25, 0.5, 0.75, 1.

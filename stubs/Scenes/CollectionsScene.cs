@@ -19,14 +19,22 @@ namespace Scenes
             GameObject scrollObject = Build.Node("ScrollRect", canvas);
             GameObject bgContent = Build.Node("BgContent", scrollObject);
             ((RectTransform)bgContent.transform).sizeDelta = new Vector2(8192, 1536);
+            bgContent.transform.localPosition = new Vector3(-4096, 0, 0);
             bgContent.AddComponent<StickersManager>();
             GameObject bg = Build.Node("BG", bgContent);
             for (int i = 1; i <= 4; i++) Build.Image(i.ToString(), bg).transform.localPosition = new Vector3(i * 2048 - 5120, 0, 0);
             GameObject placed = Build.Image("CollectionContent", scrollObject).gameObject;
             ((RectTransform)placed.transform).sizeDelta = new Vector2(8192, 1536);
+            ((RectTransform)scrollObject.transform).sizeDelta = new Vector2(2048, 1536);
             ScrollRect scroll = scrollObject.AddComponent<ScrollRect>();
             scroll.content = (RectTransform)bgContent.transform;
             scroll.vertical = false;
+            scrollObject.AddComponent<ScrollRectCorrection>();
+            // The four background pages snap into place through the scroll's scrollbar.
+            ScrollbarSnap snap = scrollObject.AddComponent<ScrollbarSnap>();
+            snap.screenSize = 4;
+            snap.mainScrollbar = scroll.horizontalScrollbar = Build.Component<Scrollbar>("Scrollbar", scrollObject);
+            scroll.onValueChanged.AddPersistentListener(snap, "SnapTheItems");
 
             // The HUD comes before the dress-up panel, so that its Escape sees the panel still open.
             HUDManager hud = HubScene.Hud(canvas);
@@ -178,6 +186,8 @@ namespace Scenes
             Sticker sticker = item.AddComponent<Sticker>();
             Image image = Dressable(item);
 
+            // A long press opens the tools as a tap does, with their sound.
+            item.AddComponent<LongPressTrigger>().OnLongPress.AddPersistentListener(sticker, "EnableResizerTools", true);
             GameObject tools = Build.Node("Resiziers", item, false);
             sticker.resizeToolsRef = tools;
             Image rotate = Build.Image("Rotate", tools);

@@ -111,7 +111,7 @@ namespace Scenes
                 animator.enabled = true;
                 return hand;
             });
-            Player.RegisterPrefab(Path + "Effects/PlantGrow", () => Build.Image("PlantGrow", null).gameObject);
+            Player.RegisterPrefab(Path + "Effects/PlantGrow", () => Prefabs.Effect("PlantGrow"));
             Player.RegisterPrefab(Path + "Effects/Great Job", () => Prefabs.Effect("Great Job"));
             Player.RegisterPrefab("Prefabs/Common/RewardsPopup", () =>
             {

@@ -54,6 +54,7 @@ namespace Scenes
             MiniGameHotspot(content, 4, "HotspotShed", ECHARACTER_TYPES.KENDALL, shed.lockButton);
             MiniGameHotspot(content, 7, "HotspotHutch", ECHARACTER_TYPES.WILLA, hutch.lockButton);
             Hotspot(content, 5, "HotspotBios", "OnClickHotSpot").sceneToNavigate = ESCENES.BIOS;
+            Build.Image("Windmill", Child(content, 1)).gameObject.AddComponent<iTweenObjectAnimation>().iTweenAnimationType = EANIMATIONTYPE.CIRCLE;
             TapProp(content, 1, "Prop_Flowers");
             TapProp(content, 6, "Prop_Birdhouse");
 
@@ -69,6 +70,20 @@ namespace Scenes
             GameObject biosPanel = Build.Node("Panel_Bios", popUpCanvas, false);
             CharacterItems items = biosPanel.AddComponent<CharacterItems>();
             Build.Button("Button_Close", biosPanel, items, "OnClickClose");
+            // The row of characters: it recentres on a character and wraps round endlessly.
+            GameObject row = Build.Node("Characters", biosPanel);
+            ((RectTransform)row.transform).sizeDelta = new Vector2(1600, 800);
+            GameObject friends = Build.Node("Content", row);
+            foreach (string friend in new[] { "Ashlynn", "Camille", "Emerson", "Kendall", "Willa" })
+                ((RectTransform)Build.Image(friend, friends).transform).sizeDelta = new Vector2(400, 600);
+            friends.AddComponent<HorizontalInfiniteScroller>();
+            ScrollRect rowScroll = row.AddComponent<ScrollRect>();
+            rowScroll.content = (RectTransform)friends.transform;
+            rowScroll.vertical = false;
+            ScrollCentering centering = row.AddComponent<ScrollCentering>();
+            centering.speedToChangeAt = 100;
+            centering.timeToChange = 0.3f;
+            rowScroll.onValueChanged.AddPersistentListener(centering, "OnValueChanged");
         }
 
         /// <summary>The garden's parts side by side along the 6000-wide content.</summary>
@@ -138,6 +153,7 @@ namespace Scenes
 
             GameObject bg = Build.Image("Bg", Build.Node("Panel_Settings", hudObject, false)).gameObject;
             Label(bg, "Settings");
+            Build.Text("Text_Version", bg).gameObject.AddComponent<VersionIndicator>();
             Build.Button("Button_Back", bg, hud, "OnClickBackToSettings");
             Build.Button("Button_Close", bg, hud, "OnClickSettingsClose");
             GameObject menu = Build.Node("Menu_Settings", bg);

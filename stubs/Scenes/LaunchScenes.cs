@@ -44,6 +44,9 @@ namespace Scenes
             Build.Button("Image_Play", board, launcher, "LoadHUB");
             Build.Button("Image_Store", canvas, launcher, "OnClickStore");
             Build.Button("Button_Privacy", canvas, launcher, "OnClickPrivacyPolicy");
+            GameObject friends = Build.Node("Characters", canvas);
+            foreach (string friend in new[] { "Ashlynn", "Camille", "Emerson", "Kendall", "Willa" }) Build.Image(friend, friends);
+            friends.AddComponent<RandomCharacterWave>();
 
             GameObject privacy = Build.Node("PrivacyPolicy", canvas, false);
             Build.Text("Text", privacy, "Privacy Policy");

@@ -222,7 +222,9 @@ namespace Scenes
             }
             Build.Image("Border", pot);
             Build.Image("Shadow", pot);
-            Build.Node("Stickers", pot).AddComponent<StickersManager>();
+            GameObject stickers = Build.Node("Stickers", pot);
+            stickers.AddComponent<StickersManager>();
+            stickers.AddComponent<StickersMultiTouchCount>();
             DragDrop pour = pot.AddComponent<DragDrop>();
             pour.Minigame = true;
             pour.destination = new Vector3(-66, -137, 0);

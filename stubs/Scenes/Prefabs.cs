@@ -26,6 +26,7 @@ namespace Scenes
         {
             GameObject root = Build.Node("ParentGate", (Transform)null);
             ParentGate gate = root.AddComponent<ParentGate>();
+            root.AddComponent<iTweenObjectAnimation>().iTweenAnimationType = EANIMATIONTYPE.BOUNCE;
             GameObject bg = Build.Image("BG", Build.Node("PG", root)).gameObject;
             Build.Text("NumbersText", bg);
             Build.Text("Text", Build.Image("UserText", bg).gameObject);
@@ -140,6 +141,14 @@ namespace Scenes
         {
             GameObject root = Build.Node("Popup_Tutorial", (Transform)null);
             HubTutorial tutorial = root.AddComponent<HubTutorial>();
+            // The dimming overlay: its clip's event cuts the hole that shows what the tutorial points at.
+            GameObject overlay = Build.Node("Overlay", root);
+            SpriteMask mask = overlay.AddComponent<SpriteMask>();
+            mask.pixelPos = new Vector2(100, 100);
+            mask.radius = 30;
+            Animator reveal = overlay.AddComponent<Animator>();
+            reveal.AddClip("Reveal", 0.5f, new AnimationEvent("CreateMasks", 0.1f));
+            reveal.defaultClip = "Reveal";
             GameObject panel = Build.Node("PopUpPanel", root);
             Build.Image("Image", Build.Image("Character", panel).gameObject);
             Build.Text("Text", Build.Image("PopUp", panel).gameObject);

@@ -294,18 +294,34 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
         public Vector2 velocity;
-        /// <summary>Raised in the frame's late update when the content has moved (a drag, or its position set), as in Unity.</summary>
+        /// <summary>Raised in the frame's late update when the content has moved (a drag, its position set, or its scrollbar's value), as in Unity.</summary>
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        /// <summary>Shows the horizontal position, and moves the content when its value is set.</summary>
+        public Scrollbar horizontalScrollbar;
         Vector2 pointerStart, contentStart;
         [NonSerialized] Vector2 previous;
+        [NonSerialized] float barValue;
 
         public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } }
 
         internal override void Tick()
         {
-            if (content == null || (Vector3)content.anchoredPosition == previous) return;
-            previous = content.anchoredPosition;
-            onValueChanged.Invoke(normalizedPosition);
+            if (content == null) return;
+            if (horizontalScrollbar != null && horizontalScrollbar.value != barValue)
+            {
+                barValue = horizontalScrollbar.value;
+                horizontalNormalizedPosition = barValue;
+            }
+            if ((Vector3)content.anchoredPosition != previous)
+            {
+                previous = content.anchoredPosition;
+                if (horizontalScrollbar != null)
+                {
+                    horizontalScrollbar.value = horizontalNormalizedPosition;
+                    barValue = horizontalScrollbar.value;
+                }
+                onValueChanged.Invoke(normalizedPosition);
+            }
         }
 
         public float horizontalNormalizedPosition
@@ -363,7 +379,23 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public float value;
+        public class ScrollEvent : UnityEvent<float> { }
+
+        public ScrollEvent onValueChanged = new ScrollEvent();
+        [SerializeField] float m_Value;
+
+        /// <summary>Between 0 and 1; setting it raises onValueChanged, as in Unity, and its ScrollRect follows it.</summary>
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                value = Mathf.Clamp01(value);
+                if (m_Value == value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class Mask : UIBehaviour
