@@ -17,6 +17,9 @@ namespace Tests
     {
         public static readonly string Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
+        /// <summary>The internet check goes to a closed port of this machine, so no test reaches outside it (see Online).</summary>
+        static readonly System.Net.WebProxy Offline = new System.Net.WebProxy("http://127.0.0.1:9");
+
         /// <summary>
         /// A start of the game; permission is the device's answer (-1 granted, 0 not yet, 1 denied for good);
         /// owned names the products that billing reports owned.
@@ -32,6 +35,7 @@ namespace Tests
             NoodlePermissionGranter.NextAlwaysDeny = false;
             Prime31.GoogleIAB.ResetOwned();
             foreach (string sku in owned) Prime31.GoogleIAB.MarkOwned(sku);
+            System.Net.WebRequest.DefaultWebProxy = Offline;
             ResetStatics();
             Commands.Start(scene);
         }
