@@ -1,6 +1,5 @@
-// Stand-in for the Unity editor's scene and prefab files: placeholder of the hidden-object level editor
-// (a desktop tool scene outside the build list, started by name: LevelEditor) and its prefabs
-// HOG_Editor/Image and HOG_Editor/HiddenItem.
+// Stand-in for the Unity editor's scene files: placeholder of the hidden-object level editor (a desktop
+// tool scene outside the build list, started by name: LevelEditor). Its prefabs are in Prefabs.cs.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -74,22 +73,6 @@ namespace Scenes
             Toggle toggle = Build.Image(name, panel).gameObject.AddComponent<Toggle>();
             toggle.isOn = on;
             if (handler != null) toggle.onValueChanged.AddPersistentListener(editor, handler);
-        }
-
-        /// <summary>HOG_Editor/Image: a picture of the menu, tapped to place it in the scene.</summary>
-        public static GameObject MenuImage()
-        {
-            Button button = Build.Button("Image", null, null, null);
-            button.onClick.AddPersistentListener(button.gameObject.AddComponent<MyMenuItem>(), "OnClick");
-            return button.gameObject;
-        }
-
-        /// <summary>HOG_Editor/HiddenItem: a placed item, tapped to select it and dragged to move it.</summary>
-        public static GameObject HiddenItem()
-        {
-            Button button = Build.Button("HiddenItem", null, null, null);
-            button.onClick.AddPersistentListener(button.gameObject.AddComponent<DraggableItem>(), "OnClick");
-            return button.gameObject;
         }
     }
 }

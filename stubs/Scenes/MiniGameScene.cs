@@ -244,36 +244,5 @@ namespace Scenes
             Build.Button("Delete", tools, sticker, "DeleteSticker");
             return root;
         }
-
-        /// <summary>
-        /// Prefabs/MiniGames/ashlynn/Content_&lt;type&gt;: a tray (TrayScrollHandler) of four TP_ThumbItems numbered by
-        /// their place; a colour's thumb is its entry's second child and carries the colour.
-        /// </summary>
-        internal static GameObject Tray(TP_ITEM_TYPE type)
-        {
-            GameObject tray = Build.Node("Content_" + type.ToString().ToLower(), (Transform)null);
-            TrayScrollHandler scroller = tray.AddComponent<TrayScrollHandler>();
-            scroller.trayCapacity = 4;
-            scroller.scrollTime = 0.3f;
-            scroller.targetDistance = 250;
-            Color[] colours = { new Color(1, 0.5f, 0.5f, 1), new Color(0.5f, 0.5f, 1, 1), new Color(1, 1, 0.5f, 1), Color.white };
-            for (int i = 1; i <= 4; i++)
-            {
-                GameObject entry = Build.Node(i.ToString(), tray);
-                entry.transform.localPosition = new Vector3(i * 250 - 625, 0, 0);
-                GameObject thumb = entry;
-                if (type == TP_ITEM_TYPE.COLOR)
-                {
-                    Build.Image("Glow", Build.Node("Bg", entry), null, false);
-                    thumb = Build.Node("Thumb", entry);
-                }
-                Build.Image("Selected", thumb, null, false);
-                Image picture = Build.Image("Image", thumb, "Sprites/ashlynn/Thumbnails/" + i);
-                if (type == TP_ITEM_TYPE.COLOR) picture.color = colours[i - 1];
-                thumb.AddComponent<Button>();
-                thumb.AddComponent<TP_ThumbItem>();
-            }
-            return tray;
-        }
     }
 }

@@ -163,5 +163,111 @@ namespace Scenes
             }
             return root;
         }
+
+        /// <summary>A prefab of the daily garden: an Animator whose "play" clip ends in the given event, an "idle" clip, and its handler.</summary>
+        static GameObject Animated(string name, string playEnd)
+        {
+            GameObject root = Build.Image(name, null).gameObject;
+            Animator animator = root.AddComponent<Animator>();
+            animator.AddClip("play", 1f, playEnd == null ? new AnimationEvent[0] : new[] { new AnimationEvent(playEnd, 0.9f) });
+            animator.AddClip("idle", 1f);
+            animator.enabled = false;
+            root.AddComponent<DailyActivityAnimationHandler>();
+            return root;
+        }
+
+        /// <summary>Prefabs/DailyActivities/Activities/&lt;stage&gt;: the stage's activity (the sowing one shows the seed packet).</summary>
+        public static GameObject GardenActivity(int stage)
+        {
+            GameObject act = Animated(stage.ToString(), "OnActivityAnimationEnd");
+            if (stage == 2) Build.Image("Image", Build.Node("Seed_P", act));
+            return act;
+        }
+
+        /// <summary>Prefabs/DailyActivities/Result/&lt;vegetable&gt;/&lt;stage&gt;: the plant as the stage leaves it.</summary>
+        public static GameObject GardenResult(string vegetable, int stage) { return Animated(vegetable + stage, "OnResultAnimationEnd"); }
+
+        /// <summary>Prefabs/DailyActivities/Other/&lt;vegetable&gt;/14: the harvest.</summary>
+        public static GameObject Harvest() { return Animated("Harvest", null); }
+
+        /// <summary>Prefabs/DailyActivities/Other/7: the bunny, whose clip ends its stage.</summary>
+        public static GameObject Bunny() { return Animated("Bunny", "OnResultAnimationEnd"); }
+
+        /// <summary>Prefabs/DailyActivities/Other/5, 9, 11: a pest, dragged into the bowl to end its stage as its activity would.</summary>
+        public static GameObject Pest(int stage)
+        {
+            GameObject bug = Animated("Pest" + stage, null);
+            DragDrop drag = bug.AddComponent<DragDrop>();
+            drag.m_event = new UnityEngine.Events.UnityEvent();
+            drag.m_event.AddPersistentListener(bug.GetComponent<DailyActivityAnimationHandler>(), "OnActivityAnimationEnd");
+            return bug;
+        }
+
+        /// <summary>Prefabs/DailyActivities/SwipeTutorial: the swiping hand, gone when its clip ends.</summary>
+        public static GameObject SwipeTutorial()
+        {
+            GameObject hand = Animated("SwipeTutorial", null);
+            Animator animator = hand.GetComponent<Animator>();
+            animator.AddClip("swipe", 2f, new AnimationEvent("OnTutorialAnimationEnd", 1.9f));
+            animator.defaultClip = "swipe";
+            animator.enabled = true;
+            return hand;
+        }
+
+        /// <summary>Prefabs/Common/RewardsPopup (DailyActivityManager.cs): a day's reward, its day and its close button.</summary>
+        public static GameObject GardenRewardsPopUp()
+        {
+            GameObject popUp = Build.Image("RewardsPopup", null).gameObject;
+            Build.Button("close", popUp, null, null);
+            Build.Text("Acorns", popUp);
+            Build.Text("Text_day", Build.Image("Image_Calender", Build.Image("Image_Board", Build.Image("Trophy_Easy", Build.Image("BG", popUp).gameObject).gameObject).gameObject).gameObject);
+            return popUp;
+        }
+
+        /// <summary>
+        /// Prefabs/MiniGames/ashlynn/Content_&lt;type&gt;: a tray (TrayScrollHandler) of four TP_ThumbItems numbered by
+        /// their place; a colour's thumb is its entry's second child and carries the colour.
+        /// </summary>
+        public static GameObject TeaPartyTray(TP_ITEM_TYPE type)
+        {
+            GameObject tray = Build.Node("Content_" + type.ToString().ToLower(), (Transform)null);
+            TrayScrollHandler scroller = tray.AddComponent<TrayScrollHandler>();
+            scroller.trayCapacity = 4;
+            scroller.scrollTime = 0.3f;
+            scroller.targetDistance = 250;
+            Color[] colours = { new Color(1, 0.5f, 0.5f, 1), new Color(0.5f, 0.5f, 1, 1), new Color(1, 1, 0.5f, 1), Color.white };
+            for (int i = 1; i <= 4; i++)
+            {
+                GameObject entry = Build.Node(i.ToString(), tray);
+                entry.transform.localPosition = new Vector3(i * 250 - 625, 0, 0);
+                GameObject thumb = entry;
+                if (type == TP_ITEM_TYPE.COLOR)
+                {
+                    Build.Image("Glow", Build.Node("Bg", entry), null, false);
+                    thumb = Build.Node("Thumb", entry);
+                }
+                Build.Image("Selected", thumb, null, false);
+                Image picture = Build.Image("Image", thumb, "Sprites/ashlynn/Thumbnails/" + i);
+                if (type == TP_ITEM_TYPE.COLOR) picture.color = colours[i - 1];
+                thumb.AddComponent<Button>();
+                thumb.AddComponent<TP_ThumbItem>();
+            }
+            return tray;
+        }
+        /// <summary>HOG_Editor/Image: a picture of the menu, tapped to place it in the scene.</summary>
+        public static GameObject EditorImage()
+        {
+            Button button = Build.Button("Image", null, null, null);
+            button.onClick.AddPersistentListener(button.gameObject.AddComponent<MyMenuItem>(), "OnClick");
+            return button.gameObject;
+        }
+
+        /// <summary>HOG_Editor/HiddenItem: a placed item, tapped to select it and dragged to move it.</summary>
+        public static GameObject EditorHiddenItem()
+        {
+            Button button = Build.Button("HiddenItem", null, null, null);
+            button.onClick.AddPersistentListener(button.gameObject.AddComponent<DraggableItem>(), "OnClick");
+            return button.gameObject;
+        }
     }
 }

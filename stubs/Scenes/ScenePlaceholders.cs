@@ -36,18 +36,34 @@ namespace Scenes
             Player.RegisterPrefab("Prefabs/Tutorial/Popup_Tutorial", Prefabs.PopupTutorial);
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop3", () => Prefabs.AcornsDrop(3));
             Player.RegisterPrefab("Prefabs/Effects/AcornsDrop5", () => Prefabs.AcornsDrop(5));
-            GardenScene.RegisterPrefabs();
-            Player.RegisterPrefab("HOG_Editor/Image", EditorScene.MenuImage);
-            Player.RegisterPrefab("HOG_Editor/HiddenItem", EditorScene.HiddenItem);
+            Player.RegisterPrefab("HOG_Editor/Image", Prefabs.EditorImage);
+            Player.RegisterPrefab("HOG_Editor/HiddenItem", Prefabs.EditorHiddenItem);
             Player.RegisterPrefab("Prefabs/Tutorial/Overlay", Prefabs.Overlay);
             Player.RegisterPrefab("Prefabs/Tutorial/MaskBg", Prefabs.MaskBg);
             Player.RegisterPrefab("Prefabs/Story/StoryItem_New", Prefabs.StoryItem);
             Player.RegisterPrefab("Prefabs/Effects/HOGItemFound", () => Prefabs.Effect("HOGItemFound"));
             Player.RegisterPrefab("Prefabs/Effects/HOGTrayItemFound", () => Prefabs.Effect("HOGTrayItemFound"));
+
+            const string Garden = "Prefabs/DailyActivities/";
+            foreach (int stage in new[] { 1, 2, 3, 4, 5, 7, 9, 11, 13, 14 })
+                Player.RegisterPrefab(Garden + "Activities/" + stage, () => Prefabs.GardenActivity(stage));
+            foreach (string vegetable in new[] { "Carrot", "Tomato", "Pumpkin" })
+            {
+                foreach (int stage in new[] { 3, 5, 7, 9, 11, 13, 14 })
+                    Player.RegisterPrefab(Garden + "Result/" + vegetable + "/" + stage, () => Prefabs.GardenResult(vegetable, stage));
+                Player.RegisterPrefab(Garden + "Other/" + vegetable + "/14", Prefabs.Harvest);
+            }
+            foreach (int pest in new[] { 5, 9, 11 })
+                Player.RegisterPrefab(Garden + "Other/" + pest, () => Prefabs.Pest(pest));
+            Player.RegisterPrefab(Garden + "Other/7", Prefabs.Bunny);
+            Player.RegisterPrefab(Garden + "SwipeTutorial", Prefabs.SwipeTutorial);
+            Player.RegisterPrefab(Garden + "Effects/PlantGrow", () => Prefabs.Effect("PlantGrow"));
+            Player.RegisterPrefab(Garden + "Effects/Great Job", () => Prefabs.Effect("Great Job"));
+            Player.RegisterPrefab("Prefabs/Common/RewardsPopup", Prefabs.GardenRewardsPopUp);
             for (int i = 0; i <= (int)TP_ITEM_TYPE.PLACE_SETTINGS; i++)
             {
                 TP_ITEM_TYPE type = (TP_ITEM_TYPE)i;
-                Player.RegisterPrefab("Prefabs/MiniGames/ashlynn/Content_" + type.ToString().ToLower(), () => MiniGameScene.Tray(type));
+                Player.RegisterPrefab("Prefabs/MiniGames/ashlynn/Content_" + type.ToString().ToLower(), () => Prefabs.TeaPartyTray(type));
             }
         }
     }
