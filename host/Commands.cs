@@ -39,27 +39,32 @@ namespace Host
                     Type(typed[0], typed.Length > 1 ? typed[1] : "");
                     break;
                 case "swipe":
-                    float[] points = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+                    float[] points = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
                     if (points.Length != 4 || points.Any(float.IsNaN)) throw new ArgumentException("swipe X1 Y1 X2 Y2");
                     Swipe(new Vector2(points[0], points[1]), new Vector2(points[2], points[3]));
                     break;
                 case "hold":
                     string[] held = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                    float time;
-                    if (held.Length != 2 || !float.TryParse(held[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out time))
-                        throw new ArgumentException("hold PATH SECONDS");
+                    float time = held.Length == 2 ? Number(held[1]) : float.NaN;
+                    if (float.IsNaN(time)) throw new ArgumentException("hold PATH SECONDS");
                     Hold(Find(held[0]), time);
                     break;
                 case "key": Key(rest); break;
                 case "wait":
-                    float seconds;
-                    if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
-                        throw new ArgumentException("wait SECONDS");
+                    float seconds = Number(rest);
+                    if (float.IsNaN(seconds)) throw new ArgumentException("wait SECONDS");
                     Player.Run(seconds);
                     break;
                 case "show": Console.Write(Show(rest.Length == 0 ? null : rest)); break;
                 default: throw new ArgumentException("unknown command: " + parts[0]);
             }
+        }
+
+        /// <summary>A typed number, NaN when it is none.</summary>
+        static float Number(string text)
+        {
+            float value;
+            return float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : float.NaN;
         }
 
         /// <summary>The object at PATH: a root's name, then child names, joined with '/'.</summary>

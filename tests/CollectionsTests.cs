@@ -13,8 +13,6 @@ namespace Tests
     {
         const string Placed = "Canvas/ScrollRect/CollectionContent", Tray = "Canvas/Collections/Collections/", PopUp = "Canvas/Panel_PopUp/Bg/";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         /// <summary>A garden opened from the hub as the game does, its first-visit tutorial closed when asked.</summary>
         internal static void Garden(ECHARACTER_TYPES character, bool closeTutorial = true, bool keepData = false, params string[] owned)
         {
@@ -98,17 +96,17 @@ namespace Tests
             string slot = Tray + "PetsTray(Clone)/Group1/Slot2";
             Assert.True(Game.Active(slot + "/Lock"));
             Commands.Click(slot + "/Lock");
-            Assert.Equal("10 ?", Text(PopUp + "Acorns/Text_Acorns"));
+            Assert.Equal("10 ?", Game.Text(PopUp + "Acorns/Text_Acorns"));
             Commands.Click(PopUp + "Button_Yes");
             Game.Wait(1);
             Assert.False(Game.Active(slot + "/Lock"));
-            Assert.Equal("290", Text("Canvas/HUD/Acorns/Text1"));
+            Assert.Equal("290", Game.Text("Canvas/HUD/Acorns/Text1"));
             Assert.Equal(290, PlayerPrefs.GetInt("Acorns"));
             Assert.Equal((0, false), (Collectible("pets", "2").acornCost, Collectible("pets", "2").isLocked));
 
             GameEconomyManager.availableAcorns = 5;
             Commands.Click(Tray + "PetsTray(Clone)/Group2/Slot1/Lock");
-            Assert.Equal("You need", Text(PopUp + "Acorns/Text_Unlock"));
+            Assert.Equal("You need", Game.Text(PopUp + "Acorns/Text_Unlock"));
             Commands.Click(PopUp + "Button_Ok");
             Assert.True(Game.Active(Tray + "PetsTray(Clone)/Group2/Slot1/Lock"));
             Assert.Equal(10, Collectible("pets", "3").acornCost);
@@ -188,7 +186,7 @@ namespace Tests
         public void TheFirstVisitRunsTheGardenTutorialAndEachHintShowsOnce()
         {
             Garden(ECHARACTER_TYPES.CAMILLE, closeTutorial: false);
-            Assert.Equal("Camille loves hidden treasures! Tap her sign to play.", Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Camille loves hidden treasures! Tap her sign to play.", Game.Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
             Commands.Click("Canvas/MaskBg(Clone)");
             Game.Wait(0.1f);
             Assert.False(Game.Exists("Overlay(Clone)"));

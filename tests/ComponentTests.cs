@@ -10,7 +10,6 @@ namespace Tests
     /// <summary>The components the scenes carry: scrollers, tweens, the tutorial mask, long press, auto destroy, counters, labels.</summary>
     public class ComponentTests
     {
-        static bool HasRoot(string name) { return Player.Roots().Any(r => r.name == name); }
 
         [Fact]
         public void OnTheLaunchScreenOneCharacterWaves()
@@ -75,13 +74,13 @@ namespace Tests
 
             GameObject pet = CollectionsTests.Items()[1];
             Commands.Hold(pet, 0.3f);
-            Assert.False(HasRoot("Audio: CheckMark"));
+            Assert.False(Game.HasRoot("Audio: CheckMark"));
             ExecuteEvents.Execute<IPointerDownHandler>(pet, new PointerEventData(), (h, d) => h.OnPointerDown(d));
             ExecuteEvents.Execute<IBeginDragHandler>(pet, new PointerEventData(), (h, d) => h.OnBeginDrag(d));
             Game.Wait(0.6f);
-            Assert.False(HasRoot("Audio: CheckMark"));
+            Assert.False(Game.HasRoot("Audio: CheckMark"));
             Commands.Hold(pet, 0.6f);
-            Assert.True(HasRoot("Audio: CheckMark"));
+            Assert.True(Game.HasRoot("Audio: CheckMark"));
 
             Commands.Click("Canvas/HUD/Button_Collections");
             Game.Wait(0.5f);

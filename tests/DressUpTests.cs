@@ -12,8 +12,6 @@ namespace Tests
     {
         const string Panel = "Canvas/DressUpPanel/", Tray = Panel + "TrayBg/Scroll/CostumesTray(Clone)/", Costumes = "com.galvivan.welliewishers.fashion1";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static void DressUp(params string[] owned)
         {
             CollectionsTests.Garden(ECHARACTER_TYPES.ASHLYNN, owned: owned);
@@ -34,9 +32,9 @@ namespace Tests
         {
             DressUp();
             Assert.Equal("1", Game.Find(Panel + "Characters").transform.GetChild(2).name);
-            Assert.Equal(new[] { "Costumes", "Sleepwear", "Sunny Wear" }, new[] { "Costumes", "Sleepwear", "Sunnywear" }.Select(p => Text(Panel + "Categories/Button_" + p + "/Text")));
+            Assert.Equal(new[] { "Costumes", "Sleepwear", "Sunny Wear" }, new[] { "Costumes", "Sleepwear", "Sunnywear" }.Select(p => Game.Text(Panel + "Categories/Button_" + p + "/Text")));
             Commands.Click(Panel + "Categories/Button_Sleepwear");
-            Assert.Equal("Sleepwear", Text(Panel + "TrayBg/Image_Header/Text"));
+            Assert.Equal("Sleepwear", Game.Text(Panel + "TrayBg/Image_Header/Text"));
             Assert.Equal(4, Game.Find(Panel + "TrayBg/Scroll/SleepwearTray(Clone)").transform.childCount);
             Commands.Click(Panel + "Button_CloseTrayBG");
             Assert.False(Game.Active(Panel + "TrayBg"));
@@ -77,7 +75,7 @@ namespace Tests
             DressUp(Costumes);
             Costume(1);
             Commands.Click(Panel + "Characters/3");
-            Assert.Equal("Place your character in the garden before selecting a new friend.", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Place your character in the garden before selecting a new friend.", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Yes");
             Assert.Equal("3", Game.Find(Panel + "Characters").transform.GetChild(2).name);
             Assert.True(Layer("top").enabled);
@@ -126,7 +124,7 @@ namespace Tests
             DressUp();
             Costume(2);
             Assert.True(Game.Active(Panel + "TrayBg/Image_Lock"));
-            Assert.Equal("You need an Internet connection", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("You need an Internet connection", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Ok");
             using (new Online())
             {

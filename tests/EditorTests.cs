@@ -39,8 +39,6 @@ namespace Tests
             File.WriteAllBytes(Path.Combine(import, name + ".png"), texture.EncodeToPNG());
         }
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static InputField Input(string name) { return Game.Find("Canvas/Right_Panel/" + name).GetComponent<InputField>(); }
 
         static GameObject[] Placed() { return Game.Find("Canvas/Scene_BG").transform.Cast<Transform>().Select(t => t.gameObject).ToArray(); }
@@ -83,9 +81,9 @@ namespace Tests
             Place("apple.png");
             Place("pear.png");
             GameObject apple = Placed()[0], pear = Placed()[1];
-            Assert.Equal("pear.png", Text("Canvas/Right_Panel/Name/txt_Name"));
+            Assert.Equal("pear.png", Game.Text("Canvas/Right_Panel/Name/txt_Name"));
             Commands.Click(apple);
-            Assert.Equal("apple.png", Text("Canvas/Right_Panel/Name/txt_Name"));
+            Assert.Equal("apple.png", Game.Text("Canvas/Right_Panel/Name/txt_Name"));
             Input("Location/LocInputX").text = "120";
             Input("Location/LocInputY").text = "-40";
             Input("Rotation/RotInputZ").text = "30";
@@ -94,17 +92,17 @@ namespace Tests
             Assert.Equal(30f, apple.transform.localEulerAngles.z, 2);
             Assert.Equal(2f, apple.transform.localScale.x);
             Commands.Click("Canvas/Right_Panel/Interactable");
-            Assert.Equal("1", Text("Canvas/Top_Panel/InteractableCount/Text"));
+            Assert.Equal("1", Game.Text("Canvas/Top_Panel/InteractableCount/Text"));
             Commands.Click("Canvas/Right_Panel/Button_BringToFront");
             Assert.Equal(apple, Placed().Last());
 
             Commands.Drag(pear, Game.Find("Canvas/Right_Panel/Button_Delete"));
-            Assert.Equal("pear.png", Text("Canvas/Right_Panel/Name/txt_Name"));
+            Assert.Equal("pear.png", Game.Text("Canvas/Right_Panel/Name/txt_Name"));
             Assert.NotEqual("0", Input("Location/LocInputX").text);
             Commands.Click("Canvas/Right_Panel/Button_Delete");
             Game.Wait(0.1f);
             Assert.Single(Placed());
-            Assert.Equal("apple.png", Text("Canvas/Right_Panel/Name/txt_Name"));
+            Assert.Equal("apple.png", Game.Text("Canvas/Right_Panel/Name/txt_Name"));
         }
 
         [Fact]
@@ -139,7 +137,7 @@ namespace Tests
             Import();
             Assert.Equal(new[] { "pear.png", "apple.png" }, Placed().Select(p => p.GetComponent<Image>().sprite.name));
             Assert.Equal(new Vector2(50, 60), (Vector2)((RectTransform)Placed()[0].transform).anchoredPosition);
-            Assert.Equal(("apple.png", "8"), (Text("Canvas/Right_Panel/Name/txt_Name"), Text("Canvas/Right_Panel/ID/txt_Id")));
+            Assert.Equal(("apple.png", "8"), (Game.Text("Canvas/Right_Panel/Name/txt_Name"), Game.Text("Canvas/Right_Panel/ID/txt_Id")));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -86,6 +87,11 @@ namespace Tests
         public static GameObject Find(string path) { return Commands.Find(path); }
 
         public static bool Active(string path) { return Commands.Find(path).activeInHierarchy; }
+
+        /// <summary>The text of the Text at PATH.</summary>
+        public static string Text(string path) { return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+        public static bool HasRoot(string name) { return Player.Roots().Any(r => r.name == name); }
     }
 }
 

@@ -12,8 +12,6 @@ namespace Tests
         const string Part = "Canvas/Layer2/Content/9/", Names = "Canvas/GardenTutorial/NamePanel/";
         static readonly string Activities = Path.Combine("DailyActivities", "DailyActivities.JSON");
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static ActivityInfo Saved() { return JsonUtility.FromJson<ActivityInfo>(File.ReadAllText(Path.Combine(Game.Persistent, Activities))); }
 
         static void Swipe() { Commands.Swipe(new Vector2(1200, 800), new Vector2(700, 800)); }
@@ -56,7 +54,7 @@ namespace Tests
         public void TheFirstVisitAsksAGardenNameIgnoresAnEmptyOneAndTheEditButtonRenames()
         {
             Game.Hub();
-            Assert.Equal("My", Text(Part + "GardenBoard/Text_Name"));
+            Assert.Equal("My", Game.Text(Part + "GardenBoard/Text_Name"));
             Commands.Click(Part + "GardenBoard");
             Game.Wait(1.5f);
             Assert.True(Game.Active("Canvas/GardenTutorial/Big"));
@@ -69,21 +67,21 @@ namespace Tests
             Game.Wait(3);
             Assert.True(DailyActivityManager.isGardenOpen);
             Commands.Click(Part + "Vine/Button_Close");
-            Assert.Equal("Ana's", Text(Part + "GardenBoard/Text_Name"));
+            Assert.Equal("Ana's", Game.Text(Part + "GardenBoard/Text_Name"));
             Assert.True(Game.Active("PopUpCanvas/HUD"));
 
             Commands.Click(Part + "GardenBoard/Button_Edit");
             Assert.Equal("Ana", Game.Find(Names + "InputField_Name").GetComponent<InputField>().text);
             Commands.Type(Names + "InputField_Name", "Bea");
             Commands.Click(Names + "Button_OK");
-            Assert.Equal("Bea's", Text(Part + "GardenBoard/Text_Name"));
+            Assert.Equal("Bea's", Game.Text(Part + "GardenBoard/Text_Name"));
         }
 
         [Fact]
         public void EachStagePlaysItsActivityAndResultAndIsSavedAndTheTipCloses()
         {
             Named("Ana");
-            Assert.Equal("Let's get growing", Text("Canvas/TutorialInfo/aleart/info"));
+            Assert.Equal("Let's get growing", Game.Text("Canvas/TutorialInfo/aleart/info"));
             Swipe();
             Assert.False(Game.Active("Canvas/TutorialInfo"));
             Assert.True(Game.Exists(Part + "Garden/act1"));
@@ -109,7 +107,7 @@ namespace Tests
             Assert.Equal(4, info.latestActivity);
             double now = Utility.sharedInstance.GetTimeStampFromDate(System.DateTime.UtcNow);
             Assert.InRange(info.nextTimeStamp - now, 23 * 3600, 24 * 3600);
-            Assert.Equal("1", Text("PopUpCanvas/reward/BG/Trophy_Easy/Image_Board/Image_Calender/Text_day"));
+            Assert.Equal("1", Game.Text("PopUpCanvas/reward/BG/Trophy_Easy/Image_Board/Image_Calender/Text_day"));
             Commands.Click("PopUpCanvas/reward/close");
             Assert.True(Game.Exists("Canvas/LayerAcorns/Content/6/AcornsDrop5(Clone)"));
             Game.Wait(1.2f);
@@ -117,7 +115,7 @@ namespace Tests
             Game.Wait(1);
             Assert.Equal(301, GameEconomyManager.availableAcorns);
             Commands.Click(Part + "GardenBoard");
-            Assert.Equal("Come back tomorrow for more!", Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Come back tomorrow for more!", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
 
             Later(i => i.nextTimeStamp = now - 1);
             Assert.True(Game.Exists(Part + "Garden/Dirt"));
@@ -137,7 +135,7 @@ namespace Tests
                 for (int s = 0; s < 5; s++) i.DailyActivities[s].activityCompleted = true;
                 i.latestActivity = 6;
             });
-            Assert.Equal("Uh, oh! Time to move our snail friend.", Text("Canvas/TutorialInfo/aleart/info"));
+            Assert.Equal("Uh, oh! Time to move our snail friend.", Game.Text("Canvas/TutorialInfo/aleart/info"));
             Game.Wait(1.5f);
             Commands.Drag(Part + "Garden/bug6", Part + "Bowl");
             Game.Wait(1);
@@ -158,7 +156,7 @@ namespace Tests
             Game.Wait(5);
             Assert.Contains("{\"vegetableName\":\"Carrot\",\"isCompleted\":true}", File.ReadAllText(Path.Combine(Game.Persistent, "DailyActivities", "Vegetable.JSON")));
             Assert.True(Game.Exists(Part + "Garden/Great Job(Clone)"));
-            Assert.Equal("7", Text("PopUpCanvas/reward/BG/Trophy_Easy/Image_Board/Image_Calender/Text_day"));
+            Assert.Equal("7", Game.Text("PopUpCanvas/reward/BG/Trophy_Easy/Image_Board/Image_Calender/Text_day"));
             Commands.Click("PopUpCanvas/reward/close");
             Assert.Equal("Tomato", Game.Find(Part + "SeedPacket/Image_Seed/sign").GetComponent<Image>().sprite.name);
             Assert.Equal(1, Saved().latestActivity);
@@ -173,11 +171,11 @@ namespace Tests
             Commands.Click("PopUpCanvas/HUD/Button_Settings");
             Commands.Click("PopUpCanvas/HUD/Panel_Settings/Bg/Menu_Settings/Button_Settings");
             Commands.Click("PopUpCanvas/HUD/Panel_Settings/Bg/SubMenu_Settings/Button_ResetGame");
-            Assert.Equal("Are you sure you want to reset the game?", Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Are you sure you want to reset the game?", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("PopUpCanvas/Panel_PopUp/Bg/Button_Yes");
             Game.Wait(1.5f);
             Assert.False(PlayerPrefs.HasKey("GardenName"));
-            Assert.Equal("My", Text(Part + "GardenBoard/Text_Name"));
+            Assert.Equal("My", Game.Text(Part + "GardenBoard/Text_Name"));
             Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, Activities)), File.ReadAllText(Path.Combine(Game.Persistent, Activities)));
             Assert.Equal(0, Game.Find(Part + "Garden").transform.childCount);
         }

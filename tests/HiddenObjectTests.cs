@@ -12,8 +12,6 @@ namespace Tests
     {
         const string Game1 = "com.galvivan.welliewishers.game1", Hog = "Canvas/camille/", GamePanel = Hog + "Panel_Game/", Story = GamePanel + "StoryItem_New(Clone)";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static string Saved(string file) { return File.ReadAllText(Path.Combine(Game.Persistent, file)); }
 
         /// <summary>The game opened from its hub hotspot, bought unless asked otherwise.</summary>
@@ -83,8 +81,8 @@ namespace Tests
             Open();
             Commands.Click(Hog + "HUD/Button_Play");
             Assert.True(Game.Active(Hog + "Panel_Level"));
-            Assert.Equal("Level1", Text(Hog + "Panel_Level/Content/Image/1/Text"));
-            Assert.Equal("Story page of level 1.", Text(Story + "/Image_BG/Text_Description"));
+            Assert.Equal("Level1", Game.Text(Hog + "Panel_Level/Content/Image/1/Text"));
+            Assert.Equal("Story page of level 1.", Game.Text(Story + "/Image_BG/Text_Description"));
         }
 
         [Fact]
@@ -93,7 +91,7 @@ namespace Tests
             Open();
             Commands.Click(Hog + "HUD/Button_Play");
             Commands.Click(Story);
-            Assert.Equal("Story page of level 1, part 2.", Text(Story + "/Image_BG/Text_Description"));
+            Assert.Equal("Story page of level 1, part 2.", Game.Text(Story + "/Image_BG/Text_Description"));
             ReadStory();
             Assert.True(Game.Exists(GamePanel + "Level1"));
             FirstLevel();
@@ -107,16 +105,16 @@ namespace Tests
             Game.Wait(1.5f);
             Commands.Click(Story);
             Assert.Contains("\"StoryCompleted\":true", Saved("MiniGame/CharactersMiniGameInfo.JSON"));
-            Assert.Equal("50", Text("Canvas/Panel_PopUp/Acorns"));
+            Assert.Equal("50", Game.Text("Canvas/Panel_PopUp/Acorns"));
             Commands.Click("Canvas/Panel_PopUp/BG/Button_Map");
             Game.Wait(1.5f);
-            Assert.Equal("Ready to play again? ", Text("Canvas/Popup_Tutorial(Clone)/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Ready to play again? ", Game.Text("Canvas/Popup_Tutorial(Clone)/PopUpPanel/PopUp/Text"));
             for (int i = 0; i < 3; i++) Commands.Click("Canvas/Popup_Tutorial(Clone)/PopUpPanel/Button_Close");
             Assert.Equal(1, PlayerPrefs.GetInt("storyTotorialKey"));
             Assert.Equal(350, GameEconomyManager.availableAcorns);
 
             Commands.Click(Hog + "HUD/ReplayStory");
-            Assert.Equal("Story page of level 1.", Text(Story + "/Image_BG/Text_Description"));
+            Assert.Equal("Story page of level 1.", Game.Text(Story + "/Image_BG/Text_Description"));
             Assert.Contains("\"StoryCompleted\":false", Saved("MiniGame/CharactersMiniGameInfo.JSON"));
         }
 
@@ -133,14 +131,14 @@ namespace Tests
             Game.Wait(0.8f);
             Assert.Equal(new[] { "1", "3" }, Tray(1).Cast<Transform>().Select(t => t.name));
             FindAll(1);
-            Assert.Equal("10", Text("Canvas/Panel_PopUp/Acorns"));
+            Assert.Equal("10", Game.Text("Canvas/Panel_PopUp/Acorns"));
             Commands.Click("Canvas/Panel_PopUp/BG/Button_Map");
 
             Commands.Click(Hog + "Panel_Level/Content/Image/1");
             Game.Wait(1.5f);
             Commands.Click(Hog + "Panel_Challenge/Medium");
             Game.Wait(0.1f);
-            Assert.Equal("5", Text(GamePanel + "Level1/Hint/HintCount/Text"));
+            Assert.Equal("5", Game.Text(GamePanel + "Level1/Hint/HintCount/Text"));
             for (int i = 0; i < 5; i++)
             {
                 Commands.Click(GamePanel + "Level1/Hint");
@@ -170,9 +168,9 @@ namespace Tests
             Assert.False(Game.Find(Hog + "Panel_Challenge/Hard").GetComponent<Button>().enabled);
             Commands.Click(Hog + "Panel_Challenge/Medium");
             Game.Wait(0.1f);
-            Assert.Equal("04 : 00", Text(GamePanel + "Timer(Clone)/Text"));
+            Assert.Equal("04 : 00", Game.Text(GamePanel + "Timer(Clone)/Text"));
             Game.Wait(241);
-            Assert.Equal("Sorry! Time over. Please try again later.", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Sorry! Time over. Please try again later.", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Ok");
             Assert.True(Game.Active(Hog + "Panel_Level"));
         }
@@ -190,13 +188,13 @@ namespace Tests
             Game.Wait(0.8f);
             Commands.Key("Escape");
             Assert.True(Game.Active(Hog + "Panel_Pause"));
-            Assert.Equal("2 Items need to collect", Text(Hog + "Panel_Pause/Items"));
+            Assert.Equal("2 Items need to collect", Game.Text(Hog + "Panel_Pause/Items"));
             Commands.Click(Hog + "Panel_Pause/Resume");
             Assert.True(Game.Active(GamePanel + "Level3"));
 
             Commands.Click(GamePanel + "Level3/Pause");
             Commands.Click(Hog + "Panel_Pause/Restart");
-            Assert.Equal("Are you sure you want to lose your progress and restart the level?", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Are you sure you want to lose your progress and restart the level?", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Yes");
             Game.Wait(0.1f);
             Assert.Equal(3, Tray(3).childCount);
@@ -207,7 +205,7 @@ namespace Tests
             Assert.True(Game.Active(Hog + "Panel_Level"));
             Assert.False(Game.Exists(GamePanel + "Level3"));
             Commands.Key("Escape");
-            Assert.Equal("Do you want to go back to garden home?", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Do you want to go back to garden home?", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Yes");
             Game.Wait(1);
             Assert.Equal("Hub", Player.ActiveScene);
@@ -219,12 +217,12 @@ namespace Tests
             Open();
             Commands.Click(Hog + "HUD/Button_Play");
             ReadStory();
-            Assert.Equal("Ready to play?", Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Ready to play?", Game.Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
             Commands.Click(GamePanel + "MaskBg(Clone)");
-            Assert.Equal("Find the hidden objects.", Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Find the hidden objects.", Game.Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
             Commands.Click(GamePanel + "Level1/BgScroll/Bg/1");
             Game.Wait(0.8f);
-            Assert.Equal("Tap on the hint button if you need help!", Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Tap on the hint button if you need help!", Game.Text("Overlay(Clone)/PopUpPanel/PopUp/Text"));
             Commands.Click(GamePanel + "Level1/Hint");
             Game.Wait(8);
             Assert.Equal(1, PlayerPrefs.GetInt("hogTutorialKey"));

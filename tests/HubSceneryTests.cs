@@ -12,8 +12,6 @@ namespace Tests
     {
         const string Content = "Canvas/Layer2/Content", PopUp = "PopUpCanvas/Panel_PopUp/Bg/", Tutorial = "PopUpCanvas/Popup_Tutorial(Clone)";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static float X(string path) { return Game.Find(path).transform.localPosition.x; }
 
         [Fact]
@@ -53,11 +51,11 @@ namespace Tests
 
             Game.Hub();
             Commands.Click(Content + "/3/HotspotStageGarden");
-            Assert.Equal("Unlock for", Text(PopUp + "Acorns/Text_Unlock"));
-            Assert.Equal("100?", Text(PopUp + "Acorns/Text_Acorns"));
+            Assert.Equal("Unlock for", Game.Text(PopUp + "Acorns/Text_Unlock"));
+            Assert.Equal("100?", Game.Text(PopUp + "Acorns/Text_Acorns"));
             Commands.Click(PopUp + "Button_Yes");
             Game.Wait(1);
-            Assert.Equal("200", Text("PopUpCanvas/HUD/Acorns/Text1"));
+            Assert.Equal("200", Game.Text("PopUpCanvas/HUD/Acorns/Text1"));
             Assert.Equal(1, PlayerPrefs.GetInt("Garden_Emerson"));
             Assert.False(Game.Active(Content + "/3/HotspotStageGarden/Button_Lock"));
             Assert.True(Game.Active(Content + "/3/SignStage/hub_sign_glow_board"));
@@ -70,10 +68,10 @@ namespace Tests
             Commands.Click(PopUp + "Button_Yes");
             Game.Wait(1);
             Commands.Click(Content + "/4/HotspotShedGarden");
-            Assert.Equal("You need", Text(PopUp + "Acorns/Text_Unlock"));
+            Assert.Equal("You need", Game.Text(PopUp + "Acorns/Text_Unlock"));
             Assert.False(Game.Active(PopUp + "Button_Yes"));
             Commands.Click(PopUp + "Button_Ok");
-            Assert.Equal("0", Text("PopUpCanvas/HUD/Acorns/Text1"));
+            Assert.Equal("0", Game.Text("PopUpCanvas/HUD/Acorns/Text1"));
             Assert.True(Game.Active(Content + "/4/HotspotShedGarden/Button_Lock"));
             Assert.Equal("Hub", Player.ActiveScene);
         }
@@ -83,7 +81,7 @@ namespace Tests
         {
             Game.Hub();
             Commands.Click(Content + "/7/HotspotHutch");
-            Assert.Equal("Coming Soon!", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Coming Soon!", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Ok");
             Commands.Click(Content + "/8/HotspotHiddenObject");
             Assert.Equal((ESCENES.MINIGAME, ECHARACTER_TYPES.CAMILLE), (SessionData.LEVEL_TO_LOAD, SessionData.CURRENT_CHARACTER));
@@ -104,7 +102,7 @@ namespace Tests
             foreach (string acorn in new[] { "Acorn1", "Acorn2", "Acorn3" }) Commands.Click(pile + "/" + acorn);
             Game.Wait(1);
             Assert.False(Game.Exists(pile));
-            Assert.Equal("303", Text("PopUpCanvas/HUD/Acorns/Text2"));
+            Assert.Equal("303", Game.Text("PopUpCanvas/HUD/Acorns/Text2"));
 
             GameEconomyManager.ShowAcornEffect(10, 3, 6, 0f);
             Game.Wait(0.1f);
@@ -112,9 +110,9 @@ namespace Tests
             Assert.Equal(new[] { 3, 3, 4 }, Game.Find(pile).transform.Cast<Transform>().Select(a => a.GetComponent<AcornTap>().acornsToAdd));
             foreach (string acorn in new[] { "Acorn1", "Acorn2", "Acorn3" }) Commands.Click(pile + "/" + acorn);
             Game.Wait(1);
-            Assert.Equal("313", Text("PopUpCanvas/HUD/Acorns/Text2"));
+            Assert.Equal("313", Game.Text("PopUpCanvas/HUD/Acorns/Text2"));
             Game.Hub(keepData: true);
-            Assert.Equal("313", Text("PopUpCanvas/HUD/Acorns/Text2"));
+            Assert.Equal("313", Game.Text("PopUpCanvas/HUD/Acorns/Text2"));
         }
 
         [Fact]
@@ -134,7 +132,7 @@ namespace Tests
             Assert.False(Game.Exists(Tutorial));
 
             Commands.Click(Content + "/2/Button_AshlynnGlow");
-            Assert.Equal("Ashlynn loves tea parties! Tap her sign to play.", Text(Tutorial + "/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Ashlynn loves tea parties! Tap her sign to play.", Game.Text(Tutorial + "/PopUpPanel/PopUp/Text"));
             Commands.Key("Escape");
             Game.Wait(0.1f);
             Commands.Click(Content + "/2/Button_AshlynnGlow");
@@ -152,7 +150,7 @@ namespace Tests
 
             Game.Find(Content).transform.localPosition = new Vector3(-3000, 0, 0);
             Game.Wait(0.1f);
-            Assert.Equal("Grow vegetables in your own garden every day.", Text(Tutorial + "/PopUpPanel/PopUp/Text"));
+            Assert.Equal("Grow vegetables in your own garden every day.", Game.Text(Tutorial + "/PopUpPanel/PopUp/Text"));
             string saved = File.ReadAllText(Path.Combine(Game.Persistent, "Tutorial", "hub.JSON"));
             Assert.Equal(4, saved.Split("\"isDone\":true").Length - 1);
         }

@@ -14,15 +14,12 @@ namespace Tests
     {
         const string Hud = "PopUpCanvas/HUD", Settings = Hud + "/Panel_Settings/Bg";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
-        static bool HasRoot(string name) { return Player.Roots().Any(r => r.name == name); }
 
         /// <summary>The digits the parent gate asks for in words ("Enter the numbers four, seven and two").</summary>
         internal static string Answer(string gate)
         {
             string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
-            string asked = Text(gate + "/PG/BG/NumbersText").Substring("Enter the numbers ".Length);
+            string asked = Game.Text(gate + "/PG/BG/NumbersText").Substring("Enter the numbers ".Length);
             return string.Concat(asked.Replace(" and ", ", ").Split(", ").Select(w => (Array.IndexOf(words, w) + 1).ToString()));
         }
 
@@ -38,7 +35,7 @@ namespace Tests
             Game.Hub();
             Assert.True(Game.Active(Hud + "/Button_Settings"));
             Assert.False(Game.Active(Hud + "/Button_Home"));
-            Assert.Equal("300", Text(Hud + "/Acorns/Text1"));
+            Assert.Equal("300", Game.Text(Hud + "/Acorns/Text1"));
 
             Commands.Click(Hud + "/Button_Settings");
             Assert.True(Game.Active(Settings + "/Menu_Settings"));
@@ -99,7 +96,7 @@ namespace Tests
 
             Commands.Click(Settings + "/SubMenu_Settings/Button_Eula");
             Commands.Click(Hud + "/EULA/Viewport/Content/Button_Link");
-            Assert.Equal("You need an Internet connection", Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("You need an Internet connection", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("PopUpCanvas/Panel_PopUp/Bg/Button_Ok");
             Assert.False(Game.Exists("PopUpCanvas/Panel_PopUp"));
 
@@ -125,12 +122,12 @@ namespace Tests
             Utility.sharedInstance.CreateParentGate(info, Game.Find("PopUpCanvas").transform);
             Utility.sharedInstance.CreateParentGate(info, Game.Find("PopUpCanvas").transform);
             Assert.Single(Game.Find("PopUpCanvas").transform.Cast<Transform>(), t => t.name == "ParentGate(Clone)");
-            Assert.Matches("^Enter the numbers [a-z]+, [a-z]+ and [a-z]+$", Text(gate + "/PG/BG/NumbersText"));
+            Assert.Matches("^Enter the numbers [a-z]+, [a-z]+ and [a-z]+$", Game.Text(gate + "/PG/BG/NumbersText"));
 
             string answer = Answer(gate);
             Type(gate, answer == "111" ? "222" : "111");
             Assert.Equal((0, 1), (successes, failures));
-            Assert.Equal("", Text(gate + "/PG/BG/UserText/Text"));
+            Assert.Equal("", Game.Text(gate + "/PG/BG/UserText/Text"));
             Commands.Click(gate + "/PG/BG/Button_1");
             Commands.Click(gate + "/PG/BG/Button_Delete");
             Type(gate, answer);
@@ -162,14 +159,14 @@ namespace Tests
             Commands.Click(popUp + "Button_Yes");
             Utility.sharedInstance.CreatePopUp(new PopUpInfo { type = PopUpType.INFORMATION, description = "Done", okDelegate = () => called += "ok" }, canvas);
             Assert.False(Game.Active(popUp + "Button_Yes"));
-            Assert.Equal("Done", Text(popUp + "Text_Description"));
+            Assert.Equal("Done", Game.Text(popUp + "Text_Description"));
             Commands.Click(popUp + "Button_Ok");
             Assert.Equal("noyesok", called);
             Assert.False(Game.Exists("PopUpCanvas/Panel_PopUp"));
             Assert.False(Utility.sharedInstance.isPopUpOpen);
 
             Utility.sharedInstance.CreatePopUp(new PopUpInfo { type = PopUpType.PURCHASE_CONFIRMATION, isAcornCurrency = true, description = "Unlock for", acornsText = "50?", imagePath = "Sprites/Hub/willa", yesDelegate = () => called = "bought" }, canvas);
-            Assert.Equal("50?", Text(popUp + "Acorns/Text_Acorns"));
+            Assert.Equal("50?", Game.Text(popUp + "Acorns/Text_Acorns"));
             Assert.Equal("willa", Game.Find(popUp + "Image_Thumbnail").GetComponent<Image>().sprite.name);
             Assert.False(Game.Active(popUp + "Text_Header"));
             Commands.Click(popUp + "Button_Yes");
@@ -182,7 +179,7 @@ namespace Tests
 
             SessionData.CURRENT_HOG_LEVEL_TYPE = HOG_LEVEL_TYPE.HARD;
             Utility.sharedInstance.CreatePopUp(new PopUpInfo { type = PopUpType.REWARDS, yesDelegate = () => called = "map" }, canvas);
-            Assert.Equal("20", Text("PopUpCanvas/Panel_PopUp/Acorns"));
+            Assert.Equal("20", Game.Text("PopUpCanvas/Panel_PopUp/Acorns"));
             Assert.True(Game.Active("PopUpCanvas/Panel_PopUp/BG/Trophy_hard"));
             Assert.Equal(320, GameEconomyManager.availableAcorns);
             Commands.Click("PopUpCanvas/Panel_PopUp/BG/Button_Map");
@@ -200,14 +197,14 @@ namespace Tests
             Commands.Click(Hud + "/Button_Settings");
             Commands.Click(Settings + "/Menu_Settings/Button_Settings");
             Commands.Click(Settings + "/SubMenu_Settings/Button_ResetTutorials");
-            Assert.Equal("Are you sure you want to reset the tutorials?", Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Are you sure you want to reset the tutorials?", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("PopUpCanvas/Panel_PopUp/Bg/Button_Yes");
             Game.Wait(1.5f);
 
             Assert.Equal(0, PlayerPrefs.GetInt("hogTutorialKey"));
             Assert.False(PlayerPrefs.HasKey("collectionDrag"));
             Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Tutorial", "hub.JSON")), File.ReadAllText(hubTutorial));
-            Assert.Equal("Welcome to\nWellieWishers Garden Fun!\nSwipe and tap to explore.", Text("PopUpCanvas/Popup_Tutorial(Clone)/PopupPanel_Entry/Step1/PopUp/Text"));
+            Assert.Equal("Welcome to\nWellieWishers Garden Fun!\nSwipe and tap to explore.", Game.Text("PopUpCanvas/Popup_Tutorial(Clone)/PopupPanel_Entry/Step1/PopUp/Text"));
         }
 
         [Fact]
@@ -231,7 +228,7 @@ namespace Tests
             Assert.False(Game.Exists("PopUpCanvas/Panel_PopUp"));
 
             Commands.Key("Escape");
-            Assert.Equal("Do you want to quit the game?", Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Do you want to quit the game?", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("PopUpCanvas/Panel_PopUp/Bg/Button_No");
             Assert.False(Game.Exists("PopUpCanvas/Panel_PopUp"));
             Assert.False(Player.QuitRequested);
@@ -266,22 +263,22 @@ namespace Tests
         public void TheBiosHotspotOpensTheBiosWithItsMusicAndClosingBringsTheHubMusicBack()
         {
             Game.Hub();
-            Assert.True(HasRoot("Audio: HubMusic"));
+            Assert.True(Game.HasRoot("Audio: HubMusic"));
             Commands.Click("Canvas/Layer2/Content/5/HotspotBios");
             Assert.True(Game.Active("PopUpCanvas/Panel_Bios"));
-            Assert.True(HasRoot("Audio: bios_music"));
-            Assert.False(HasRoot("Audio: HubMusic"));
+            Assert.True(Game.HasRoot("Audio: bios_music"));
+            Assert.False(Game.HasRoot("Audio: HubMusic"));
 
             Commands.Key("Escape");
             Assert.False(Game.Active("PopUpCanvas/Panel_Bios"));
             Assert.False(HUDManager.isBiosOpen);
-            Assert.True(HasRoot("Audio: HubMusic"));
-            Assert.False(HasRoot("Audio: bios_music"));
+            Assert.True(Game.HasRoot("Audio: HubMusic"));
+            Assert.False(Game.HasRoot("Audio: bios_music"));
 
             Commands.Click("Canvas/Layer2/Content/5/HotspotBios");
             Commands.Click("PopUpCanvas/Panel_Bios/Button_Close");
             Assert.False(Game.Active("PopUpCanvas/Panel_Bios"));
-            Assert.False(HasRoot("Audio: bios_music"));
+            Assert.False(Game.HasRoot("Audio: bios_music"));
         }
     }
 }

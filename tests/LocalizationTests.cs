@@ -12,7 +12,6 @@ namespace Tests
     /// <summary>The game's texts in the device's language, and LocalizationText's keyed table.</summary>
     public class LocalizationTests
     {
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
 
         /// <summary>The host as its own process with the machine's locale set, fed typed commands.</summary>
         static string RunHost(string locale, string commands)
@@ -60,7 +59,7 @@ namespace Tests
             {
                 Game.Hub();
                 Utility.sharedInstance.CreateParentGate(new ParentGateInfo(), Game.Find("PopUpCanvas").transform);
-                Assert.Matches("^Ingresa los números (uno|dos|tres|cuatro|cinco|seis|siete|ocho|nueve), [a-z]+ y [a-z]+$", Text("PopUpCanvas/ParentGate(Clone)/PG/BG/NumbersText"));
+                Assert.Matches("^Ingresa los números (uno|dos|tres|cuatro|cinco|seis|siete|ocho|nueve), [a-z]+ y [a-z]+$", Game.Text("PopUpCanvas/ParentGate(Clone)/PG/BG/NumbersText"));
                 string log = Game.Log(() => Assert.Equal("No such words", Localization.instance.GetLocalizedText("No such words")));
                 Assert.Contains("can't find the language text for this  ==No such words", log);
             }
@@ -78,7 +77,7 @@ namespace Tests
             Assert.Equal("SignShed_en-us", LocalizationText.GetImageText("SignShed"));
             Assert.Equal("SignShed_en-us", Game.Find("Canvas/Layer2/Content/4/SignShed").GetComponent<Image>().sprite.name);
             Commands.Click("PopUpCanvas/HUD/Acorns");
-            Assert.Equal("Tap the garden to find acorns.", Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
+            Assert.Equal("Tap the garden to find acorns.", Game.Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
         }
     }
 }

@@ -14,8 +14,6 @@ namespace Tests
         const string Game1 = "com.galvivan.welliewishers.game1", Game2 = "com.galvivan.welliewishers.game2";
         static readonly string[] Fashion = { "com.galvivan.welliewishers.fashion1", "com.galvivan.welliewishers.fashion2", "com.galvivan.welliewishers.fashion3" };
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static void Store(params string[] owned)
         {
             Game.Start(owned: owned);
@@ -41,10 +39,10 @@ namespace Tests
         public void PacksShowBillingsNamesAndPricesAndOwnedOnesTheirTick()
         {
             Store(Game2);
-            Assert.Equal("Hidden Object Game", Text(Packs + "Pack_HiddenObject/Text_Name"));
-            Assert.Equal("$1.99", Text(Packs + "Pack_HiddenObject/Text_Price"));
-            Assert.Equal("$7.99", Text(Packs + "AllPack/Text_Price"));
-            Assert.Equal("All Packs", Text(Packs + "AllPack/Text_Shadow"));
+            Assert.Equal("Hidden Object Game", Game.Text(Packs + "Pack_HiddenObject/Text_Name"));
+            Assert.Equal("$1.99", Game.Text(Packs + "Pack_HiddenObject/Text_Price"));
+            Assert.Equal("$7.99", Game.Text(Packs + "AllPack/Text_Price"));
+            Assert.Equal("All Packs", Game.Text(Packs + "AllPack/Text_Shadow"));
             Assert.False(Game.Active(Packs + "Pack_HiddenObject/Image_Tick"));
             Assert.True(Game.Active(Packs + "Pack_TeaParty/Image_Tick"));
             Assert.False(Game.Active(Packs + "Pack_TeaParty/Text_Price"));
@@ -58,7 +56,7 @@ namespace Tests
         {
             Store();
             Commands.Click(Packs + "Pack_HiddenObject");
-            Assert.Equal("You need an Internet connection", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("You need an Internet connection", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Ok");
             Assert.False(Game.Exists(Gate));
 
@@ -77,7 +75,7 @@ namespace Tests
             }
             Assert.True(Game.Active(Packs + "Pack_HiddenObject/Image_Tick"));
             Assert.True(Bought(ProductID.com_galvivan_welliewishers_game1));
-            Assert.Equal("Hidden Object Game purchased.\nLet's play!", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Hidden Object Game purchased.\nLet's play!", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Assert.False(Game.Active(Packs + "AllPack/Image_Tick"));
         }
 

@@ -13,8 +13,6 @@ namespace Tests
         const string Game2 = "com.galvivan.welliewishers.game2", Party = "Canvas/ashlynn/", Items = Party + "Panel_Items/", Hud = Party + "Panel_HUD/";
         const string Custom = Party + "Panel_Customisation/", Menu = Custom + "Scroll_MainMenu/Content/";
 
-        static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-
         static Image Layer(int i) { return Game.Find(Items + "TeaPot/Mask/Layer" + i).GetComponent<Image>(); }
 
         static string Tray(string type) { return Custom + "Scroll_SubMenu/Content_" + type + "(Clone)/"; }
@@ -132,7 +130,7 @@ namespace Tests
             Assert.Contains("EtceteraAndroid.saveImageToGallery: " + shot, log);
             Assert.Equal(2048f / 1536f, Game.Find(Party + "Panel_Screenshot/ScreenShot/Image_ScreenShot").GetComponent<AspectRatioFitter>().aspectRatio, 3);
             Assert.Equal(1, PlayerPrefs.GetInt("TP_Story"));
-            Assert.Equal("50", Text("Canvas/Panel_PopUp/Acorns"));
+            Assert.Equal("50", Game.Text("Canvas/Panel_PopUp/Acorns"));
             Game.Wait(1);
             Assert.Equal(350, PlayerPrefs.GetInt("Acorns"));
         }
@@ -176,15 +174,15 @@ namespace Tests
             Story();
             Photo();
             Challenge();
-            Assert.Equal("Use the pattern on the teapot", Text(Party + "Panel_Story/Story0/Invite/Letter/Text_Description1"));
+            Assert.Equal("Use the pattern on the teapot", Game.Text(Party + "Panel_Story/Story0/Invite/Letter/Text_Description1"));
             Assert.Contains("\"currentChallenge\":1", File.ReadAllText(Path.Combine(Game.Persistent, "TeaParty", "TP_ChallengeData.JSON")));
             Assert.True(TP_Manager.totalRewards >= 20);
-            Assert.Equal(TP_Manager.totalRewards.ToString(), Text("Canvas/Panel_PopUp/Acorns"));
+            Assert.Equal(TP_Manager.totalRewards.ToString(), Game.Text("Canvas/Panel_PopUp/Acorns"));
 
             Challenge();
             Assert.Equal(new Color(1, 0.5f, 0.5f, 1), Game.Find(Custom + "CustomArea/Reminder/Image_Bubble/Image_Mask/Image_Criteria").GetComponent<Image>().color);
             Assert.Equal(0, TP_Manager.totalRewards);
-            Assert.Equal("0", Text("Canvas/Panel_PopUp/Acorns"));
+            Assert.Equal("0", Game.Text("Canvas/Panel_PopUp/Acorns"));
         }
 
         [Fact]
@@ -201,7 +199,7 @@ namespace Tests
             Commands.Click(Hud + "Image_Back");
             Assert.Contains("AndroidNative.PlayVideo: " + Game.Persistent + "/Videos/Teaparty.mp4", Game.Log(() => Commands.Click(Party + "Panel_Menu/Button_Video")));
             Commands.Key("Escape");
-            Assert.Equal("Do you want to go back to garden home?", Text("Canvas/Panel_PopUp/Bg/Text_Description"));
+            Assert.Equal("Do you want to go back to garden home?", Game.Text("Canvas/Panel_PopUp/Bg/Text_Description"));
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_Yes");
             Game.Wait(1);
             Assert.Equal("Hub", Player.ActiveScene);
