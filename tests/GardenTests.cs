@@ -94,6 +94,7 @@ namespace Tests
 
             Commands.Key("Escape");
             Assert.False(DailyActivityManager.isGardenOpen);
+            Assert.False(Game.Exists("PopUpCanvas/Panel_PopUp"));
             Assert.True(Game.Active("PopUpCanvas/HUD"));
             Assert.True(Game.Find("Canvas/Layer2").GetComponent<ScrollRect>().enabled);
         }

@@ -421,10 +421,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Calls a message on the behaviours started and active when the pass begins; one switched on during it waits for the next frame.</summary>
         static void Each(string message)
         {
-            foreach (Behaviour b in live.ToArray())
-                if (b.started && b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null);
+            foreach (Behaviour b in live.Where(x => x.started && x.isActiveAndEnabled).ToArray())
+                if (b.isActiveAndEnabled && b is MonoBehaviour mb) Call(mb, message, null);
         }
 
         /// <summary>Destroys what is due: after the frame's updates, before rendering and the end of the frame, as in Unity.</summary>
