@@ -21,10 +21,11 @@ namespace Tests
 
         static Image Layer(string layer) { return Game.Find(Panel + "Characters").transform.GetChild(2).Find("Image/Assets/" + layer).GetComponent<Image>(); }
 
+        /// <summary>Opens the costumes and taps a slot of the tray shown (each opening makes a new tray and hides the last).</summary>
         static void Costume(int slot)
         {
             Commands.Click(Panel + "Categories/Button_Costumes");
-            Commands.Click(Tray + "Slot" + slot);
+            Commands.Click(Game.Find(Panel + "TrayBg/Scroll").transform.Cast<Transform>().Last(t => t.gameObject.activeSelf).Find("Slot" + slot).gameObject);
         }
 
         [Fact]
@@ -59,6 +60,7 @@ namespace Tests
             Assert.Equal("dress1", Layer("dress").sprite.name);
             Assert.False(Layer("top").enabled);
             Assert.True(Game.Active(Tray + "Slot1/Image_Checkmark"));
+            Assert.Equal("dress1", Game.Find(Tray + "Slot1/Image").GetComponent<Image>().sprite.name);
             Commands.Click(Tray + "Slot1");
             Assert.False(Layer("dress").enabled);
             Assert.Equal("1", Layer("top").sprite.name);
@@ -82,6 +84,7 @@ namespace Tests
             Assert.Contains("\"dressName\":\"dress1\"", CollectionsTests.SavedGarden("ashlynn"));
 
             Costume(1);
+            Assert.True(Layer("dress").enabled);
             Commands.Click(Panel + "Characters/1");
             Commands.Click("Canvas/Panel_PopUp/Bg/Button_No");
             Assert.Equal(2, CollectionsTests.Items().Length);

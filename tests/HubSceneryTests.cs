@@ -99,6 +99,7 @@ namespace Tests
             Assert.False(Game.Find(prop).GetComponent<Button>().enabled);
             Game.Wait(1.2f);
             Assert.True(Game.Find(prop).GetComponent<Button>().enabled);
+            Assert.Equal(Game.Find(prop).transform.position.x, Game.Find(pile).transform.position.x, 3);
             foreach (string acorn in new[] { "Acorn1", "Acorn2", "Acorn3" }) Commands.Click(pile + "/" + acorn);
             Game.Wait(1);
             Assert.False(Game.Exists(pile));

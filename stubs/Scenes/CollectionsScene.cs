@@ -37,7 +37,7 @@ namespace Scenes
             scroll.onValueChanged.AddPersistentListener(snap, "SnapTheItems");
 
             // The HUD comes before the dress-up panel, so that its Escape sees the panel still open.
-            HUDManager hud = HubScene.Hud(canvas);
+            HUDManager hud = HubScene.Hud(canvas, false);
             GameObject collections = Build.Node("Collections", canvas);
             collections.transform.localPosition = new Vector3(0, -600, 0);
             CollectionManager manager = collections.AddComponent<CollectionManager>();
@@ -124,8 +124,8 @@ namespace Scenes
             {
                 GameObject slot = Build.Image("Slot" + i, tray).gameObject;
                 slot.transform.localPosition = new Vector3(i * 300 - 750, 0, 0);
-                Build.Image("Image", slot);
                 Build.Image("Image_Glow", slot, null, false);
+                Build.Image("Image", slot);
                 Build.Image("Image_Checkmark", slot, null, false);
             }
             return tray;
@@ -162,7 +162,7 @@ namespace Scenes
             return thumb;
         }
 
-        /// <summary>A category tray (CollectionsWeirdTray): two groups of two slots, paged by the arrows.</summary>
+        /// <summary>A category tray (CollectionsWeirdTray): a slot for each of the category's three items, in two groups paged by the arrows.</summary>
         static GameObject Tray(string name)
         {
             GameObject tray = Build.Node(name, (Transform)null);
@@ -171,7 +171,7 @@ namespace Scenes
             {
                 GameObject slots = Build.Node("Group" + group, tray);
                 slots.transform.localPosition = new Vector3((group - 1) * 2300, 0, 0);
-                for (int slot = 1; slot <= 2; slot++) Thumbnail("Slot" + slot, slots).transform.localPosition = new Vector3(slot * 500 - 750, 0, 0);
+                for (int slot = 1; slot <= 3 - group; slot++) Thumbnail("Slot" + slot, slots).transform.localPosition = new Vector3(slot * 500 - 750, 0, 0);
             }
             return tray;
         }

@@ -22,6 +22,7 @@ namespace Scenes
             GameObject layer2 = Build.Node("Layer2", canvas);
             GameObject layer3 = Build.Node("Layer3", canvas);
             GameObject content = Build.Node("Content", layer2);
+            GameObject acornsContent = Build.Node("Content", Build.Node("LayerAcorns", canvas));
             ((RectTransform)content.transform).sizeDelta = new Vector2(6000, 1536);
             content.transform.localPosition = Start;
             ScrollRect scroll = layer2.AddComponent<ScrollRect>();
@@ -33,6 +34,8 @@ namespace Scenes
             {
                 new ParallaxScrolls { content = Build.Node("Content", layer1).transform, speed = 0.5f },
                 new ParallaxScrolls { content = Build.Node("Content", layer3).transform, speed = 1.5f },
+                // The acorn piles fall in the layer parts at their props' x, so they scroll with the props.
+                new ParallaxScrolls { content = acornsContent.transform, speed = 1f },
             };
             for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), content).transform.localPosition = Part(i);
 
@@ -58,13 +61,12 @@ namespace Scenes
             TapProp(content, 1, "Prop_Flowers");
             TapProp(content, 6, "Prop_Birdhouse");
 
-            GameObject acornsContent = Build.Node("Content", Build.Node("LayerAcorns", canvas));
             for (int i = 1; i <= 9; i++) Build.Node(i.ToString(), acornsContent).transform.localPosition = Part(i);
             Build.Node("AcornReference", canvas).transform.localPosition = new Vector3(-900, 700, 0);
 
             GameObject popUpCanvas = Build.Canvas("PopUpCanvas");
             GardenScene.Garden(canvas, content, popUpCanvas);
-            HUDManager hud = Hud(popUpCanvas);
+            HUDManager hud = Hud(popUpCanvas, true);
             Build.Button("Button_AshlynnGlow", Child(content, 2), hud, "OnClickAshlynnGlow");
             Build.Button("Button_CamilleGlow", Child(content, 8), hud, "OnClickCamilleGlow");
             GameObject biosPanel = Build.Node("Panel_Bios", popUpCanvas, false);
@@ -137,15 +139,15 @@ namespace Scenes
             tap.parentLayer = part;
         }
 
-        /// <summary>The HUD: HUDManager with every child its Start finds and its inspector fields.</summary>
-        internal static HUDManager Hud(GameObject popUpCanvas)
+        /// <summary>The HUD: HUDManager with every child its Start finds and its inspector fields; the store button only on the hub, where OnClickStore finds its content.</summary>
+        internal static HUDManager Hud(GameObject popUpCanvas, bool store)
         {
             GameObject hudObject = Build.Node("HUD", popUpCanvas);
             HUDManager hud = hudObject.AddComponent<HUDManager>();
             Build.Button("Button_Collections", hudObject, hud, "OnClickCollections").transform.localPosition = new Vector3(900, -650, 0);
             Build.Button("Button_Home", hudObject, hud, "OnClickHome").transform.localPosition = new Vector3(-900, 650, 0);
             Build.Button("Button_Settings", hudObject, hud, "OnClickSettings").transform.localPosition = new Vector3(-900, 650, 0);
-            Build.Button("Button_Store", hudObject, hud, "OnClickStore").transform.localPosition = new Vector3(-750, 650, 0);
+            if (store) Build.Button("Button_Store", hudObject, hud, "OnClickStore").transform.localPosition = new Vector3(-750, 650, 0);
 
             Build.AcornCounter(Build.Button("Acorns", hudObject, hud, "OnClickAcorns").gameObject);
             Build.Text("Text", Build.Node("AcornTutorial_Hub", hudObject, false), "hub_acorns_tip").gameObject.AddComponent<TextLocalizer>();
@@ -185,7 +187,7 @@ namespace Scenes
         }
 
         /// <summary>A label of fixed English words, translated by its Text_Localizer.</summary>
-        static void Label(GameObject parent, string words)
+        internal static void Label(GameObject parent, string words)
         {
             Build.Text("Text", parent, words).gameObject.AddComponent<Text_Localizer>();
         }

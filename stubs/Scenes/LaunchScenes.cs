@@ -49,7 +49,7 @@ namespace Scenes
             friends.AddComponent<RandomCharacterWave>();
 
             GameObject privacy = Build.Node("PrivacyPolicy", canvas, false);
-            Build.Text("Text", privacy, "Privacy Policy");
+            HubScene.Label(privacy, "Privacy Policy");
             Build.Button("Button_Close", privacy, launcher, "OnClickClosePrivacy");
         }
 

@@ -47,7 +47,7 @@ namespace Scenes
             Build.Text("Text_Unlock", acorns);
             Build.Text("Text_Acorns", acorns);
             Build.Node("Packs", bg);
-            Build.Text("Text_Header", bg, "Purchase");
+            Build.Text("Text_Header", bg, "Purchase").gameObject.AddComponent<Text_Localizer>();
             Build.Image("Image_Thumbnail", bg);
             Build.Button("Button_Yes", bg, null, null);
             Build.Button("Button_No", bg, null, null);
@@ -158,7 +158,10 @@ namespace Scenes
             for (int step = 1; step <= 3; step++)
             {
                 GameObject page = Build.Node("Step" + step, entry, false);
-                Build.Text("Text", Build.Image("PopUp", page).gameObject);
+                // HubTutorial writes step 1's words; the later steps show their own.
+                GameObject popUp = Build.Image("PopUp", page).gameObject;
+                if (step == 1) Build.Text("Text", popUp);
+                else HubScene.Label(popUp, step == 2 ? "Swipe to explore the garden." : "Tap a sign to visit a friend's garden.");
                 Build.Button("Button_Close", page, step == 1 ? null : tutorial, "OnClickNext");
             }
             return root;
