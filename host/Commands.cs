@@ -1,9 +1,10 @@
 // The host's typed commands: click, drag, type, key, wait and show, on objects named by their path
-// from a root (names joined with '/').
+// from a root (names joined with '/', NAME[N] for the Nth of that name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -67,18 +68,39 @@ namespace Host
             return float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : float.NaN;
         }
 
-        /// <summary>The object at PATH: a root's name, then child names, joined with '/'.</summary>
+        /// <summary>The object at PATH: a root's name, then child names, joined with '/'; NAME[N] is the Nth of that name among its siblings.</summary>
         public static GameObject Find(string path)
         {
-            string[] names = path.Trim('/').Split('/', 2);
-            foreach (GameObject root in Player.Roots())
+            Transform found = Walk(Player.Roots().Select(r => r.transform), path.Trim('/').Split('/'), 0);
+            if (found == null) throw new ArgumentException("no object at " + path);
+            return found.gameObject;
+        }
+
+        /// <summary>The object that parts[i..] name from these siblings on; a plain NAME tries each of that name in turn, from the first.</summary>
+        static Transform Walk(IEnumerable<Transform> siblings, string[] parts, int i)
+        {
+            Match nth = Regex.Match(parts[i], @"^(.+)\[(\d+)\]$");
+            string name = nth.Success ? nth.Groups[1].Value : parts[i];
+            IEnumerable<Transform> named = siblings.Where(t => t.name == name);
+            if (nth.Success) named = named.Skip(int.Parse(nth.Groups[2].Value) - 1).Take(1);
+            foreach (Transform t in named.ToArray())
             {
-                if (root.name != names[0]) continue;
-                if (names.Length == 1) return root;
-                Transform found = root.transform.Find(names[1]);
-                if (found != null) return found.gameObject;
+                Transform found = i == parts.Length - 1 ? t : Walk(t.Cast<Transform>(), parts, i + 1);
+                if (found != null) return found;
             }
-            throw new ArgumentException("no object at " + path);
+            return null;
+        }
+
+        /// <summary>Each object with the name a PATH gives it: NAME for the first of its name among these siblings, NAME[N] for the Nth.</summary>
+        static IEnumerable<KeyValuePair<Transform, string>> Named(IEnumerable<Transform> siblings)
+        {
+            Dictionary<string, int> seen = new Dictionary<string, int>();
+            foreach (Transform t in siblings.ToArray())
+            {
+                int n = seen.TryGetValue(t.name, out int before) ? before + 1 : 1;
+                seen[t.name] = n;
+                yield return new KeyValuePair<Transform, string>(t, n == 1 ? t.name : t.name + "[" + n + "]");
+            }
         }
 
         static PointerEventData Pointer(GameObject at)
@@ -137,7 +159,10 @@ namespace Host
             Player.Step();
         }
 
-        /// <summary>Drags FROM onto TO through FROM's drag handlers; TO gets its pointer enter and exit; then one frame.</summary>
+        /// <summary>
+        /// Drags FROM onto TO: a frame with the button pressed at FROM, then FROM's drag handlers as the pointer
+        /// moves onto TO (which gets its pointer enter and exit) and is released there, and one more frame.
+        /// </summary>
         public static void Drag(string fromPath, string toPath) { Drag(Find(fromPath), Find(toPath)); }
 
         public static void Drag(GameObject from, GameObject to)
@@ -152,6 +177,7 @@ namespace Host
             Input.PressMouse(0);
             Raycast(data);
             ExecuteEvents.Execute<IInitializePotentialDragHandler>(from, data, (h, d) => h.OnInitializePotentialDrag(d));
+            Player.Step();
             ExecuteEvents.Execute<IBeginDragHandler>(from, data, (h, d) => h.OnBeginDrag(d));
             PointerEventData over = Pointer(to);
             data.position = over.position;
@@ -211,23 +237,24 @@ namespace Host
             Player.Step();
         }
 
-        /// <summary>The active objects under PATH (every root when null): path, then text, sprite and button.</summary>
+        /// <summary>The active objects under PATH (every root when null): path, then text, sprite, button and place.</summary>
         public static string Show(string path)
         {
             StringBuilder sb = new StringBuilder();
-            IEnumerable<GameObject> starts = path == null ? Player.Roots() : new[] { Find(path) };
-            foreach (GameObject start in starts)
-            {
-                string prefix = path == null ? "" : path.Substring(0, Math.Max(0, path.TrimEnd('/').LastIndexOf('/') + 1));
-                Describe(start.transform, prefix, sb);
-            }
+            if (path == null)
+                foreach (KeyValuePair<Transform, string> root in Named(Player.Roots().Select(r => r.transform))) Describe(root.Key, root.Value, sb);
+            else Describe(Find(path).transform, path.Trim('/'), sb);
             return sb.ToString();
         }
 
-        static void Describe(Transform t, string prefix, StringBuilder sb)
+        static string Coordinates(Vector3 v)
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
+        }
+
+        static void Describe(Transform t, string path, StringBuilder sb)
         {
             if (!t.gameObject.activeInHierarchy) return;
-            string path = prefix + t.name;
             sb.Append(path);
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append("  text=\"").Append(text.text.Replace("\n", "\\n")).Append('"');
@@ -237,8 +264,12 @@ namespace Host
             if (image != null && image.enabled && image.sprite != null) sb.Append("  sprite=").Append(image.sprite.name);
             Button button = t.GetComponent<Button>();
             if (button != null) sb.Append(button.interactable && button.enabled ? "  [button]" : "  [button, off]");
+            sb.Append("  pos=").Append(Coordinates(t.localPosition));
+            float turn = (float)Math.Round(t.localEulerAngles.z, 2) % 360;
+            if (turn != 0) sb.Append("  rot=").Append(turn.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            if (t.localScale != Vector3.one) sb.Append("  scale=").Append(Coordinates(t.localScale));
             sb.AppendLine();
-            foreach (Transform child in t.Cast<Transform>()) Describe(child, path + "/", sb);
+            foreach (KeyValuePair<Transform, string> child in Named(t.Cast<Transform>())) Describe(child.Key, path + "/" + child.Value, sb);
         }
     }
 }

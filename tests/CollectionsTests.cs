@@ -167,6 +167,7 @@ namespace Tests
             Assert.InRange(scale, 1.3f, 1.5f);
             Commands.Drag(pet.transform.Find("Resiziers/Rotate").gameObject, Game.Find("Canvas/HUD/Button_Home"));
             Assert.NotEqual(0f, pet.transform.Find("Image").localEulerAngles.z);
+            Assert.True(pet.transform.Find("Resiziers").gameObject.activeSelf);
 
             Commands.Click("Canvas/ScrollRect/BgContent/BG/1");
             Assert.False(pet.transform.Find("Resiziers").gameObject.activeSelf);

@@ -34,6 +34,7 @@ namespace Tests
             float turned = Game.Find("Canvas/Layer2/Content/1/Windmill").transform.localEulerAngles.z;
             Game.Wait(1);
             Assert.NotEqual(turned, Game.Find("Canvas/Layer2/Content/1/Windmill").transform.localEulerAngles.z);
+            Assert.Matches(@"^Canvas/Layer2/Content/1/Windmill  pos=\(-?[\d.]+, -?[\d.]+, 0\)  rot=[\d.]+\r?$", Commands.Show("Canvas/Layer2/Content/1/Windmill").Split('\n')[0]);
             Commands.Click("PopUpCanvas/HUD/Button_Settings");
             Assert.Equal("v " + Application.version, Game.Find("PopUpCanvas/HUD/Panel_Settings/Bg/Text_Version").GetComponent<Text>().text);
             Commands.Click("PopUpCanvas/HUD/Panel_Settings/Bg/Button_Close");

@@ -68,6 +68,10 @@ namespace Tests
             Assert.Equal("scene_bg.png", Game.Find("Canvas/Scene_BG").GetComponent<Image>().sprite.name);
             Assert.Equal(new[] { "apple.png", "pear.png" }, Game.Find("Canvas/SpritePanel").transform.Cast<Transform>().Select(t => t.GetComponent<Image>().sprite.name).OrderBy(n => n));
             Assert.False(Game.Active("Canvas/InputPanel"));
+            // Typed input reaches the second of the same-named menu pictures.
+            Assert.Contains("Canvas/SpritePanel/Image(Clone)[2]  sprite=", Commands.Show("Canvas/SpritePanel"));
+            Commands.Execute("click Canvas/SpritePanel/Image(Clone)[2]");
+            Assert.Equal(Game.Find("Canvas/SpritePanel").transform.GetChild(1).GetComponent<Image>().sprite.name, Game.Text("Canvas/Right_Panel/Name/txt_Name"));
 
             Import(keepData: true);
             Assert.Equal(2, Game.Find("Canvas/SpritePanel").transform.childCount);

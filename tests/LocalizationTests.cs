@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -25,6 +24,8 @@ namespace Tests
             };
             start.Environment["LANG"] = start.Environment["LC_ALL"] = locale;
             start.Environment["PERSISTENT_DATA_PATH"] = persistent;
+            // The internet check goes through the test's proxy, or else to a closed local port.
+            start.Environment["http_proxy"] = (System.Net.WebRequest.DefaultWebProxy as System.Net.WebProxy)?.Address?.ToString() ?? "http://127.0.0.1:9";
             try
             {
                 using (Process host = Process.Start(start))
@@ -40,34 +41,28 @@ namespace Tests
         }
 
         [Fact]
-        public void InLatinAmericanSpanishTheHubsTextsAreSpanish()
+        public void InLatinAmericanSpanishTheGamesTextsAreSpanish()
         {
-            string output = RunHost("es_MX.UTF-8", "wait 3\nclick Canvas/Panel_Board/Image_Play\nwait 2\nshow PopUpCanvas/Popup_Tutorial(Clone)\nkey Escape\n" +
-                "key Escape\nshow PopUpCanvas/Panel_PopUp\nclick PopUpCanvas/Panel_PopUp/Bg/Button_No\nclick PopUpCanvas/HUD/Button_Settings\nshow PopUpCanvas/HUD/Panel_Settings\n");
+            const string Entry = "PopUpCanvas/Popup_Tutorial(Clone)/PopupPanel_Entry/", Sub = "PopUpCanvas/HUD/Panel_Settings/Bg/SubMenu_Settings/";
+            string output;
+            using (new Online())
+                output = RunHost("es_MX.UTF-8", "wait 3\nclick Canvas/Button_Privacy\nshow Canvas/PrivacyPolicy\nclick Canvas/PrivacyPolicy/Button_Close\n" +
+                    "click Canvas/Panel_Board/Image_Play\nwait 2\nshow " + Entry + "\nclick " + Entry + "Step1/Button_Close\nwait 2\nshow " + Entry + "\n" +
+                    "click " + Entry + "Step2/Button_Close\nwait 1\nshow " + Entry + "\nkey Escape\n" +
+                    "key Escape\nshow PopUpCanvas/Panel_PopUp\nclick PopUpCanvas/Panel_PopUp/Bg/Button_No\nclick PopUpCanvas/HUD/Button_Settings\nshow PopUpCanvas/HUD/Panel_Settings\n" +
+                    "click PopUpCanvas/HUD/Panel_Settings/Bg/Menu_Settings/Button_Settings\nclick " + Sub + "Button_Eula\nclick PopUpCanvas/HUD/EULA/Viewport/Content/Button_Link\nshow PopUpCanvas/ParentGate(Clone)\n");
+            Assert.Contains("PrivacyPolicy/Text  text=\"Política de privacidad\"", output);
             Assert.Contains("text=\"¡Bienvenida a\\nWellieWishers Garden Fun!\\nDesliza y toca para explorar.\"", output);
+            Assert.Contains("Step2/PopUp/Text  text=\"Desliza para explorar el jardín.\"", output);
+            Assert.Contains("Step3/PopUp/Text  text=\"Toca un letrero para visitar el jardín de una amiga.\"", output);
             Assert.Contains("text=\"¿Quieres salir del juego?\"", output);
             Assert.Contains("Panel_Settings/Bg/Text  text=\"Ajustes\"", output);
             Assert.Contains("Menu_Settings/Button_Credits/Text  text=\"Créditos\"", output);
+            Assert.Matches("NumbersText  text=\"Ingresa los números (uno|dos|tres|cuatro|cinco|seis|siete|ocho|nueve), [a-z]+ y [a-z]+\"", output);
         }
 
         [Fact]
-        public void TheParentGateAsksInTheDevicesLanguageAndAMissingTextStaysAsItIs()
-        {
-            CultureInfo was = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("es-MX");
-            try
-            {
-                Game.Hub();
-                Utility.sharedInstance.CreateParentGate(new ParentGateInfo(), Game.Find("PopUpCanvas").transform);
-                Assert.Matches("^Ingresa los números (uno|dos|tres|cuatro|cinco|seis|siete|ocho|nueve), [a-z]+ y [a-z]+$", Game.Text("PopUpCanvas/ParentGate(Clone)/PG/BG/NumbersText"));
-                string log = Game.Log(() => Assert.Equal("No such words", Localization.instance.GetLocalizedText("No such words")));
-                Assert.Contains("can't find the language text for this  ==No such words", log);
-            }
-            finally { CultureInfo.CurrentCulture = was; }
-        }
-
-        [Fact]
-        public void LocalizationTextGivesAKeysEnglishTextAndTheSignsTheirImages()
+        public void LocalizationTextGivesAKeysEnglishTextTheSignsTheirImagesAndAMissingTextStaysAsItIs()
         {
             // The game's constants are read once a scene's Localization has woken, as in the game.
             Game.Hub();
@@ -78,6 +73,8 @@ namespace Tests
             Assert.Equal("SignShed_en-us", Game.Find("Canvas/Layer2/Content/4/SignShed").GetComponent<Image>().sprite.name);
             Commands.Click("PopUpCanvas/HUD/Acorns");
             Assert.Equal("Tap the garden to find acorns.", Game.Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
+            string log = Game.Log(() => Assert.Equal("No such words", Localization.instance.GetLocalizedText("No such words")));
+            Assert.Contains("can't find the language text for this  ==No such words", log);
         }
     }
 }
