@@ -19,7 +19,7 @@ namespace Tests
         public static readonly string Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
         /// <summary>The internet check goes to a closed port of this machine, so no test reaches outside it (see Online).</summary>
-        static readonly System.Net.WebProxy Offline = new System.Net.WebProxy("http://127.0.0.1:9");
+        internal static readonly System.Net.WebProxy Offline = new System.Net.WebProxy("http://127.0.0.1:9");
 
         /// <summary>
         /// A start of the game; permission is the device's answer (-1 granted, 0 not yet, 1 denied for good);

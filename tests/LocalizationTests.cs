@@ -25,7 +25,7 @@ namespace Tests
             start.Environment["LANG"] = start.Environment["LC_ALL"] = locale;
             start.Environment["PERSISTENT_DATA_PATH"] = persistent;
             // The internet check goes through the test's proxy, or else to a closed local port.
-            start.Environment["http_proxy"] = (System.Net.WebRequest.DefaultWebProxy as System.Net.WebProxy)?.Address?.ToString() ?? "http://127.0.0.1:9";
+            start.Environment["http_proxy"] = ((System.Net.WebRequest.DefaultWebProxy as System.Net.WebProxy) ?? Game.Offline).Address.ToString();
             try
             {
                 using (Process host = Process.Start(start))
