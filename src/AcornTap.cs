@@ -45,6 +45,8 @@ public class AcornTap : MonoBehaviour
         SoundManager.Instance.PlayClip("Sounds/Hub/hub_collect acorns");
 
         runTimer = false;
+        // A flying acorn takes no second tap, as the handler below runs once per acorn.
+        GetComponent<Button>().enabled = false;
         // Stops the parent's animation so it no longer moves the acorn before it is reparented.
         transform.parent.GetComponent<Animator>().enabled = false;
 

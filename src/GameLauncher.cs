@@ -167,7 +167,11 @@ public class GameLauncher : MonoBehaviour
 				while (!wStream.isDone) {
 					yield return null;
 				}
-				System.IO.File.WriteAllBytes (toPath + fileNames [i].Directory + "/" + fileNames [i].File, wStream.bytes);
+				// A failed read writes nothing, so the next launch copies the file again.
+				if (string.IsNullOrEmpty (wStream.error)) {
+					System.IO.File.WriteAllBytes (toPath + fileNames [i].Directory + "/" + fileNames [i].File, wStream.bytes);
+				}
+				wStream.Dispose ();
 			}
 		}
 	}

@@ -471,14 +471,16 @@ public class HUDManager : MonoBehaviour
 			}
 			if (File.Exists (toPath + fileList [i].Directory + "/" + fileList [i].File)) {
 				File.Delete (toPath + fileList [i].Directory + "/" + fileList [i].File);
-
+			}
 				WWW wStream = new WWW (new Uri (fromPath + fileList [i].Directory + "/" + fileList [i].File).ToString ());
 				yield return wStream;
 				while (wStream.isDone == false) {
 					yield return null;
 				}
-				File.WriteAllBytes (toPath + fileList [i].Directory + "/" + fileList [i].File, wStream.bytes);
-			}
+				if (string.IsNullOrEmpty (wStream.error)) {
+					File.WriteAllBytes (toPath + fileList [i].Directory + "/" + fileList [i].File, wStream.bytes);
+				}
+				wStream.Dispose ();
 		}
 		TutorialManager.sharedInstance.LoadTutorialData ();
 

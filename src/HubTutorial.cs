@@ -20,8 +20,7 @@ public class HubTutorial : MonoBehaviour
 
 	public void Init(TutorialData data)
 	{
-		// This tests the field's current name, and data is assigned only inside the branch, so
-		// which branch runs depends on tutorialDataInfo as set before Init.
+		tutorialDataInfo = data;
 		if(tutorialDataInfo.name!=""+"hub")
 		{
 			transform.FindChild("PopUpPanel/Character").GetComponent<Image>().SetNativeSize();
@@ -99,6 +98,8 @@ public class HubTutorial : MonoBehaviour
 			// the coroutine.
 			if(currentStepNumber==1)
 			{
+				// A tap during the wait starts the wait again rather than a second advance.
+				StopAllCoroutines();
 				StartCoroutine(MovePopUp());
 			}
 			else

@@ -42,8 +42,8 @@ public class Localization : MonoBehaviour
     /// <param name="englishtext">Englishtext.</param>
     public string GetLocalizedText(string englishtext)
 	{
-        // The input comes back unchanged when no row matches, and also for every language except
-        // es_lam, since only that column is read.
+        // The input comes back unchanged when no row matches, or when the row has no text in the
+        // current language's column.
         string localizedText = englishtext;
         // Linear, case-sensitive search on the en_us field; the first matching row wins.
         LocalizedText tempLocalizedText = m_localizationText.Data.Find(x => x.en_us == englishtext);
@@ -56,10 +56,24 @@ public class Localization : MonoBehaviour
                         localizedText = tempLocalizedText.es_lam;
                         break;
                     }
+                case "en_gb": localizedText = tempLocalizedText.en_gb; break;
+                case "en_ca": localizedText = tempLocalizedText.en_ca; break;
+                case "fr_fr": localizedText = tempLocalizedText.fr_fr; break;
+                case "pt_br": localizedText = tempLocalizedText.pt_br; break;
+                case "de_de": localizedText = tempLocalizedText.de_de; break;
+                case "it_it": localizedText = tempLocalizedText.it_it; break;
+                case "pl_pl": localizedText = tempLocalizedText.pl_pl; break;
+                case "ru_ru": localizedText = tempLocalizedText.ru_ru; break;
+                case "es_es": localizedText = tempLocalizedText.es_es; break;
+                case "tr_tr": localizedText = tempLocalizedText.tr_tr; break;
                 default:
                     {
                         break;
                     }
+            }
+            if (string.IsNullOrEmpty(localizedText))
+            {
+                localizedText = englishtext;
             }
         }
         else

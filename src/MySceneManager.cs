@@ -93,13 +93,13 @@ public class MySceneManager
 
 				} else if (previouslyLoadedLevel == ESCENES.COLLECTIONS) {
 
-					Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString () + "_" + SessionData.CURRENT_CHARACTER.ToString().ToLower(), sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_"+SessionData.CURRENT_CHARACTER.ToString().ToLower(), true, string.Empty);
+					Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString ().ToLower () + "_" + SessionData.CURRENT_CHARACTER.ToString().ToLower(), sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_"+SessionData.CURRENT_CHARACTER.ToString().ToLower(), true, string.Empty);
 
 				} else if (previouslyLoadedLevel == ESCENES.MINIGAME) {
 					if (SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.ASHLYNN) {
-						Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString () + "_teaparty", sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_teaparty", true, string.Empty);
+						Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString ().ToLower () + "_teaparty", sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_teaparty", true, string.Empty);
 					} else if (SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.HOYT) {
-						Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString () + "_hidden_object", sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_hidden_object", true, string.Empty);
+						Analytics.Instance.AddExitEvent (previouslyLoadedLevel.ToString ().ToLower () + "_hidden_object", sceneName.ToString ().ToLower (), "s_" + previouslyLoadedLevel.ToString ().ToLower () + "_hidden_object", true, string.Empty);
 					}
 				}
 			}

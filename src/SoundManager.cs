@@ -74,8 +74,7 @@ public class SoundManager
 		if (audioSource != null)
 		{
 			audioSource.clip = clip;
-			// When muted, volume is left at its default, so a later UnMute plays at full volume
-			// rather than the requested level.
+			audioSource.volume  = volume;
 			if(!m_bIsClipMute)
 			{
 				audioSource.mute	= false;
@@ -141,6 +140,7 @@ public class SoundManager
 		if (audioSource != null)
 		{
 			audioSource.clip = clip;
+			audioSource.volume  = volume;
 			if(!m_bIsMusicMute)
 			{
 			audioSource.mute	= false;
@@ -186,8 +186,7 @@ public class SoundManager
 
 	public void PauseAllSound()
 	{
-		// Entries are not pruned here, so a looping source destroyed elsewhere makes Pause throw
-		// on a destroyed object.
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			source.Pause();
@@ -196,6 +195,7 @@ public class SoundManager
 
 	public void PauseSound(string ClipName)
 	{
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			// Matches the first source whose clip asset name equals ClipName, not the GameObject
@@ -210,6 +210,7 @@ public class SoundManager
 
 	public void StopAllSound()
 	{
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			source.Stop();
@@ -218,6 +219,7 @@ public class SoundManager
 	
 	public void StopSound(string ClipName)
 	{
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			if(source.clip.name == ClipName)
@@ -230,6 +232,7 @@ public class SoundManager
 
 	public void PlayAllSound()
 	{
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			source.Play();
@@ -238,6 +241,7 @@ public class SoundManager
 	
 	public void PlaySound(string ClipName)
 	{
+		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
 		foreach(AudioSource source in m_AudioClipList)
 		{
 			if(source.clip.name == ClipName)

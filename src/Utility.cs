@@ -234,9 +234,8 @@ public class Utility
 	{
 		
 		DateTime epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		// Keeps only the integer seconds from the default number format; this relies on the
-		// decimal separator being '.'.
-		string[] days = (currentTime-epochTime).TotalSeconds.ToString().Split('.');
+		// Keeps only the integer seconds from the invariant number format.
+		string[] days = (currentTime-epochTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 		return double.Parse(days[0]);
 	}
 
@@ -273,10 +272,10 @@ public class Utility
 				{
 					using (StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream()))
 					{
-						// Only the first 80 characters are read; unread slots stay as '\0' and are
-						// still appended to the result.
+						// Only the first 80 characters are read; slots past the end of a shorter page
+						// stay as '\0' and are still appended to the result.
 						char[] cs = new char[80];
-						reader.Read(cs, 0, cs.Length);
+						reader.ReadBlock(cs, 0, cs.Length);
 						foreach(char ch in cs)
 						{
 							html +=ch;

@@ -101,6 +101,7 @@ namespace Tests
             Assert.True(Game.Find(prop).GetComponent<Button>().enabled);
             Assert.Equal(Game.Find(prop).transform.position.x, Game.Find(pile).transform.position.x, 3);
             foreach (string acorn in new[] { "Acorn1", "Acorn2", "Acorn3" }) Commands.Click(pile + "/" + acorn);
+            Assert.DoesNotContain("Exception", Game.Log(() => Commands.Click("Canvas/Acorn1")));
             Game.Wait(1);
             Assert.False(Game.Exists(pile));
             Assert.Equal("303", Game.Text("PopUpCanvas/HUD/Acorns/Text2"));

@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LocalizationTextGivesAKeysEnglishTextTheSignsTheirImagesAndAMissingTextStaysAsItIs()
+        public void LocalizationTextGivesAKeysEnglishTextTheSignsTheirImagesAMissingTextStaysAsItIsAndOtherLanguagesReadTheirColumn()
         {
             // The game's constants are read once a scene's Localization has woken, as in the game.
             Game.Hub();
@@ -75,6 +75,12 @@ namespace Tests
             Assert.Equal("Tap the garden to find acorns.", Game.Text("PopUpCanvas/HUD/AcornTutorial_Hub/Text"));
             string log = Game.Log(() => Assert.Equal("No such words", Localization.instance.GetLocalizedText("No such words")));
             Assert.Contains("can't find the language text for this  ==No such words", log);
+
+            // A French device reads a row's French column, and the English where the row has none.
+            Localization._currentLanguage = Localization.FRANCE;
+            Localization.instance.m_localizationText.Data.Add(new LocalizedText { en_us = "Garden", fr_fr = "Jardin" });
+            Assert.Equal("Jardin", Localization.instance.GetLocalizedText("Garden"));
+            Assert.Equal("Challenge", Localization.instance.GetLocalizedText("Challenge"));
         }
     }
 }

@@ -246,6 +246,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { Player.StopCoroutine(this, routine); }
+        public void StopAllCoroutines() { Player.StopAllCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Player.CancelInvoke(this); }

@@ -52,9 +52,10 @@ namespace UnityEngine
     /// Reads file:// addresses for real (also "file:///" + an absolute path, as Unity does); anything else
     /// fails, as this machine reaches no server.
     /// </summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         public byte[] bytes { get; private set; }
+        public string error { get; private set; }
         public bool isDone { get { return true; } }
         public override bool keepWaiting { get { return false; } }
 
@@ -68,9 +69,12 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Debug.LogError("WWW " + url + ": " + e.Message);
+                error = e.Message;
                 bytes = new byte[0];
             }
         }
+
+        public void Dispose() { }
 
         public Texture2D texture
         {
