@@ -406,7 +406,7 @@ public class CharacterDressUp : MonoBehaviour
     {
         GameObject go = null;
         go = (GameObject)Instantiate(parentContent, scroll, false);
-        scroll.GetComponent<ScrollRect>().content = scroll.GetChild(0).GetComponent<RectTransform>();
+        scroll.GetComponent<ScrollRect>().content = go.GetComponent<RectTransform>();
 
         int j = 0;
 

@@ -263,9 +263,9 @@ public class CollectionThumbnail : MonoBehaviour, IBeginDragHandler,IDragHandler
 
                 Destroy(contentImageObject);
 
-                // Drops count only over an object named "Image" or "CollectionContent";
-                // pointerEnter can be null when released over nothing.
-                if (eventData.pointerEnter.name != "Image" && eventData.pointerEnter.name != "CollectionContent")
+                // Drops count only over an object named "Image" or "CollectionContent", not over
+                // nothing.
+                if (eventData.pointerEnter == null || eventData.pointerEnter.name != "Image" && eventData.pointerEnter.name != "CollectionContent")
                     return;
 
                 if (itemData.dressType == DRESSUP_TYPE.NONE)

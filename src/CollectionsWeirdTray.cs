@@ -105,11 +105,11 @@ public class CollectionsWeirdTray : MonoBehaviour {
 
     private void HandleArrows()
     {
-        // With one group the first branch wins, so the right arrow stays shown.
+        // With one group the first branch wins, and there is no group to its right.
         if (currentGroup == 1)
         {
             leftArrow.gameObject.SetActive(false);
-            rightArrow.gameObject.SetActive(true);
+            rightArrow.gameObject.SetActive(totalGroups > 1);
         }
         else if (currentGroup == totalGroups)
         {

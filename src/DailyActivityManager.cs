@@ -520,6 +520,12 @@ public class DailyActivityManager : MonoBehaviour
 	/// This enables the tool the stage needs. Stage 2 uses the seed packet and the watering stages
 	/// use the can. Every other stage starts a swipe hint.
 	/// </summary>
+	// Invoke calls only a method without parameters, so the delayed calls reach this one.
+	private void AllowUserProgress()
+	{
+		AllowUserProgress (true);
+	}
+
 	private void AllowUserProgress(bool checktutorial = true)
 	{
 		if (currentStage == 2) {
@@ -749,7 +755,7 @@ public class DailyActivityManager : MonoBehaviour
 
 			// code for updating time stamp only when the activity day number changes
 			if (currentActivity.DailyActivities[currentStage -1].activityDay != currentActivity.DailyActivities[currentStage].activityDay) {
-				// The next unlock is computed from the previous unlock time, not from now.
+				// The next unlock is computed from now; GetTargetTimeStamp ignores the previous one.
 				currentActivity.nextTimeStamp = Utility.sharedInstance.GetTargetTimeStamp (currentActivity.nextTimeStamp, 23.9f);
 				Invoke ("UpdateCalender", (float)(currentActivity.nextTimeStamp - Utility.sharedInstance.GetTimeStampFromDate (System.DateTime.UtcNow)));
 			}

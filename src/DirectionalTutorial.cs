@@ -183,13 +183,13 @@ public class DirectionalTutorial : MonoBehaviour
             obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
             yield return true;
         }
+		if (obj != Hand) yield break;
 		// Only the hand is reset to the centre between moves; the background keeps its offset for
 		// the next leg.
 		Hand.SetActive(false);
 		Hand.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 		Hand.SetActive(true);
-        // Both the hand and the background coroutines chain the next move on finishing, so each
-        // leg starts two instances of the next one.
+        // Only the hand's coroutine chains the next move, for the hand and the background.
         StartCoroutine(MoveObjectDown(new Vector3(0, -400, 0), Hand));
 		StartCoroutine(MoveObjectDown(new Vector3(bg.GetComponent<RectTransform>().anchoredPosition3D.x, -145, 0), bg));
     }
@@ -204,6 +204,7 @@ public class DirectionalTutorial : MonoBehaviour
             obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
             yield return true;
         }
+		if (obj != Hand) yield break;
 		Hand.SetActive(false);
 		Hand.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 		Hand.SetActive(true);
@@ -249,6 +250,7 @@ public class DirectionalTutorial : MonoBehaviour
 			obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
 			yield return true;
 		}
+		if (obj != Hand) yield break;
 		Hand.SetActive(false);
 		Hand.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
 		Hand.SetActive(true);

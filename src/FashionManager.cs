@@ -394,7 +394,11 @@ public class FashionManager : MonoBehaviour ,IPointerEnterHandler, IPointerExitH
         if (data.stick != string.Empty)
         {
             stick.enabled   = true;
-            stick.sprite    = Resources.Load<Sprite>(resourcePath + "stick/Images/" + data.stick);
+            // Fairy items 6 to 9 are worn in the stick slot with their art from the fairy folder.
+            if (data.stick == "6" || data.stick == "7" || data.stick == "8" || data.stick == "9")
+                stick.sprite = Resources.Load<Sprite>(resourcePath + "fairy/Images/" + data.stick);
+            else
+                stick.sprite    = Resources.Load<Sprite>(resourcePath + "stick/Images/" + data.stick);
             stick.SetNativeSize();
         }
     }

@@ -27,7 +27,7 @@ public class ResizeImageScript : MonoBehaviour {
     refAnglePosition = new Vector2(targetImgCenter.x, targetImgCenter.y);
     // This local shadows the field of the same name, so the field stays at its default.
     Vector2 PannelStartPos = ZoomPannel.transform.localPosition;
-		radius = Vector2.Distance (PannelStartPos, targetImgCenter);
+		radius = Vector2.Distance (PannelStartPos, ZoomPannel.parent.InverseTransformPoint (targetImgCenter));
     // 315 degrees puts the handle on the lower-right diagonal of the circle, e.g. radius 100 gives
     // about (70.7, -70.7).
     float posx = radius * Mathf.Cos (315 * Mathf.Deg2Rad);

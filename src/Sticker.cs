@@ -92,12 +92,12 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
                 // Within 100 pixels of an edge the background shifts 860 units the other way.
                 if (screenPos.x >= Screen.width - 100)
                 {
-                    StartCoroutine(MoveBgContent(new Vector3(-860, 0, 0), BgContent));
+                    StartCoroutine(MoveBgContent(BgContent.GetComponent<RectTransform>().anchoredPosition3D + new Vector3(-860, 0, 0), BgContent));
                     transform.SetParent(characterContent);
                 }
                 else if (screenPos.x <= 100)
                 {
-                    StartCoroutine(MoveBgContent(new Vector3(860, 0, 0), BgContent));
+                    StartCoroutine(MoveBgContent(BgContent.GetComponent<RectTransform>().anchoredPosition3D + new Vector3(860, 0, 0), BgContent));
                     transform.SetParent(characterContent);
                 }
                 else

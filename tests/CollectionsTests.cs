@@ -119,6 +119,12 @@ namespace Tests
             OpenTray();
             Commands.Drag(Tray + "PetsTray(Clone)/Group1/Slot2", Placed);
             Assert.Equal(2, Items().Length);
+            // Released over nothing, a thumbnail places nothing.
+            CollectionThumbnail thumbnail = Game.Find(Tray + "PetsTray(Clone)/Group1/Slot1").GetComponent<CollectionThumbnail>();
+            PointerEventData nothing = new PointerEventData();
+            thumbnail.OnBeginDrag(nothing);
+            thumbnail.OnEndDrag(nothing);
+            Assert.Equal(2, Items().Length);
             Commands.Drag(Tray + "PetsTray(Clone)/Group1/Slot1", Placed);
             GameObject pet = Items().Last();
             Assert.Equal(3, Items().Length);
@@ -151,12 +157,15 @@ namespace Tests
             Assert.False(pet.transform.Find("Resiziers").gameObject.activeSelf);
             Commands.Click(pet);
             Assert.False(character.transform.Find("Resiziers").gameObject.activeSelf);
+            // The zoom handle keeps its distance from the image's centre.
+            Assert.Equal(282.8f, ((RectTransform)pet.transform.Find("Resiziers/Resize")).anchoredPosition.magnitude, 1);
 
             Game.Wait(1);
+            float start = Game.Find("Canvas/ScrollRect/BgContent").transform.localPosition.x;
             Commands.Drag(pet, Game.Find("Canvas/HUD/Acorns"));
             Game.Wait(1.1f);
-            Assert.Equal(-860f, Game.Find("Canvas/ScrollRect/BgContent").transform.localPosition.x, 1);
-            Assert.Equal(-860f, Game.Find(Placed).transform.localPosition.x, 1);
+            Assert.Equal(start - 860f, Game.Find("Canvas/ScrollRect/BgContent").transform.localPosition.x, 1);
+            Assert.Equal(start - 860f, Game.Find(Placed).transform.localPosition.x, 1);
 
             GameObject plus = pet.transform.Find("Resiziers/Resize/Plus").gameObject;
             ExecuteEvents.Execute<IPointerDownHandler>(plus, new PointerEventData(), (h, d) => h.OnPointerDown(d));
@@ -181,6 +190,11 @@ namespace Tests
             Assert.Single(Items());
             Assert.DoesNotContain("characters", SavedGarden("ashlynn"));
             Assert.False(Collectible("characters", "1").placedData.Single(p => p.sceneName == ECHARACTER_TYPES.ASHLYNN).isPlaced);
+
+            // A second drag to the edge scrolls one page further.
+            Commands.Drag(pet, Game.Find("Canvas/HUD/Acorns"));
+            Game.Wait(1.1f);
+            Assert.Equal(start - 1720f, Game.Find("Canvas/ScrollRect/BgContent").transform.localPosition.x, 1);
         }
 
         [Fact]

@@ -37,6 +37,8 @@ namespace Tests
             Commands.Click(Panel + "Categories/Button_Sleepwear");
             Assert.Equal("Sleepwear", Game.Text(Panel + "TrayBg/Image_Header/Text"));
             Assert.Equal(4, Game.Find(Panel + "TrayBg/Scroll/SleepwearTray(Clone)").transform.childCount);
+            Commands.Click(Panel + "Categories/Button_Costumes");
+            Assert.Equal("CostumesTray(Clone)", Game.Find(Panel + "TrayBg/Scroll").GetComponent<ScrollRect>().content.name);
             Commands.Click(Panel + "Button_CloseTrayBG");
             Assert.False(Game.Active(Panel + "TrayBg"));
             Commands.Key("Escape");

@@ -118,7 +118,19 @@ namespace Tests
             Commands.Click(Part + "GardenBoard");
             Assert.Equal("Come back tomorrow for more!", Game.Text("PopUpCanvas/Panel_PopUp/Bg/Text_Description"));
 
-            Later(i => i.nextTimeStamp = now - 1);
+            // Opened as the day unlocks, with the clock put back five seconds before its play starts,
+            // the garden waits for the unlock and then goes on.
+            info.nextTimeStamp = now - 1;
+            File.WriteAllText(Path.Combine(Game.Persistent, Activities), JsonUtility.ToJson(info));
+            Game.Hub(keepData: true);
+            Commands.Click(Part + "GardenBoard");
+            ActivityInfo current = (ActivityInfo)typeof(DailyActivityManager).GetField("currentActivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DailyActivityManager.instance);
+            current.nextTimeStamp = Utility.sharedInstance.GetTimeStampFromDate(System.DateTime.UtcNow) + 5;
+            Game.Wait(2);
+            Assert.True(DailyActivityManager.isGardenOpen);
+            Assert.False(Game.Active(Part + "WaterCan"));
+            Game.Wait(4);
+            current.nextTimeStamp = now - 1;
             Assert.True(Game.Exists(Part + "Garden/Dirt"));
             Assert.True(Game.Exists(Part + "Garden/idle3"));
             Assert.True(Game.Active(Part + "WaterCan"));

@@ -385,6 +385,9 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
+            // As in Unity, only a method without parameters can be invoked.
+            MethodInfo m = FindMethod(owner.GetType(), method, 0);
+            if (m == null || m.GetParameters().Length > 0) { Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called."); return; }
             invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
         }
 
