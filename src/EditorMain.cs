@@ -173,6 +173,7 @@ public class EditorMain : MonoBehaviour {
 				_completeTextures.Add(sprite);
 
 			}
+			wStream.Dispose();
 
 			yield return null;
 		}
@@ -201,6 +202,12 @@ public class EditorMain : MonoBehaviour {
 
 	public void ItemSelect(HiddenItem item)
 	{
+		// The item left keeps the place, rotation and scale that its fields gave its transform.
+		if (_selectedItem != null) {
+			_selectedItem.Location = _selectedItem.GetTransformReference ().anchoredPosition;
+			_selectedItem.Rotation = _selectedItem.GetTransformReference ().localEulerAngles;
+			_selectedItem.Scale = _selectedItem.GetTransformReference ().localScale;
+		}
 		// The selection is looked up by ItemID, so two items with the same ID resolve to the first
 		// in the list.
 		_selectedItem = _hiddenItemList.Find (pData => pData.ItemID == item.ItemID);
@@ -235,7 +242,9 @@ public class EditorMain : MonoBehaviour {
 		}
 		totalInteractables = 0;
 		InteractableText.text = totalInteractables.ToString();
-
+		// The black tint and the selected item's toggle are cleared with the flags.
+		isInteractable.isOn = false;
+		UpdateInteractableCount();
 	}
 	void UpdateInteractableCount()
 	{
@@ -408,7 +417,11 @@ public class EditorMain : MonoBehaviour {
 			item.Location = _importModel.HiddenItemList[i].Location;
 			item.Rotation = _importModel.HiddenItemList[i].Rotation;
 			item.Scale = _importModel.HiddenItemList[i].Scale;
+			item.isInteractable = _importModel.HiddenItemList[i].isInteractable;
+			item.isMask = _importModel.HiddenItemList[i].isMask;
 			AddItemToScene(item);
+			item.GetTransformReference().localRotation = Quaternion.Euler(item.Rotation);
+			item.GetTransformReference().localScale = item.Scale;
 		}
 	}
 

@@ -72,7 +72,8 @@ public class iTweenAnimation : MonoBehaviour
 		if (AnimationClickHandler!=null) {
 			AnimationClickHandler ();
 		}
-		if (isObjectToDestory) {
+		// The object's own kind decides, as a later animation may have changed the shared flag.
+		if (obj.GetComponent<Text> () != null) {
 			Destroy (obj);
 		}
         else

@@ -95,6 +95,11 @@ namespace Tests
             Assert.Equal(new Vector2(120, -40), (Vector2)((RectTransform)apple.transform).anchoredPosition);
             Assert.Equal(30f, apple.transform.localEulerAngles.z, 2);
             Assert.Equal(2f, apple.transform.localScale.x);
+            // Selected again, the item shows what was typed for it.
+            Commands.Click(pear);
+            Commands.Click(apple);
+            Assert.Equal(("120", "30", "2"), (Input("Location/LocInputX").text, Input("Rotation/RotInputZ").text, Input("Scale/ScaleInputX").text));
+            Assert.Equal(30f, apple.transform.localEulerAngles.z, 2);
             Commands.Click("Canvas/Right_Panel/Interactable");
             Assert.Equal("1", Game.Text("Canvas/Top_Panel/InteractableCount/Text"));
             Commands.Click("Canvas/Right_Panel/Button_BringToFront");
@@ -135,13 +140,21 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(import, "Export"));
             File.WriteAllText(Path.Combine(import, "Export", "MetaData.Json"),
                 "{\"SceneName\":\"Level_1\",\"ObjectCount\":2,\"SceneBg\":\"scene_bg\",\"HiddenItems\":[" +
-                "{\"ID\":7,\"Sprite\":\"pear\",\"Location\":{\"x\":50,\"y\":60,\"z\":0},\"Rotation\":{\"x\":0,\"y\":0,\"z\":0},\"Scale\":{\"x\":1,\"y\":1,\"z\":1},\"isInteractable\":true,\"isMask\":false}," +
-                "{\"ID\":8,\"Sprite\":\"apple\",\"Location\":{\"x\":-10,\"y\":0,\"z\":0},\"Rotation\":{\"x\":0,\"y\":0,\"z\":0},\"Scale\":{\"x\":1,\"y\":1,\"z\":1},\"isInteractable\":false,\"isMask\":false}]," +
+                "{\"ID\":7,\"Sprite\":\"pear\",\"Location\":{\"x\":50,\"y\":60,\"z\":0},\"Rotation\":{\"x\":0,\"y\":0,\"z\":30},\"Scale\":{\"x\":2,\"y\":2,\"z\":1},\"isInteractable\":true,\"isMask\":true}," +
+                "{\"ID\":8,\"Sprite\":\"apple\",\"Location\":{\"x\":-10,\"y\":0,\"z\":0},\"Rotation\":{\"x\":0,\"y\":0,\"z\":30},\"Scale\":{\"x\":2,\"y\":2,\"z\":1},\"isInteractable\":false,\"isMask\":false}]," +
                 "\"isCompleted\":false,\"isLocked\":false,\"BestTime\":\"00 : 00\"}");
             Import();
             Assert.Equal(new[] { "pear.png", "apple.png" }, Placed().Select(p => p.GetComponent<Image>().sprite.name));
             Assert.Equal(new Vector2(50, 60), (Vector2)((RectTransform)Placed()[0].transform).anchoredPosition);
             Assert.Equal(("apple.png", "8"), (Game.Text("Canvas/Right_Panel/Name/txt_Name"), Game.Text("Canvas/Right_Panel/ID/txt_Id")));
+            // Each item keeps its rotation, scale and flags, and exports them again.
+            Assert.All(Placed(), p => Assert.Equal((30f, 2f), ((float)Math.Round(p.transform.localEulerAngles.z, 2), p.transform.localScale.x)));
+            Commands.Click("Canvas/Top_Panel/Button_Export");
+            Commands.Click("Canvas/ExportPanel/Medium");
+            Commands.Click("Canvas/ExportPanel/Button_Export");
+            string json = File.ReadAllText(Path.Combine(export, "HOG_Medium_1.JSON"));
+            Assert.Contains("\"Rotation\":{\"x\":0,\"y\":0,\"z\":30},\"Scale\":{\"x\":2,\"y\":2,\"z\":1},\"isInteractable\":true,\"isMask\":true}", json);
+            Assert.Contains("\"Location\":{\"x\":-10,\"y\":0,\"z\":0},\"Rotation\":{\"x\":0,\"y\":0,\"z\":30},\"Scale\":{\"x\":2,\"y\":2,\"z\":1}", json);
         }
     }
 }
