@@ -39,7 +39,8 @@ public class TP_DataHandler : MonoBehaviour {
 
 	public static TP_DataHandler shraredInstance{ //making singleton
 		get{
-			if(instance == null){
+			// A component made with new compares equal to null, so the reference itself is tested.
+			if(ReferenceEquals(instance, null)){
 				instance = new TP_DataHandler ();
 			}
 			return instance;

@@ -381,7 +381,7 @@ public class HOG_Handler : MonoBehaviour
     {
         for (int i = 0; i < totalLevels; i++)
         {
-            GameObject level = levelContent.GetChild(i).gameObject;
+            GameObject level = levelContent.GetChild(3).GetChild(i).gameObject;
             level.GetComponent<HOG_Map_Item>().hogLevelMapInfo = LoadLevelMapDataFromJson(i + 1);
             level.GetComponent<HOG_Map_Item>().UpdateStatus();
         }

@@ -341,7 +341,8 @@ public class HOG_Level_Info : MonoBehaviour {
 
             SoundManager.Instance.PlayClip("Sounds/Tap");
             // Scrolls to and pulses the first unticked item; Find returns null if no placed item
-            // matches.
+            // matches. With every tray entry ticked there is no item left to point at.
+            if (GetUnSelectedObject() == string.Empty) return;
             GameObject scaleObj = levelBg.transform.FindChild(levelInfo.HiddenItems.Find(temp => temp.Sprite == GetUnSelectedObject()).Sprite).gameObject;
             scaleObj.GetComponent<HOG_Object_Item>().ActivateHintAnimation();
             Vector3 scaleSize = scaleObj.transform.localScale * 1.5f;
@@ -356,12 +357,12 @@ public class HOG_Level_Info : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// iTween callback by name; it stops the ping-pong loop after one pass and scales back to 1,
-	/// not to the item's own scale.
+	/// iTween callback by name; it stops the ping-pong loop after one pass and scales back to the
+	/// item's own scale.
 	/// </summary>
 	public void oncomplete_2(GameObject obj) {
 		iTween.Stop (obj);
-		iTween.ScaleTo(obj, iTween.Hash("scale", Vector3.one, "time", 0.2f, "easeType", iTween.EaseType.linear));
+		iTween.ScaleTo(obj, iTween.Hash("scale", levelInfo.HiddenItems.Find(temp => temp.Sprite == obj.name).Scale, "time", 0.2f, "easeType", iTween.EaseType.linear));
 	}
 
 	public void OnClickPause(){

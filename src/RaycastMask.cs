@@ -27,6 +27,9 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 			RectTransform r = (RectTransform)transform;
 			Vector2 posOnImage;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)transform, sp, eventCamera, out posOnImage);
+			// From rect units to texture pixels, so both sides of the centre shift by half the texture.
+			posOnImage.x *= _sprite.texture.width / r.rect.width;
+			posOnImage.y *= _sprite.texture.height / r.rect.height;
 			
 			int tempX = (int)posOnImage.x;
 			int tempY = (int)posOnImage.y;
@@ -38,7 +41,7 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 				tempX += _sprite.texture.width / 2;
 			} else {
 				
-				tempX += (int)r.rect.width / 2;
+				tempX += _sprite.texture.width / 2;
 			}
 			
 			if (tempY > 0) {
@@ -46,7 +49,7 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 				tempY += _sprite.texture.height / 2;
 			} else {
 				
-				tempY += (int)r.rect.height / 2;
+				tempY += _sprite.texture.height / 2;
 			}
 			
 			if (_sprite.texture.GetPixel (tempX, tempY).a > 0.9f) {

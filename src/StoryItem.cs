@@ -91,8 +91,9 @@ public class StoryItem : MonoBehaviour {
 				// to case 0.
 				MoveContent (storyURLData.LevelNumber - 1, levelContent);
 			}
-			// Level 7 does not wait for the map animation, so its button is enabled right away.
-			if(storyURLData.LevelNumber == 7) {
+			// Level 7, and a story other than camille's, has no map animation to wait for, so its
+			// button is enabled right away.
+			if(storyURLData.LevelNumber == 7 || SessionData.CURRENT_CHARACTER != ECHARACTER_TYPES.CAMILLE) {
 				transform.GetComponent<Button> ().interactable = true;
 			}
 		}

@@ -888,13 +888,13 @@ public class TP_Manager : MonoBehaviour
         // preselected.
         if (StoreDataHandler.sharedInstance.IsproductPurchased(ProductID.com_galvivan_welliewishers_game2))
         {
-            SoundManager.Instance.PlayClip("Sounds/splash_store button",1.0f,false);
+            SoundManager.Instance.PlayClip("Sounds/splash_play button",1.0f,false);
             OpenPanel(TP_PANELS.STORY);
             image_Play.SetActive(false);
         }
         else
         {
-            SoundManager.Instance.PlayClip("Sounds/splash_play button", 1.0f, false);
+            SoundManager.Instance.PlayClip("Sounds/splash_store button", 1.0f, false);
             MySceneManager.sharedInstance.LoadsceneAsync(ESCENES.STORE);
             SessionData.CURRENT_SELECTED_PACK = EPACK_TYPE.TEA_PARTY;
         }
@@ -1452,6 +1452,7 @@ public class TP_Manager : MonoBehaviour
         texture.Apply();
 
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
 
 
         // The PNG is always written to getPath(). With save set, the same file is also copied to
