@@ -18,7 +18,8 @@ public class StoryHandler : MonoBehaviour
     {
         get
         {
-            if (instance == null)
+            // A component made with new compares equal to null, so the reference itself is tested.
+            if (ReferenceEquals(instance, null))
             {
                 instance = new StoryHandler();
             }

@@ -51,6 +51,7 @@ namespace Tests
             Utility.sharedInstance.isParentGateOpen = false;
             TutorialManager.sharedInstance.isAnyTutorialRunning = false;
             DailyActivityManager.isGardenOpen = false;
+            typeof(StoryHandler).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             foreach (FieldInfo f in typeof(SessionData).GetFields(BindingFlags.Public | BindingFlags.Static))
                 f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }

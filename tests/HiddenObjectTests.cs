@@ -92,6 +92,8 @@ namespace Tests
             Commands.Click(Hog + "HUD/Button_Play");
             Commands.Click(Story);
             Assert.Equal("Story page of level 1, part 2.", Game.Text(Story + "/Image_BG/Text_Description"));
+            // The shared handler keeps the story it loaded.
+            Assert.Equal(0, StoryHandler.sharedInstance.storyURLInfo.CompletedLevelNumber);
             ReadStory();
             Assert.True(Game.Exists(GamePanel + "Level1"));
             FirstLevel();
