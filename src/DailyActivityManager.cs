@@ -516,16 +516,16 @@ public class DailyActivityManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// This enables the tool the stage needs. Stage 2 uses the seed packet and the watering stages
-	/// use the can. Every other stage starts a swipe hint.
-	/// </summary>
 	// Invoke calls only a method without parameters, so the delayed calls reach this one.
 	private void AllowUserProgress()
 	{
 		AllowUserProgress (true);
 	}
 
+	/// <summary>
+	/// This enables the tool the stage needs. Stage 2 uses the seed packet and the watering stages
+	/// use the can. Every other stage starts a swipe hint.
+	/// </summary>
 	private void AllowUserProgress(bool checktutorial = true)
 	{
 		if (currentStage == 2) {

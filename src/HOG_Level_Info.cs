@@ -342,8 +342,9 @@ public class HOG_Level_Info : MonoBehaviour {
             SoundManager.Instance.PlayClip("Sounds/Tap");
             // Scrolls to and pulses the first unticked item; Find returns null if no placed item
             // matches. With every tray entry ticked there is no item left to point at.
-            if (GetUnSelectedObject() == string.Empty) return;
-            GameObject scaleObj = levelBg.transform.FindChild(levelInfo.HiddenItems.Find(temp => temp.Sprite == GetUnSelectedObject()).Sprite).gameObject;
+            string unselected = GetUnSelectedObject();
+            if (unselected == string.Empty) return;
+            GameObject scaleObj = levelBg.transform.FindChild(levelInfo.HiddenItems.Find(temp => temp.Sprite == unselected).Sprite).gameObject;
             scaleObj.GetComponent<HOG_Object_Item>().ActivateHintAnimation();
             Vector3 scaleSize = scaleObj.transform.localScale * 1.5f;
             iTween.ScaleTo(scaleObj, iTween.Hash("scale", scaleSize, "time", 0.2f, "loopType", iTween.LoopType.pingPong, "easeType", iTween.EaseType.linear, "oncompletetarget", this.gameObject, "oncomplete", "oncomplete_2", "oncompleteparams", scaleObj));

@@ -27,7 +27,7 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 			RectTransform r = (RectTransform)transform;
 			Vector2 posOnImage;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)transform, sp, eventCamera, out posOnImage);
-			// From rect units to texture pixels, so both sides of the centre shift by half the texture.
+			// From rect units to texture pixels.
 			posOnImage.x *= _sprite.texture.width / r.rect.width;
 			posOnImage.y *= _sprite.texture.height / r.rect.height;
 			
@@ -36,21 +36,8 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 			
 			// Local coordinates are centred on the pivot and are shifted here into pixel
 			// coordinates; GetPixel needs the texture to be readable.
-			if (tempX < 0) {
-				
-				tempX += _sprite.texture.width / 2;
-			} else {
-				
-				tempX += _sprite.texture.width / 2;
-			}
-			
-			if (tempY > 0) {
-				
-				tempY += _sprite.texture.height / 2;
-			} else {
-				
-				tempY += _sprite.texture.height / 2;
-			}
+			tempX += _sprite.texture.width / 2;
+			tempY += _sprite.texture.height / 2;
 			
 			if (_sprite.texture.GetPixel (tempX, tempY).a > 0.9f) {
 				TP_Manager.CurrentselectedTeapotLayer = this.gameObject;

@@ -78,7 +78,6 @@ public class SoundManager
 			if(!m_bIsClipMute)
 			{
 				audioSource.mute	= false;
-				audioSource.volume  = volume;
 			}
 			else
 			{
@@ -144,7 +143,6 @@ public class SoundManager
 			if(!m_bIsMusicMute)
 			{
 			audioSource.mute	= false;
-			audioSource.volume  = volume;
 			}
 			else
 			{

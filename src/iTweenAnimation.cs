@@ -11,7 +11,6 @@ public class iTweenAnimation : MonoBehaviour
 	public static AnimationCompletedCallback AnimationClickHandler;
 	public static AnimationCompletedCallback OnStartHandler;
 
-	bool isObjectToDestory;
 	static iTweenAnimation instence;
 	/// <summary>
 	/// Created on first access as a new scene object, so iTween has a live target for the
@@ -46,7 +45,6 @@ public class iTweenAnimation : MonoBehaviour
 		txt.resizeTextForBestFit = true;
 		txt.resizeTextMaxSize = 100;
 		// Text pop objects are throwaway and are destroyed once the first cycle completes.
-		isObjectToDestory = true;
 		iTween.ScaleTo (textObject, iTween.Hash ("scale", animateScale, "time", speed, "loopType", iTween.LoopType.pingPong, "easeType", iTween.EaseType.linear,
 			 "oncompletetarget", gameObject, "oncomplete", "onCompleteAnimation", "oncompleteparams", textObject));
 	}
@@ -59,7 +57,6 @@ public class iTweenAnimation : MonoBehaviour
 		Vector3 animateScale = (imageObject.transform.localScale) * 1.2f;
 		iTween.ScaleTo (imageObject, iTween.Hash ("scale", animateScale, "time", speed , "loopType", iTween.LoopType.pingPong, "easeType", iTween.EaseType.linear,
 			"oncompletetarget", gameObject, "oncomplete", "onCompleteAnimation", "oncompleteparams", imageObject));
-		isObjectToDestory = false;
     }
 
     /// <summary>
@@ -72,7 +69,7 @@ public class iTweenAnimation : MonoBehaviour
 		if (AnimationClickHandler!=null) {
 			AnimationClickHandler ();
 		}
-		// The object's own kind decides, as a later animation may have changed the shared flag.
+		// A text pop is the only animated object with a Text; an image is kept.
 		if (obj.GetComponent<Text> () != null) {
 			Destroy (obj);
 		}

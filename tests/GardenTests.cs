@@ -39,14 +39,18 @@ namespace Tests
             Game.Wait(3);
         }
 
-        /// <summary>The garden's file edited as a later start finds it, then the game started again and the garden opened.</summary>
-        static void Later(System.Action<ActivityInfo> edit)
+        /// <summary>
+        /// The garden's file edited as a later start finds it, then the game started again and the garden
+        /// opened; tapped runs as the board is tapped.
+        /// </summary>
+        static void Later(System.Action<ActivityInfo> edit, System.Action tapped = null)
         {
             ActivityInfo info = Saved();
             edit(info);
             File.WriteAllText(Path.Combine(Game.Persistent, Activities), JsonUtility.ToJson(info));
             Game.Hub(keepData: true);
             Commands.Click(Part + "GardenBoard");
+            tapped?.Invoke();
             Game.Wait(3);
         }
 
@@ -120,13 +124,12 @@ namespace Tests
 
             // Opened as the day unlocks, with the clock put back five seconds before its play starts,
             // the garden waits for the unlock and then goes on.
-            info.nextTimeStamp = now - 1;
-            File.WriteAllText(Path.Combine(Game.Persistent, Activities), JsonUtility.ToJson(info));
-            Game.Hub(keepData: true);
-            Commands.Click(Part + "GardenBoard");
-            ActivityInfo current = (ActivityInfo)typeof(DailyActivityManager).GetField("currentActivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DailyActivityManager.instance);
-            current.nextTimeStamp = Utility.sharedInstance.GetTimeStampFromDate(System.DateTime.UtcNow) + 5;
-            Game.Wait(2);
+            ActivityInfo current = null;
+            Later(i => i.nextTimeStamp = now - 1, () =>
+            {
+                current = (ActivityInfo)typeof(DailyActivityManager).GetField("currentActivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DailyActivityManager.instance);
+                current.nextTimeStamp = Utility.sharedInstance.GetTimeStampFromDate(System.DateTime.UtcNow) + 5;
+            });
             Assert.True(DailyActivityManager.isGardenOpen);
             Assert.False(Game.Active(Part + "WaterCan"));
             Game.Wait(4);
