@@ -18,7 +18,7 @@ public class Analytics : MonoBehaviour
 
     Dictionary<string, object> Tddata = new Dictionary<string, object>(); 
 
-    Hashtable temp = new Hashtable();
+    Hashtable navigationEvent = new Hashtable();
     /// <summary>
     /// Awake runs inside AddComponent, so init and any first-run event happen before _instance is
     /// assigned.
@@ -37,7 +37,7 @@ public class Analytics : MonoBehaviour
         }
     }
 
-    public void Starsession()
+    public void StartSession()
     {
 
     }
@@ -89,10 +89,9 @@ public class Analytics : MonoBehaviour
 	}
     public void Addevent(Hashtable Ht)
     {
-        Dictionary<string, object> ev = new Dictionary<string, object>();
         // Keys go through ToString, so an EventColumns enum key becomes its name, for example
         // "eventname".
-        ev = Ht.Cast<DictionaryEntry>().ToDictionary(d => d.Key.ToString(), d => d.Value);
+        Dictionary<string, object> ev = Ht.Cast<DictionaryEntry>().ToDictionary(d => d.Key.ToString(), d => d.Value);
         Addevent(ev);
     }
     public void Addevent(Dictionary<string, object> ev)
@@ -100,17 +99,17 @@ public class Analytics : MonoBehaviour
         Filterdata(ev);
     }
 
-    static Dictionary<string, object> ConvertKeysToLowerCase(Dictionary<string, object> dictionaries)
+    static Dictionary<string, object> ConvertKeysToLowerCase(Dictionary<string, object> dictionary)
     {
-        var temp = new Dictionary<string, object>();
+        var lowered = new Dictionary<string, object>();
         // Values are lowercased as strings too. Keys that differ only in case throw on Add, and a
         // null value throws on ToString.
-        foreach (string key in dictionaries.Keys)
+        foreach (string key in dictionary.Keys)
         {
-            temp.Add(key.ToLower(), dictionaries[key].ToString().ToLower());
+            lowered.Add(key.ToLower(), dictionary[key].ToString().ToLower());
         }
 
-        return temp;
+        return lowered;
     }
 
 
@@ -140,13 +139,13 @@ public class Analytics : MonoBehaviour
         ev = ConvertKeysToLowerCase(ev);
         // Only keys matching an EventColumns name are kept. The match is case-sensitive against
         // lowercased keys, so only lowercase names can match.
-        string[] eventdata = System.Enum.GetNames(typeof(EventColumns));
-        for (int i = 0; i < eventdata.Length; i++)
+        string[] columns = System.Enum.GetNames(typeof(EventColumns));
+        for (int i = 0; i < columns.Length; i++)
         {
-            if (ev.ContainsKey(eventdata[i]))
+            if (ev.ContainsKey(columns[i]))
             {
                 
-                Tddata.Add(eventdata[i],ev[eventdata[i]]);
+                Tddata.Add(columns[i],ev[columns[i]]);
             }
         }
         Addeventtodatabase(Tddata);
@@ -200,14 +199,14 @@ public class Analytics : MonoBehaviour
 	}
 
 
-	public void AddExitEvent(string locationfrom,string locationto,string Sessionid="",bool removesession =false,string charctername="")
+	public void AddExitEvent(string locationfrom,string locationto,string Sessionid="",bool removesession =false,string charactername="")
 	{
-		temp.Clear ();
-		temp.Add (EventColumns.eventname, "navigation");
-		temp.Add (EventColumns.location_from.ToString (), locationfrom);
-		temp.Add (EventColumns.location_to.ToString (), locationto);
-		if (charctername.Length > 0) {
-			temp.Add (EventColumns.character_name.ToString(), charctername);
+		navigationEvent.Clear ();
+		navigationEvent.Add (EventColumns.eventname, "navigation");
+		navigationEvent.Add (EventColumns.location_from.ToString (), locationfrom);
+		navigationEvent.Add (EventColumns.location_to.ToString (), locationto);
+		if (charactername.Length > 0) {
+			navigationEvent.Add (EventColumns.character_name.ToString(), charactername);
 		}
 		// With no id, no time_spend column is sent. An unknown id yields a zero SessionTime, so it
 		// sends 0.
@@ -220,9 +219,9 @@ public class Analytics : MonoBehaviour
 			}
 			// TotalTime sums every ended session of this id since its entry was created; removing
 			// the entry on end restarts that sum.
-			temp.Add (EventColumns.time_spend.ToString (),sessiontime.TotalTime);
+			navigationEvent.Add (EventColumns.time_spend.ToString (),sessiontime.TotalTime);
 		} 
-		Addevent (temp);
+		Addevent (navigationEvent);
 	}
 
 

@@ -24,7 +24,6 @@ public class Localization : MonoBehaviour
 	public LocalizationjsonText m_localizationText;
 	public TextAsset localization_data;
 	public static Localization instance;
-    private static Dictionary<string, int> el;
     
 	void Awake()
 	{
@@ -46,26 +45,26 @@ public class Localization : MonoBehaviour
         // current language's column.
         string localizedText = englishtext;
         // Linear, case-sensitive search on the en_us field; the first matching row wins.
-        LocalizedText tempLocalizedText = m_localizationText.Data.Find(x => x.en_us == englishtext);
-        if (tempLocalizedText != null)
+        LocalizedText row = m_localizationText.Data.Find(x => x.en_us == englishtext);
+        if (row != null)
         {
             switch (_currentLanguage)
             {
                 case "es_lam":
                     {
-                        localizedText = tempLocalizedText.es_lam;
+                        localizedText = row.es_lam;
                         break;
                     }
-                case "en_gb": localizedText = tempLocalizedText.en_gb; break;
-                case "en_ca": localizedText = tempLocalizedText.en_ca; break;
-                case "fr_fr": localizedText = tempLocalizedText.fr_fr; break;
-                case "pt_br": localizedText = tempLocalizedText.pt_br; break;
-                case "de_de": localizedText = tempLocalizedText.de_de; break;
-                case "it_it": localizedText = tempLocalizedText.it_it; break;
-                case "pl_pl": localizedText = tempLocalizedText.pl_pl; break;
-                case "ru_ru": localizedText = tempLocalizedText.ru_ru; break;
-                case "es_es": localizedText = tempLocalizedText.es_es; break;
-                case "tr_tr": localizedText = tempLocalizedText.tr_tr; break;
+                case "en_gb": localizedText = row.en_gb; break;
+                case "en_ca": localizedText = row.en_ca; break;
+                case "fr_fr": localizedText = row.fr_fr; break;
+                case "pt_br": localizedText = row.pt_br; break;
+                case "de_de": localizedText = row.de_de; break;
+                case "it_it": localizedText = row.it_it; break;
+                case "pl_pl": localizedText = row.pl_pl; break;
+                case "ru_ru": localizedText = row.ru_ru; break;
+                case "es_es": localizedText = row.es_es; break;
+                case "tr_tr": localizedText = row.tr_tr; break;
                 default:
                     {
                         break;
@@ -173,17 +172,17 @@ public class Localization : MonoBehaviour
 		{
 			using (AndroidJavaObject defaultLocale = javaLocaleClass.CallStatic<AndroidJavaObject>("getDefault"))
 			{
-				deviceLanguage = defaultLocale.Call<string>("getLanguage").ToString().ToLower();
-				deviceCountry = defaultLocale.Call<string>("getCountry").ToString().ToLower();
-				deviceCulture = (deviceLanguage + "_" + deviceCountry); ;
+				deviceLanguage = defaultLocale.Call<string>("getLanguage").ToLower();
+				deviceCountry = defaultLocale.Call<string>("getCountry").ToLower();
+				deviceCulture = deviceLanguage + "_" + deviceCountry;
 			}
 		}
 		// These countries collapse to "es_lam", so "es_mx" becomes "es_lam" while "es_es" stays as
 		// it is.
 		string[] latinLanguages = { "es_sr", "es_it", "es_ni", "es_sv", "es_mx", "es_pa", "es_pe", "es_ag", "es_ve", "es_uy", "es_py", "es_ar", "es_bs", "es_bb", "es_bz", "es_bo", "es_ky", "es_cl", "es_co", "es_cr", "es_dm", "es_do", "es_ec", "es_gf", "es_gd", "es_gt", "es_gy", "es_hn" };
-		foreach (string context in latinLanguages)
+		foreach (string latinCulture in latinLanguages)
 		{
-			if (deviceCulture.Equals(context))
+			if (deviceCulture.Equals(latinCulture))
 			{
 				deviceCulture = "es_lam";
 				break;

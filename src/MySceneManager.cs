@@ -149,9 +149,7 @@ public class MySceneManager
 	}
 
 	public CBLocation GetCBLocation() {
-		CBLocation location = CBLocation.Default;
 		// The name comes from the screen being left, e.g. previous HUB gives "exit_hub".
-		location = CBLocation.locationFromName ("exit_" + previouslyLoadedLevel.ToString().ToLower());
-		return location;
+		return CBLocation.locationFromName ("exit_" + previouslyLoadedLevel.ToString().ToLower());
 	}
 }

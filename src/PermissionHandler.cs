@@ -114,11 +114,11 @@ public class PermissionHandler : MonoBehaviour
 	/// </summary>
 	string GetLocalisedText(int textNum)
 	{
-		string eng1 = string.Empty, eng2 = string.Empty;
-		string defaultLanguage = Application.systemLanguage.ToString ();
-		string language = defaultLanguage.Substring (0, 2).ToLower ();
+		string shortText = string.Empty, longText = string.Empty;
+		string systemLanguage = Application.systemLanguage.ToString ();
+		string language = systemLanguage.Substring (0, 2).ToLower ();
 
-		if (defaultLanguage == "Spanish")
+		if (systemLanguage == "Spanish")
 			language = "es";
 		
 		switch(language)
@@ -126,22 +126,22 @@ public class PermissionHandler : MonoBehaviour
 		case "es":
 		case "sp":
 			{
-				eng1 = "Welliewishers requiere que habilite el permiso de almacenamiento para guardar los datos del juego.";
-				eng2 = "Welliewishers requiere que habilite el permiso de almacenamiento para guardar los datos del juego. Para hacer esto, vaya a Settings/Apps/Welliewishers/Permissions (Configuración/Aplicaciones/Welliewishers/Permisos).";
+				shortText = "Welliewishers requiere que habilite el permiso de almacenamiento para guardar los datos del juego.";
+				longText = "Welliewishers requiere que habilite el permiso de almacenamiento para guardar los datos del juego. Para hacer esto, vaya a Settings/Apps/Welliewishers/Permissions (Configuración/Aplicaciones/Welliewishers/Permisos).";
 			}
 			break;
 		case "en":
 		default:
 			{
-				eng1 = "Welliewishers requires that you enable the Storage permission in order to save your in-game data.";
-				eng2 = "Welliewishers requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Welliewishers/Permissions.";
+				shortText = "Welliewishers requires that you enable the Storage permission in order to save your in-game data.";
+				longText = "Welliewishers requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Welliewishers/Permissions.";
 			}
 			break;
 		}
 
 		if(textNum == 1) 
-			return eng1;
+			return shortText;
 		else
-			return eng2;
+			return longText;
 	}
 }

@@ -129,9 +129,8 @@ public class SoundManager
 	/// </summary>
 	/// <param name="volume">Volume.</param>
 	/// <param name="loop">If set to <c>true</c> loop.</param>
-	public AudioSource PlayMusic(AudioClip NewClip,float volume = 1,bool loop = false)
+	public AudioSource PlayMusic(AudioClip clip,float volume = 1,bool loop = false)
 	{	
-		AudioClip clip = NewClip;
 		// Same flow as PlayClip, but checks the music mute flag and tracks looping sources in the
 		// music list.
 		GameObject audioGameObject = new GameObject("Audio: " + clip.name);
@@ -256,9 +255,9 @@ public class SoundManager
 		// Unity's overloaded == treats destroyed sources as null, so this removes sources whose
 		// objects were already destroyed.
 		m_MusicClipList.RemoveAll((pSource) => (pSource == null));
-		foreach(AudioSource med in m_MusicClipList)
+		foreach(AudioSource source in m_MusicClipList)
 		{
-			med.mute =true;
+			source.mute =true;
 		}
 	}
 
@@ -266,9 +265,9 @@ public class SoundManager
 	{
 		m_bIsMusicMute = false;
 		m_MusicClipList.RemoveAll((pSource) => (pSource == null));
-		foreach(AudioSource med in m_MusicClipList)
+		foreach(AudioSource source in m_MusicClipList)
 		{
-			med.mute =false;
+			source.mute =false;
 		}
 	}
 
@@ -277,9 +276,9 @@ public class SoundManager
 		// The flag is set before the loop so that clips started later are also created muted.
 		m_bIsClipMute = true;
 		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
-		foreach(AudioSource med in m_AudioClipList)
+		foreach(AudioSource source in m_AudioClipList)
 		{
-			med.mute =true;
+			source.mute =true;
 		}
 	}
 	
@@ -287,9 +286,9 @@ public class SoundManager
 	{
 		m_bIsClipMute = false;
 		m_AudioClipList.RemoveAll((pSource) => (pSource == null));
-		foreach(AudioSource med in m_AudioClipList)
+		foreach(AudioSource source in m_AudioClipList)
 		{
-			med.mute =false;
+			source.mute =false;
 		}
 	}
 	

@@ -74,8 +74,8 @@ public class TextLocalizer : MonoBehaviour
             // keeps its first 7 characters plus "...".
             if (TargetText.text.Length > TruncateLimit && TruncateLimit > 0)
             {
-                string shortText = TargetText.text.Substring(0, (TruncateLimit - EclipsSet.Length));
-                TargetText.text = (shortText) + EclipsSet;
+                string shortText = TargetText.text.Substring(0, TruncateLimit - EclipsSet.Length);
+                TargetText.text = shortText + EclipsSet;
             }
         }
     }

@@ -27,7 +27,7 @@ public class Utility
 	{
 		// For 1920 by 1080 the ratio is about 1.778, which matches the first check within the 0.05
 		// tolerance.
-		float aRatio = (float)Screen.width / (float)Screen.height;
+		float aRatio = (float)Screen.width / Screen.height;
 		if(IsApproximately(aRatio,1.777f))
 		{
 			return EAspectRatio.IPHONE5;
@@ -48,11 +48,11 @@ public class Utility
 		{
 			return EAspectRatio.ANDROID2;
 		}
-		else if(IsApproximately((float)Screen.width / (float)Screen.height,1.66f))
+		else if(IsApproximately(aRatio,1.66f))
 		{
 			return EAspectRatio.IPHONE5;
 		}
-		else if(IsApproximately((float)Screen.width / (float)Screen.height,1.7f))
+		else if(IsApproximately(aRatio,1.7f))
 		{
 			return EAspectRatio.ANDROID;
 		}
@@ -75,9 +75,8 @@ public class Utility
 			popUp = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Common/RewardsPopup2"),parent,false) as GameObject;
 			popUp.GetComponent<RewardsPopUp>().popUpData = info;
 
-			// Comparing with 0 selects the default character, which is handled by the level-type
-			// rewards.
-			if(SessionData.CURRENT_CHARACTER == 0)
+			// The hidden-object game's rewards depend on the level type.
+			if(SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE)
 			{
 					HandleRewardsDisplay(popUp,info);
 			}
@@ -210,9 +209,9 @@ public class Utility
 	/// <param name="objName">Object name.</param>
 	public bool GetObjectActiveInHierarchy(string objName)
 	{
-		GameObject temp = GameObject.Find(objName);
-		if(temp != null)
-		if(temp.activeInHierarchy)
+		GameObject obj = GameObject.Find(objName);
+		if(obj != null)
+		if(obj.activeInHierarchy)
 		{
 			Debug.Log(objName + " is active in hierarchy");
 			return true;
@@ -235,13 +234,12 @@ public class Utility
 		
 		DateTime epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		// Keeps only the integer seconds from the invariant number format.
-		string[] days = (currentTime-epochTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
-		return double.Parse(days[0]);
+		string[] seconds = (currentTime-epochTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
+		return double.Parse(seconds[0]);
 	}
 
 	public double GetTargetTimeStamp(double timeStamp,double targetHours)
 	{
-		DateTime currentTime = DateTime.UtcNow;
 		// The timeStamp argument is ignored; the target is always measured from the current UTC
 		// time.
 		DateTime targetTime = DateTime.UtcNow.AddHours(targetHours);
@@ -251,9 +249,7 @@ public class Utility
 
 	public Text GetAcornsText(Transform currentObject)
 	{
-		Transform tempObj=currentObject.root.FindChild("HUD/Acorns/Text");
-		
-		return tempObj.GetComponent<Text>();
+		return currentObject.root.FindChild("HUD/Acorns/Text").GetComponent<Text>();
 	}
 
 	public static string GetHtmlFromUri(string resource)
@@ -270,7 +266,7 @@ public class Utility
 				bool isSuccess = (int)resp.StatusCode < 299 && (int)resp.StatusCode >= 200;
 				if (isSuccess)
 				{
-					using (StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream()))
+					using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
 					{
 						// Only the first 80 characters are read; slots past the end of a shorter page
 						// stay as '\0' and are still appended to the result.
@@ -317,24 +313,24 @@ public class Utility
 		return t;
 	}
 
-	public static bool internetConnectionAvialble=true;
+	public static bool internetConnectionAvailable=true;
 	public static bool CheckInternetConnectivity()
 	{
 		// Any error or non-2xx reply gives an empty string, which counts as no connection.
 		string htmlText = GetHtmlFromUri("http://google.com");
 		if(string.IsNullOrEmpty(htmlText))
 		{
-			internetConnectionAvialble = false;
+			internetConnectionAvailable = false;
 			return false;
 		}
 		else if(!htmlText.Contains("schema.org/WebPage"))
 		{
-			internetConnectionAvialble = false;
+			internetConnectionAvailable = false;
 			return false;
 		}
 		else
 		{
-			internetConnectionAvialble = true;
+			internetConnectionAvailable = true;
 			return true;
 		}
 	}
