@@ -80,8 +80,7 @@ public class AcornTap : MonoBehaviour
         while (time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 temp = Vector3.Lerp(startPos, endPos, time / totalTime);
-            transform.localPosition = temp;
+            transform.localPosition = Vector3.Lerp(startPos, endPos, time / totalTime);
             yield return true;
         }
 

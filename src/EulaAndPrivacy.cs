@@ -9,9 +9,7 @@ using UnityEngine.UI;
 public class EulaAndPrivacy : MonoBehaviour 
 {
 	public GameObject firstPage;
-	private string urlRecieved;
-	private Image image1;
-	private Image image14;
+	private string urlReceived;
 	
 	void Awake()
 	{
@@ -30,10 +28,10 @@ public class EulaAndPrivacy : MonoBehaviour
 	void Success()
 	{
 		Debug.Log("yes");
-		Application.OpenURL(urlRecieved);
+		Application.OpenURL(urlReceived);
 	}
 
-	void Failuire()
+	void Failure()
 	{
 		Debug.Log("no");
 	}
@@ -56,10 +54,10 @@ public class EulaAndPrivacy : MonoBehaviour
 	{
 		if(Utility.CheckInternetConnectivity())
 		{
-			urlRecieved =particularURL;
+			urlReceived =particularURL;
 			ParentGateInfo info  = new ParentGateInfo();
 			info.SuccessDelegate += Success;
-			info.FailureDelegate += Failuire;
+			info.FailureDelegate += Failure;
 			Utility.sharedInstance.CreateParentGate(info,transform.root);
 		}
 		else

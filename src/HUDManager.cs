@@ -103,44 +103,44 @@ public class HUDManager : MonoBehaviour
 		Chartboost.willDisplayVideo += HandledWillDisplayVideo;
 		Chartboost.setShouldPauseClickForConfirmation (true);
 		if (triggerCount >= 1) {
-			CBLocation lcoation = MySceneManager.sharedInstance.GetCBLocation ();
-			Chartboost.cacheInterstitial (lcoation);
-			Chartboost.showInterstitial (lcoation);
+			CBLocation location = MySceneManager.sharedInstance.GetCBLocation ();
+			Chartboost.cacheInterstitial (location);
+			Chartboost.showInterstitial (location);
 		}
 		triggerCount++;
 
 	}
 
-	private void didFailToLoadInterstitial (CBLocation lcoation, CBImpressionError error)
+	private void didFailToLoadInterstitial (CBLocation location, CBImpressionError error)
 	{
 		AudioListener.pause = false;
 	}
 
-	private void didClickInterstitial (CBLocation lcoation)
+	private void didClickInterstitial (CBLocation location)
 	{
 		AudioListener.pause = false;
 		ParentGateInfo data = new ParentGateInfo ();
-		data.SuccessDelegate += ChartboostSucess;
-		data.FailureDelegate += Chartbootfail;
+		data.SuccessDelegate += ChartboostSuccess;
+		data.FailureDelegate += ChartboostFailure;
 		Utility.sharedInstance.CreateParentGate (data, transform.root);
 	}
 
-	void ChartboostSucess ()
+	void ChartboostSuccess ()
 	{
 		Chartboost.didPassAgeGate (true);
 	}
 
-	void Chartbootfail ()
+	void ChartboostFailure ()
 	{
 		Chartboost.didPassAgeGate (false);
 	}
 
-	private void HandleDismissInterstitial (CBLocation lcoation)
+	private void HandleDismissInterstitial (CBLocation location)
 	{
 		AudioListener.pause = false;
 	}
 
-	private void HandledWillDisplayVideo (CBLocation lcoation)
+	private void HandledWillDisplayVideo (CBLocation location)
 	{
 		AudioListener.pause = true;
 	}
@@ -340,11 +340,11 @@ public class HUDManager : MonoBehaviour
 	private void YesDelegate_ResetGame ()
 	{
 		OnClickSettingsClose ();
-		Invoke ("RessetingGame", 1f);
+		Invoke ("ResettingGame", 1f);
 
 	}
 
-	public void RessetingGame ()
+	public void ResettingGame ()
 	{
 		
 		GameObject.Find ("Canvas/Layer2/Content").GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (-1450, 0, 0);

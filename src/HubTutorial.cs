@@ -21,13 +21,12 @@ public class HubTutorial : MonoBehaviour
 	public void Init(TutorialData data)
 	{
 		tutorialDataInfo = data;
-		if(tutorialDataInfo.name!=""+"hub")
+		if(tutorialDataInfo.name!="hub")
 		{
 			transform.FindChild("PopUpPanel/Character").GetComponent<Image>().SetNativeSize();
 			transform.FindChild("PopUpPanel/Character").localScale = tutorialDataInfo.scale;
 			screenCount = 0;
 			displayText = transform.FindChild("PopUpPanel/PopUp/Text").GetComponent<Text>();
-			tutorialDataInfo = data;
 			
 			transform.FindChild("PopUpPanel/Button_Close").GetComponent<Button>().onClick.AddListener(OnClickNext);
 

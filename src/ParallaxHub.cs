@@ -118,13 +118,11 @@ public class ParallaxHub : MonoBehaviour
 	/// </summary>
 	IEnumerator ScrollHub (Vector3 start, Vector3 target, UnityAction action)
 	{
-		Vector3 startPos = start;
-		Vector3 endPos = target;
 		float time = 0f;
 		float totalTime = 0.4f;
 		while (time < totalTime) {
 			time += Time.deltaTime;
-			myContent.localPosition = Vector3.Lerp (startPos, endPos, time / totalTime);
+			myContent.localPosition = Vector3.Lerp (start, target, time / totalTime);
 			for (int i = 0; i < AllLayers.Count; i++) {
 				AllLayers [i].content.localPosition = myContent.localPosition * AllLayers [i].speed;
 			}
@@ -135,7 +133,7 @@ public class ParallaxHub : MonoBehaviour
 		action.Invoke ();
 
 		// Only the garden target turns off scrolling, and it does so after the callback has run.
-		if (target.x == -2800) {
+		if (target.x == gardenCenterPosition.x) {
 			GetComponent<ScrollRect> ().enabled = false;
 		}
 	}

@@ -57,9 +57,9 @@ public class ParentGate : MonoBehaviour
 	/// Digits are 1 to 9, never 0, so every digit has a word in NumTexts and the answer always has
 	/// three digits.
 	/// </summary>
-	void GetRandomNumber(Text prefabText)
+	void GetRandomNumber(Text promptText)
 	{
-		prefabText.text = string.Empty;
+		promptText.text = string.Empty;
 		
 		m_iRanNumberOne = Random.Range( 1,  10 );
 		
@@ -73,7 +73,7 @@ public class ParentGate : MonoBehaviour
 		
 		// Each word is passed through localization, so the prompt shows in the player's language
 		// while the typed answer stays numeric.
-		prefabText.text = Localization.instance.GetLocalizedText("Enter the numbers") + " " + Localization.instance.GetLocalizedText(NumTexts[m_iRanNumberOne - 1]) + ", " +
+		promptText.text = Localization.instance.GetLocalizedText("Enter the numbers") + " " + Localization.instance.GetLocalizedText(NumTexts[m_iRanNumberOne - 1]) + ", " +
 			Localization.instance.GetLocalizedText(NumTexts[m_iRanNumberTwo - 1]) + Localization.instance.GetLocalizedText(" and ") + Localization.instance.GetLocalizedText(NumTexts[m_iRanNumberThree - 1]);
 	}
 	
@@ -86,7 +86,7 @@ public class ParentGate : MonoBehaviour
 		// Input is capped at three characters, the length of every answer.
 		if(m_UserText.text.Length < 3)
 		{
-			m_UserText.text += num.ToString();
+			m_UserText.text += num;
 		}
 	}
 	

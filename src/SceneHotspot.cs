@@ -24,41 +24,41 @@ public class SceneHotspot : MonoBehaviour
 		biosPanel = GameObject.Find ("PopUpCanvas").transform.FindChild ("Panel_Bios").gameObject;
 		if (selectedCharacter == ECHARACTER_TYPES.EMERSON) {
 			if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_EMERSON) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_EMERSON) != 1) {
-				GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (true);
 				isLocked = true;
 			} else if (PlayerPrefs.GetInt (Const.PP_COLLECTIONS_EMERSON) == 1) {
-				GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (false);
 				isLocked = false;
 				if (!PlayerPrefs.HasKey (Const.PP_HUB_GLOW_EMERSON) || PlayerPrefs.GetInt (Const.PP_HUB_GLOW_EMERSON) != 1) {
-					GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (true);
+					GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (true);
 				}
 			}
 		} else if (selectedCharacter == ECHARACTER_TYPES.KENDALL) {
 			if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_KENDALL) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_KENDALL) != 1) {
-				GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (true);
 				isLocked = true;
 			} else if (PlayerPrefs.GetInt (Const.PP_COLLECTIONS_KENDALL) == 1) {
-				GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (false);
 				isLocked = false;
 				if (!PlayerPrefs.HasKey (Const.PP_HUB_GLOW_KENDALL) || PlayerPrefs.GetInt (Const.PP_HUB_GLOW_KENDALL) != 1) {
-					GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (true);
+					GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (true);
 				}
 			}
 		} else if (selectedCharacter == ECHARACTER_TYPES.WILLA) {
 			if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_WILLA) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_WILLA) != 1) {
-				GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (true);
 				isLocked = true;
 			} else if (PlayerPrefs.GetInt (Const.PP_COLLECTIONS_WILLA) == 1) {
-				GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (false);
+				GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (false);
 				lockButton.SetActive (false);
 				isLocked = false;
 				if (!PlayerPrefs.HasKey (Const.PP_HUB_GLOW_WILLA) || PlayerPrefs.GetInt (Const.PP_HUB_GLOW_WILLA) != 1) {
-					GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (true);
+					GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (true);
 				}
 			}
 		} else {
@@ -72,19 +72,19 @@ public class SceneHotspot : MonoBehaviour
 	/// unlocked. The glow keys are not checked here.
 	/// </summary>
 	public void Init(){
-		GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (true);
-		GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (true);
-		GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (true);
+		GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (true);
+		GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (true);
+		GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (true);
 		if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_WILLA) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_WILLA) != 1) {
-			GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (false);
+			GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (false);
 		}
 
 		if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_EMERSON) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_EMERSON) != 1) {
-			GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (false);
+			GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (false);
 		}
 
 		if (!PlayerPrefs.HasKey (Const.PP_COLLECTIONS_KENDALL) || PlayerPrefs.GetInt (Const.PP_COLLECTIONS_KENDALL) != 1) {
-			GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (false);
+			GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (false);
 		}
 	}
 
@@ -153,7 +153,7 @@ public class SceneHotspot : MonoBehaviour
 				// Swaps the hub music for the bios track only when the hub music object exists.
 				if (GameObject.Find ("Audio: HubMusic") != null) {
 					Debug.Log ("Found...");
-					Destroy (GameObject.Find ("Audio: HubMusic").gameObject);
+					Destroy (GameObject.Find ("Audio: HubMusic"));
 					SoundManager.Instance.PlayMusic ("Sounds/Bios/bios_music", 1, true);
 				}
 
@@ -234,13 +234,13 @@ public class SceneHotspot : MonoBehaviour
 		lockButton.SetActive (false);
 		isLocked = false;
 		if (selectedCharacter == ECHARACTER_TYPES.EMERSON) {
-			GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").gameObject.SetActive (true);
+			GameObject.Find ("Canvas/Layer2/Content/3/SignStage/hub_sign_glow_board").SetActive (true);
 			PlayerPrefs.SetInt (Const.PP_COLLECTIONS_EMERSON, 1);
 		} else if (selectedCharacter == ECHARACTER_TYPES.KENDALL) {
-			GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").gameObject.SetActive (true);
+			GameObject.Find ("Canvas/Layer2/Content/4/SignShed/hub_sign_glow_board").SetActive (true);
 			PlayerPrefs.SetInt (Const.PP_COLLECTIONS_KENDALL, 1);
 		} else if (selectedCharacter == ECHARACTER_TYPES.WILLA) {
-			GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").gameObject.SetActive (true);
+			GameObject.Find ("Canvas/Layer2/Content/7/SignHutch/hub_sign_glow_board").SetActive (true);
 			PlayerPrefs.SetInt (Const.PP_COLLECTIONS_WILLA, 1);
 		}
 

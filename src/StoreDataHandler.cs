@@ -27,22 +27,22 @@ public class StoreDataHandler{
     {
         bool isPurchased = false;
         string productId = IAP.instance.GetProductName(id);
-        PurchaseItem tempData = StoreJsonData.PurchaseData.Find(x => x.productID == productId);
+        PurchaseItem item = StoreJsonData.PurchaseData.Find(x => x.productID == productId);
 
-        if (tempData != null)
+        if (item != null)
         {
-            isPurchased = tempData.isPurchase;
+            isPurchased = item.isPurchase;
         }
         return isPurchased;
     }
 
     public void PurchasedSucess(string id)
     {
-        PurchaseItem tempData = StoreJsonData.PurchaseData.Find(x => x.productID == id);
+        PurchaseItem item = StoreJsonData.PurchaseData.Find(x => x.productID == id);
 
-        if (tempData != null)
+        if (item != null)
         {
-            tempData.isPurchase = true;
+            item.isPurchase = true;
             SaveDataToJSON();
         }
     }
@@ -61,16 +61,16 @@ public class StoreDataHandler{
     {
         string jsonString = JsonUtility.ToJson(StoreJsonData);
 
-        File.WriteAllText(Application.persistentDataPath + "/Store/StoreItems.JSON", jsonString.ToString());
+        File.WriteAllText(Application.persistentDataPath + "/Store/StoreItems.JSON", jsonString);
     }
 
     public void ItemPurchased(string id)
     {
-        PurchaseItem tempData = StoreJsonData.PurchaseData.Find(x => x.productID == id);
+        PurchaseItem item = StoreJsonData.PurchaseData.Find(x => x.productID == id);
 
-        if (tempData != null)
+        if (item != null)
         {
-            tempData.isPurchase = true;
+            item.isPurchase = true;
             SaveDataToJSON();
         }
     }

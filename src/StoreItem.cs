@@ -49,8 +49,8 @@ public class StoreItem : MonoBehaviour
         itemData.packCost = skuInfo.price;
         text_Price.text = itemData.packCost;
 
-        string[] strs = skuInfo.title.Split('(');
-        itemData.packName = strs[0];
+        string[] titleParts = skuInfo.title.Split('(');
+        itemData.packName = titleParts[0];
 
         text_Name.text = Localization.instance.GetLocalizedText(itemData.packName);
 

@@ -21,10 +21,10 @@ public class StoreManager : MonoBehaviour
         
         for(int index = 0; index < IAP.instance.purchasedProductList.Count; index++)
         {
-            PurchaseItem tempData = StoreDataHandler.StoreJsonData.PurchaseData.Find(x => x.productID == IAP.instance.purchasedProductList[index].productId);
-            if (tempData != null)
+            PurchaseItem item = StoreDataHandler.StoreJsonData.PurchaseData.Find(x => x.productID == IAP.instance.purchasedProductList[index].productId);
+            if (item != null)
             {
-                tempData.isPurchase = true;
+                item.isPurchase = true;
             }
             StoreDataHandler.sharedInstance.SaveDataToJSON();
         }
@@ -33,7 +33,7 @@ public class StoreManager : MonoBehaviour
         {
             transform.GetChild(i).GetComponent<StoreItem>().itemData = StoreDataHandler.StoreJsonData.PurchaseData[i];
             transform.GetChild(i).GetComponent<StoreItem>().Init();
-            transform.GetChild(i).GetComponent<StoreItem>().managerInstance = GetComponent<StoreManager>();
+            transform.GetChild(i).GetComponent<StoreItem>().managerInstance = this;
         }
 
         if (MySceneManager.sharedInstance.GetPreviouslyLoadedLevel() == ESCENES.MINIGAME || MySceneManager.sharedInstance.GetPreviouslyLoadedLevel() == ESCENES.COLLECTIONS)
