@@ -82,16 +82,16 @@ public class CharacterDressUp : MonoBehaviour
 		_popup.type = PopUpType.CONFIRMATION;
 		_popup.yesDelegate = YesDelegate;
 		_popup.noDelegate = NoDelegate;
-        _popup.description = _popup.description = Localization.instance.GetLocalizedText("Place your character in the garden before selecting a new friend.");
+        _popup.description = Localization.instance.GetLocalizedText("Place your character in the garden before selecting a new friend.");
 		Utility.sharedInstance.CreatePopUp (_popup, transform.root);
 	}
 
 	private void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape) && !Utility.sharedInstance.isPopUpOpen && this.transform.gameObject.activeSelf && !Utility.sharedInstance.isParentGateOpen == true) 
+		if (Input.GetKeyDown(KeyCode.Escape) && !Utility.sharedInstance.isPopUpOpen && gameObject.activeSelf && !Utility.sharedInstance.isParentGateOpen) 
 		{
 			HUDManager.isdressUpOpen = false;
-			this.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 		}
 	}
 
@@ -117,9 +117,9 @@ public class CharacterDressUp : MonoBehaviour
         Vector3 newCurrentCharPos = characters.GetChild(2).GetComponent<RectTransform>().anchoredPosition3D;
         Vector3 newSelCharPos = characters.GetChild(index).GetComponent<RectTransform>().anchoredPosition3D;
 
-        characters.GetChild (2).name = newSelectedChar.ToString();
+        characters.GetChild (2).name = newSelectedChar;
 		characters.GetChild (index).GetChild (0).GetComponent<Image> ().sprite = Resources.Load<Sprite> ("Sprites/Collections/characters/Thumbnails/" + newCurrentChar);
-		characters.GetChild (index).name = newCurrentChar.ToString();
+		characters.GetChild (index).name = newCurrentChar;
 
         int charIndex = 0;
         // Character handling 
@@ -264,8 +264,7 @@ public class CharacterDressUp : MonoBehaviour
             {
                 if (collectionContent.GetChild(i).GetComponent<FashionManager>().defaultItemNumber == characters.GetChild(2).name)
                 {
-                    DressUpData currentDressUp = new DressUpData();
-                    currentDressUp = characters.GetChild(2).GetComponent<FashionManager>().itemData;
+                    DressUpData currentDressUp = characters.GetChild(2).GetComponent<FashionManager>().itemData;
                     collectionContent.GetChild(i).GetComponent<FashionManager>().itemData = currentDressUp;
                     collectionContent.GetChild(i).GetComponent<FashionManager>().AssignDressUpData(currentDressUp);
 
@@ -356,15 +355,15 @@ public class CharacterDressUp : MonoBehaviour
 
 	void UnlockItem()
 	{
-		switch ((int)selectedPack)
+		switch (selectedPack)
 		{
-		case 3:
+		case ProductID.PACK1:
 			lockImage_Store_Pack1.SetActive(false);
 			break;
-		case 4:
+		case ProductID.PACK2:
 			lockImage_Store_Pack2.SetActive(false);
 			break;
-		case 5:
+		case ProductID.PACK3:
 			lockImage_Store_Pack3.SetActive(false);
 			break;
 		}
@@ -404,8 +403,7 @@ public class CharacterDressUp : MonoBehaviour
 
     public IEnumerator PopulateCollectionThumbnails(List<CollectibleData> data, GameObject parentContent, EFASHION_PACKS packType)
     {
-        GameObject go = null;
-        go = (GameObject)Instantiate(parentContent, scroll, false);
+        GameObject go = Instantiate(parentContent, scroll, false);
         scroll.GetComponent<ScrollRect>().content = go.GetComponent<RectTransform>();
 
         int j = 0;
@@ -474,7 +472,7 @@ public class CharacterDressUp : MonoBehaviour
                 go.transform.GetChild (j).gameObject.AddComponent<Button> ();
                 go.transform.GetChild (j).gameObject.GetComponent<CollectionDressUpThumbnail> ().currentCharacter = characters.GetChild (2).gameObject;
                 go.transform.GetChild (j).gameObject.GetComponent<CollectionDressUpThumbnail>().itemData = itemData;
-                if ((int)packType == 0)
+                if (packType == EFASHION_PACKS.PACK_1)
                 {
                     go.transform.GetChild(j).gameObject.GetComponent<CollectionDressUpThumbnail>().selectedPack = ProductID.com_galvivan_welliewishers_fashion1;
                     go.transform.GetChild(j).gameObject.GetComponent<CollectionDressUpThumbnail>().Init();

@@ -98,17 +98,17 @@ public class CollectionDressUpThumbnail : MonoBehaviour
     }
     private void UnlockItem()
     {
-        switch ((int)selectedPack)
+        switch (selectedPack)
         {
-            case (int)ProductID.PACK1:
+            case ProductID.PACK1:
                 transform.root.Find("DressUpPanel").GetComponent<CharacterDressUp>().lockImage_Store_Pack1.SetActive(false);
                 lockImage.gameObject.SetActive(false);
                 break;
-            case (int)ProductID.PACK2:
+            case ProductID.PACK2:
                 transform.root.Find("DressUpPanel").GetComponent<CharacterDressUp>().lockImage_Store_Pack2.SetActive(false);
                 lockImage.gameObject.SetActive(false);
                 break;
-            case (int)ProductID.PACK3:
+            case ProductID.PACK3:
                 transform.root.Find("DressUpPanel").GetComponent<CharacterDressUp>().lockImage_Store_Pack3.SetActive(false);
                 lockImage.gameObject.SetActive(false);
                 break;

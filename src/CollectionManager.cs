@@ -55,7 +55,7 @@ public class CollectionManager : MonoBehaviour
     [SerializeField]
     GameObject collectionItem;
 
-    public static COLLECTION_TYPE currentCateory;
+    public static COLLECTION_TYPE currentCategory;
     public static COLLECTION_TYPE currentCollectionType;
     public static DRESSUP_TYPE currentDressType;
     public static string currentItemName;
@@ -108,7 +108,7 @@ public class CollectionManager : MonoBehaviour
         bgImage4.sprite = Resources.Load<Sprite>("Sprites/CharacterSection/BG/" + SessionData.CURRENT_CHARACTER.ToString().ToLower() + "/4");
 
         thumbnailContent = transform.FindChild("Collections/ThumbnailsContent").gameObject;
-        thumbnailContent.gameObject.SetActive(false);
+        thumbnailContent.SetActive(false);
 
         thisRect = GetComponent<RectTransform>();
         contentRect = bgContent.parent.GetComponent<RectTransform>();
@@ -194,24 +194,24 @@ public class CollectionManager : MonoBehaviour
 
         float time = 0f;
         float totalTime = 1f;
-        Vector3 tempPos = bgContent.GetComponent<RectTransform> ().anchoredPosition3D;
-        Vector3 targetPos = tempPos - new Vector3 (200f, 0f, 0f);
+        Vector3 startPos = bgContent.GetComponent<RectTransform> ().anchoredPosition3D;
+        Vector3 targetPos = startPos - new Vector3 (200f, 0f, 0f);
 
         // The hint slides the background 200 left over one second, then 400 right, ending 200
         // right of its start.
         while (time < totalTime) {
             time += Time.deltaTime;
-            bgContent.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (tempPos, targetPos, time / totalTime);
+            bgContent.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (startPos, targetPos, time / totalTime);
             yield return true;
         }
 
         time = 0f;
         totalTime = 1f;
-        tempPos = bgContent.GetComponent<RectTransform> ().anchoredPosition3D;
-        targetPos = tempPos + new Vector3 (400f, 0f, 0f);
+        startPos = bgContent.GetComponent<RectTransform> ().anchoredPosition3D;
+        targetPos = startPos + new Vector3 (400f, 0f, 0f);
         while (time < totalTime) {
             time += Time.deltaTime;
-            bgContent.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (tempPos, targetPos, time / totalTime);
+            bgContent.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (startPos, targetPos, time / totalTime);
             yield return true;
         }
 
@@ -325,7 +325,7 @@ public class CollectionManager : MonoBehaviour
 
     public void OpenCharacterPanel()
     {
-        currentCateory = COLLECTION_TYPE.CHARACTERS;
+        currentCategory = COLLECTION_TYPE.CHARACTERS;
         ClearThumbnailContent();
         StartCoroutine(PopulateCollectionThumbnails(CharactersCollectibleData.Collectibles, null, false));
 
@@ -334,7 +334,7 @@ public class CollectionManager : MonoBehaviour
     public void OnClickPets()
     {
         SoundManager.Instance.PlayClip("Sounds/Tap", 1f, false);
-        currentCateory = COLLECTION_TYPE.PETS;
+        currentCategory = COLLECTION_TYPE.PETS;
         ClearThumbnailContent();
         StartCoroutine(PopulateCollectionThumbnails(PetsCollectibleData.Collectibles, null, false));
         // Indices follow the child order under "Buttons": 0 pets, 1 accessories, 2 plants.
@@ -343,7 +343,7 @@ public class CollectionManager : MonoBehaviour
     public void OnClickPlants()
     {
         SoundManager.Instance.PlayClip("Sounds/Tap", 1f, false);
-        currentCateory = COLLECTION_TYPE.PLANTS;
+        currentCategory = COLLECTION_TYPE.PLANTS;
         ClearThumbnailContent();
         StartCoroutine(PopulateCollectionThumbnails(PlantsCollectibleData.Collectibles, null, false));
         HandleCategoryButtons(categoryButtons[2]);
@@ -351,7 +351,7 @@ public class CollectionManager : MonoBehaviour
     public void OnClickAccessories()
     {
         SoundManager.Instance.PlayClip("Sounds/Tap", 1f, false);
-        currentCateory = COLLECTION_TYPE.ACCESSORIES;
+        currentCategory = COLLECTION_TYPE.ACCESSORIES;
         ClearThumbnailContent();
         StartCoroutine(PopulateCollectionThumbnails(AccessoriesCollectibleData.Collectibles, null, false));
         HandleCategoryButtons(categoryButtons[1]);
@@ -379,21 +379,21 @@ public class CollectionManager : MonoBehaviour
         while(time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 temp = thisRect.anchoredPosition3D;
-            Vector3 tempContent = contentRect.anchoredPosition3D;
+            Vector3 panelPos = thisRect.anchoredPosition3D;
+            Vector3 contentPos = contentRect.anchoredPosition3D;
             if(upwards)
             {
-                temp = Vector3.Lerp(panelBottomPosition, panelTopPosition, time/totalTime);
-                tempContent = Vector3.Lerp(contentBottomPosition, contentTopPosition, time/totalTime);
+                panelPos = Vector3.Lerp(panelBottomPosition, panelTopPosition, time/totalTime);
+                contentPos = Vector3.Lerp(contentBottomPosition, contentTopPosition, time/totalTime);
 
             }
             else
             {
-                temp = Vector3.Lerp(panelTopPosition, panelBottomPosition, time/totalTime);
-                tempContent = Vector3.Lerp(contentTopPosition, contentBottomPosition, time/totalTime);
+                panelPos = Vector3.Lerp(panelTopPosition, panelBottomPosition, time/totalTime);
+                contentPos = Vector3.Lerp(contentTopPosition, contentBottomPosition, time/totalTime);
             }
-            thisRect.anchoredPosition3D = temp;
-            contentRect.anchoredPosition3D = tempContent;
+            thisRect.anchoredPosition3D = panelPos;
+            contentRect.anchoredPosition3D = contentPos;
             yield return null;
         }
         // The close button and thumbnail strip switch only after the slide finishes, so they do
@@ -516,7 +516,6 @@ public class CollectionManager : MonoBehaviour
 
                 for(int j = 0; j < containerGO.transform.GetChild(i).childCount; j++)
                 {
-                    Transform iterator = containerGO.transform.GetChild(i).GetChild(j);
                     thumbTransforms.Add(containerGO.transform.GetChild(i).GetChild(j));
 
                 }
@@ -526,18 +525,18 @@ public class CollectionManager : MonoBehaviour
             // hold at least data.Count slots. Slots beyond data.Count keep their prefab content.
             for(int i =0; i < data.Count; i++)  
             {
-                Transform iterator = thumbTransforms[i];
-                iterator.transform.FindChild("Thumb").GetComponent<Image>().sprite = Resources.Load<Sprite>(resourcePath + data[i].collectionType.ToString().ToLower() + "/Thumbnails/" + data[i].name);
+                Transform slot = thumbTransforms[i];
+                slot.FindChild("Thumb").GetComponent<Image>().sprite = Resources.Load<Sprite>(resourcePath + data[i].collectionType.ToString().ToLower() + "/Thumbnails/" + data[i].name);
                 CollectionThumbnailData thumbData = new CollectionThumbnailData();
                 thumbData.acornCost = data[i].acornCost;
                 thumbData.collectionType = data[i].collectionType;
                 thumbData.dressType = data[i].dressType;
                 thumbData.imageName = data[i].name;
                 thumbData.resourcePath = resourcePath;
-                iterator.transform.FindChild("Thumb").GetComponent<Image>().SetNativeSize();
-                iterator.GetComponent<CollectionThumbnail>().itemData = thumbData;
-                iterator.GetComponent<CollectionThumbnail>().manager = GetComponent<CollectionManager>();
-                iterator.GetComponent<CollectionThumbnail>().Init();
+                slot.FindChild("Thumb").GetComponent<Image>().SetNativeSize();
+                slot.GetComponent<CollectionThumbnail>().itemData = thumbData;
+                slot.GetComponent<CollectionThumbnail>().manager = this;
+                slot.GetComponent<CollectionThumbnail>().Init();
             }
 
 
@@ -576,7 +575,7 @@ public class CollectionManager : MonoBehaviour
                 thumbData.resourcePath = resourcePath;
                 go.transform.FindChild ("Thumb").GetComponent<Image> ().SetNativeSize ();
                 go.GetComponent<CollectionThumbnail> ().itemData = thumbData;
-                go.GetComponent<CollectionThumbnail> ().manager = GetComponent<CollectionManager> ();
+                go.GetComponent<CollectionThumbnail> ().manager = this;
                 go.GetComponent<CollectionThumbnail> ().Init ();
             }
             // Waiting one frame lets the freshly instantiated thumbnails register in the layout
@@ -799,7 +798,7 @@ public class CollectionManager : MonoBehaviour
 
     void ShowPlacedEffect(GameObject go)
     {
-        GameObject effectGO = Instantiate(placedEffect, go.transform, false) as GameObject;
+        Instantiate(placedEffect, go.transform, false);
     }
 
     public void OnClickDressUp()
@@ -858,15 +857,14 @@ public class CollectionManager : MonoBehaviour
     public void PopulateSavedCollections()
     {
         CollectionsDataHandler.sharedInstance.ClearDataInList();
-        List<CollectionsSaveData> list1 = new List<CollectionsSaveData>();
-        list1 = CollectionsDataHandler.sharedInstance.ReadDataFromJSON().Collections;
+        List<CollectionsSaveData> savedItems = CollectionsDataHandler.sharedInstance.ReadDataFromJSON().Collections;
 
-        if(list1 != null)
-        if(collectionContent.childCount < list1.Count)
+        if(savedItems != null)
+        if(collectionContent.childCount < savedItems.Count)
         {
-            for(int i = 0; i < list1.Count; i++)
+            for(int i = 0; i < savedItems.Count; i++)
             {
-                InstantiateCollectionItem(null, list1[i].position, list1[i], null, false);
+                InstantiateCollectionItem(null, savedItems[i].position, savedItems[i], null, false);
             }
         }
         // With nothing saved or restored, the current character is placed at the origin as a

@@ -114,27 +114,27 @@ public class CollectionsDataHandler
 
     public void SaveDataToJSON()
     {
-        CollectionsJsonData isd = new CollectionsJsonData();
+        CollectionsJsonData jsonData = new CollectionsJsonData();
 
-        isd.Collections = collectionsData;
+        jsonData.Collections = collectionsData;
 
-        string json = JsonUtility.ToJson(isd);
+        string json = JsonUtility.ToJson(jsonData);
         // One file per current character; the "Collections" folder must exist or the write throws.
         File.WriteAllText(Application.persistentDataPath + "/Collections/"+SessionData.CURRENT_CHARACTER.ToString().ToLower()+"Collections.JSON", json);
     }
 
     public CollectionsJsonData ReadDataFromJSON()
     {
-        CollectionsJsonData isd = new CollectionsJsonData();
+        CollectionsJsonData jsonData = new CollectionsJsonData();
 
         string json = File.ReadAllText(Application.persistentDataPath + "/Collections/"+SessionData.CURRENT_CHARACTER.ToString().ToLower()+"Collections.JSON");
 
         // An empty file yields an empty list; a missing file throws from ReadAllText.
         if (json != string.Empty)
         {
-            isd = JsonUtility.FromJson<CollectionsJsonData>(json);
+            jsonData = JsonUtility.FromJson<CollectionsJsonData>(json);
         }
 
-        return isd;
+        return jsonData;
     }
 }

@@ -179,8 +179,8 @@ public class DirectionalTutorial : MonoBehaviour
         while (time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
-            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+            Vector3 currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
             yield return true;
         }
 		if (obj != Hand) yield break;
@@ -200,8 +200,8 @@ public class DirectionalTutorial : MonoBehaviour
         while (time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
-            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+            Vector3 currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
             yield return true;
         }
 		if (obj != Hand) yield break;
@@ -234,7 +234,7 @@ public class DirectionalTutorial : MonoBehaviour
 			transform.GetComponent<Button>().enabled = true;
 			// Completion is saved before the overlay and this object are destroyed.
 			PlayerPrefs.SetInt (Const.PP_HOG_TUTORIAL_KEY, 1);
-			Destroy(Overlay.gameObject);
+			Destroy(Overlay);
 			Destroy(gameObject);
 		}
     }
@@ -246,8 +246,8 @@ public class DirectionalTutorial : MonoBehaviour
 		while (time < totalTime)
 		{
 			time += Time.deltaTime;
-			Vector3 tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
-			obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+			Vector3 currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+			obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
 			yield return true;
 		}
 		if (obj != Hand) yield break;
@@ -283,8 +283,8 @@ public class DirectionalTutorial : MonoBehaviour
 		while (time < totalTime)
 		{
 			time += Time.deltaTime;
-			Vector3 tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
-			obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+			Vector3 currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+			obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
 			yield return true;
 		}
         // This is the last leg. It runs twice, once for the hand and once for the background, so
@@ -292,7 +292,7 @@ public class DirectionalTutorial : MonoBehaviour
         Hand.SetActive(false);
 		transform.GetComponent<Button>().enabled = true;
 		PlayerPrefs.SetInt (Const.PP_HOG_TUTORIAL_KEY, 1);
-		Destroy(Overlay.gameObject);
+		Destroy(Overlay);
 		Destroy(gameObject);
 	}
 

@@ -105,7 +105,7 @@ public class FashionManager : MonoBehaviour ,IPointerEnterHandler, IPointerExitH
         // Arms the drop: CollectionManager reads these statics to know which character a released
         // item goes to.
         CollectionManager.canAssignItem = true;
-        CollectionManager.currentDressOn = GetComponent<FashionManager>();
+        CollectionManager.currentDressOn = this;
     }
      
     private void SetDefaultTop()
@@ -408,7 +408,7 @@ public class FashionManager : MonoBehaviour ,IPointerEnterHandler, IPointerExitH
         // Marks this character as no longer placed; the character panel is reopened only when that
         // category is currently shown, so the list reflects the change.
         transform.root.FindChild("Collections").GetComponent<CollectionManager>().EditCollectiblePlacedStatus(COLLECTION_TYPE.CHARACTERS, defaultItemNumber, false);
-        if (CollectionManager.currentCateory == COLLECTION_TYPE.CHARACTERS)
+        if (CollectionManager.currentCategory == COLLECTION_TYPE.CHARACTERS)
         {
             transform.root.FindChild("Collections").GetComponent<CollectionManager>().OpenCharacterPanel();
         }

@@ -21,7 +21,7 @@ public class ResizeImageScript : MonoBehaviour {
   protected Vector2 refAnglePosition;
 	private Vector3 offset;
 
-	private bool plusCLicked, minusClicked;
+	private bool plusClicked, minusClicked;
 	void Start () {
 		targetImgCenter = TargetImage.rectTransform.position;
     refAnglePosition = new Vector2(targetImgCenter.x, targetImgCenter.y);
@@ -57,7 +57,7 @@ public class ResizeImageScript : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate()
 	{
-		if (plusCLicked) {
+		if (plusClicked) {
 			ScaleUPtheImage ();
 		} else if (minusClicked) {
 			ScaleDOWNtheImage ();
@@ -67,7 +67,7 @@ public class ResizeImageScript : MonoBehaviour {
   public void PlusClicked()
   {
     SoundManager.Instance.PlayClip("Sounds/Tap",1.0f,false);
-    plusCLicked = true;
+    plusClicked = true;
 
   }
 
@@ -79,7 +79,7 @@ public class ResizeImageScript : MonoBehaviour {
 
   public void DisableThePlusMinusClick()
   {
-    plusCLicked = false;
+    plusClicked = false;
     minusClicked = false;
   }
   

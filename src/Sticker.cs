@@ -29,18 +29,18 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
         {
             resizeToolsRef.SetActive(false);
             isMiniGameScene = true;
-            prefebObject = thisObjectTransform.parent.parent.transform;
+            prefabObject = thisObjectTransform.parent.parent;
 
-            if (prefebObject.transform.FindChild("Resiziers"))
+            if (prefabObject.FindChild("Resiziers"))
             {
-                prefebObjectRect = prefebObject.FindChild("Resiziers").GetComponent<RectTransform>();
+                prefabObjectRect = prefabObject.FindChild("Resiziers").GetComponent<RectTransform>();
             }
         }
         else
         {
             imageRectTransform = transform.FindChild("Image").GetComponent<RectTransform>();
-            prefebObject = transform;
-            prefebObjectRect = thisObjectTransform;
+            prefabObject = transform;
+            prefabObjectRect = thisObjectTransform;
 
             BgContent = transform.root.FindChild("ScrollRect/BgContent").gameObject;
             characterContent = transform.root.Find("ScrollRect/CollectionContent");
@@ -59,7 +59,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
 
         // A click outside the sticker's rect closes its tools, which also saves it to the
         // collection outside the minigame.
-        if (resizeToolsRef.activeSelf && Input.GetMouseButtonDown(0) && !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)prefebObjectRect, Input.mousePosition, Camera.main))
+        if (resizeToolsRef.activeSelf && Input.GetMouseButtonDown(0) && !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)prefabObjectRect, Input.mousePosition, Camera.main))
         {
             DisableResizingTool(false);
         }
@@ -139,10 +139,10 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
         {
             Debug.Log(transform.GetComponent<RectTransform>().anchoredPosition3D + ".....");
             time += Time.deltaTime;
-            var tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+            var currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
             // Lerps from the current position each frame, so the move eases out and reaches the
             // target exactly when time reaches one second.
-            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
             yield return true;
         }
 
@@ -216,7 +216,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
         // handles.
         stickerHandler.SetResizingControls(gameObject);
         // Drawn last so the selected sticker renders above its siblings.
-        gameObject.transform.SetAsLastSibling();
+        transform.SetAsLastSibling();
     }
 
     public void OnPointerUp(PointerEventData data)
@@ -254,7 +254,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
         }
         else
         {
-            corners = stickerHandler.GetCornorPoints();
+            corners = stickerHandler.GetCornerPoints();
         }
 
         // GetWorldCorners order is bottom-left, top-left, top-right, bottom-right, so corner 1
@@ -283,7 +283,7 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
 
         // Destroys the whole prefab root, which is the sticker itself outside the minigame and its
         // grandparent inside it.
-        Destroy(prefebObject.gameObject);
+        Destroy(prefabObject.gameObject);
     }
 
     public void MoveImage()
@@ -308,8 +308,8 @@ public class Sticker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, II
         fashionOffset.z = 60;
     }
 
-    private Transform prefebObject;
-    private Transform prefebObjectRect;
+    private Transform prefabObject;
+    private Transform prefabObjectRect;
     public bool isResizerOpen;
 
     public void DisableResizingTool(bool playSound)

@@ -30,10 +30,10 @@ public class StickersManager : MonoBehaviour
         }
     }
 
-    public Vector3[] GetCornorPoints(){
+    public Vector3[] GetCornerPoints(){
         Vector3[] corners = new Vector3[4];
         // The editing area is this object's grandparent; stickers clamp to its world corners.
-        transform.parent.parent.transform.GetComponent<RectTransform>().GetWorldCorners(corners);
+        transform.parent.parent.GetComponent<RectTransform>().GetWorldCorners(corners);
 
         return corners;
     }
