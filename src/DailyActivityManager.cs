@@ -106,7 +106,6 @@ public class DailyActivityManager : MonoBehaviour
 		}
 
 
-		currentActivity = new ActivityInfo ();
 		currentActivity = DailyActivityDataHandler.sharedInstance.ReadDataFromJSON ();
 		m_vegetables = DailyActivityDataHandler.sharedInstance.ReadVegetableData ();
 		hubScroll = transform.FindChild ("Layer2").GetComponent<ParallaxHub> ();
@@ -238,7 +237,7 @@ public class DailyActivityManager : MonoBehaviour
 	public void OpenGarden()
 	{
         Analytics.Instance.AddEnterEvent("s_garden");
-        Analytics.Instance.AddExitEvent(global::ESCENES.HUB.ToString().ToLower(), "minigame_garden", "s_" + global::ESCENES.HUB.ToString().ToLower());
+        Analytics.Instance.AddExitEvent(ESCENES.HUB.ToString().ToLower(), "minigame_garden", "s_" + ESCENES.HUB.ToString().ToLower());
        
         
         if (!PlayerPrefs.HasKey (Const.PP_GARDEN_NAME)) {
@@ -351,19 +350,19 @@ public class DailyActivityManager : MonoBehaviour
 	{
 		if (isGardenOpen && m_bDragCompleted && !isTutorialRunning && !isResultRunning && !isActivityRunning) {
 			if (Input.GetMouseButtonDown (0) && m_bDragCompleted) {
-				Vector3 temp = Input.mousePosition;
+				Vector3 point = Input.mousePosition;
 				// Positions are normalised to 0..1 of the screen, so the threshold below does not
 				// depend on resolution.
-				temp.x /= Screen.width;
-				temp.y /= Screen.height;
-				m_DragStartPos = temp;
+				point.x /= Screen.width;
+				point.y /= Screen.height;
+				m_DragStartPos = point;
 			}
 
 			if (Input.GetMouseButtonUp (0) && m_bDragCompleted) {
-				Vector3 temp = Input.mousePosition;
-				temp.x /= Screen.width;
-				temp.y /= Screen.height;
-				m_DragEndPos = temp;
+				Vector3 point = Input.mousePosition;
+				point.x /= Screen.width;
+				point.y /= Screen.height;
+				m_DragEndPos = point;
 				// A positive delta means a right-to-left swipe. The sign is never checked, so
 				// either direction counts.
 				m_fxDeltaPos = m_DragStartPos.x - m_DragEndPos.x;
@@ -376,7 +375,7 @@ public class DailyActivityManager : MonoBehaviour
 				// Only stages 1, 3, 8 and 14 are advanced by a swipe. Every other stage is
 				// advanced by a tap through OnTapGesture.
 				if (currentStage == 1 || currentStage == 3 || currentStage == 8 || currentStage == 14) {
-					PerformGardenAcivity (true);
+					PerformGardenActivity (true);
 					isUserTouched = true;
 					if (currentStage == 1) {
 						UpdateSeedBoard ();
@@ -409,7 +408,7 @@ public class DailyActivityManager : MonoBehaviour
 		}
 	}
 
-	private Vegetable GetcurrentVegetable()
+	private Vegetable GetCurrentVegetable()
 	{
 		Vegetable current = new Vegetable ();
         for (int i = 0; i < m_vegetables.vegetables.Count; i++)
@@ -436,7 +435,7 @@ public class DailyActivityManager : MonoBehaviour
 	}
 	private void UpdateSeedBoard()
 	{
-		string path_veg = "Sprites/Vegetables/" + GetcurrentVegetable ().vegetableName;
+		string path_veg = "Sprites/Vegetables/" + GetCurrentVegetable ().vegetableName;
 		Sprite veg = Resources.Load<Sprite> (path_veg);
 
 		//if seed packed is sucessed then we update name board
@@ -509,7 +508,7 @@ public class DailyActivityManager : MonoBehaviour
 		if (!isTutorialRunning && !isActivityRunning && !isResultRunning) {
 			seedPacket.SetActive (false);
 			waterCan.SetActive (false);
-			PerformGardenAcivity (false);
+			PerformGardenActivity (false);
 						
 			UpdateSeedBoard ();
 						
@@ -585,9 +584,9 @@ public class DailyActivityManager : MonoBehaviour
 					{
 						if(GardenParentObject.FindChild ("bug" + (currentStage)) == null)
 						{
-							GameObject bugs = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + (currentStage - 1)), GardenParentObject, false) as GameObject;
-							bugs.name = "bug" + (currentStage);
-							bugs.GetComponent<Animator> ().enabled = true;
+							GameObject pest = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + (currentStage - 1)), GardenParentObject, false) as GameObject;
+							pest.name = "bug" + (currentStage);
+							pest.GetComponent<Animator> ().enabled = true;
 						}
 					}
 				}
@@ -609,7 +608,7 @@ public class DailyActivityManager : MonoBehaviour
 
 			// This restores the plant as grown by the previous stage. The prefab is looked up per
 			// vegetable.
-			string path = "Prefabs/DailyActivities/Result/" + GetcurrentVegetable ().vegetableName + "/" + (currentStage-1);
+			string path = "Prefabs/DailyActivities/Result/" + GetCurrentVegetable ().vegetableName + "/" + (currentStage-1);
 
 			if (GardenParentObject.FindChild ("res" + (currentStage -1 )) == null && Resources.Load (path)!=null) {
 				GameObject res = Instantiate (Resources.Load (path), GardenParentObject, false) as GameObject;
@@ -621,7 +620,7 @@ public class DailyActivityManager : MonoBehaviour
 		} else if(currentStage == 7 || currentStage == 9 || currentStage == 11 || currentStage == 13) {
 
 			// On watering stages, the plant shown is the result from two stages back.
-			string path = "Prefabs/DailyActivities/Result/" + GetcurrentVegetable ().vegetableName + "/" + (currentStage - 2);
+			string path = "Prefabs/DailyActivities/Result/" + GetCurrentVegetable ().vegetableName + "/" + (currentStage - 2);
 			if (GardenParentObject.FindChild ("res" + (currentStage - 2)) == null && Resources.Load (path) != null) {
 				GameObject res = Instantiate (Resources.Load (path), GardenParentObject, false) as GameObject;
 				res.name = "res" + (currentStage - 2);
@@ -632,7 +631,7 @@ public class DailyActivityManager : MonoBehaviour
 		CheckInfoTutorial ();
 	}
 
-	void PerformGardenAcivity(bool isSwipe)
+	void PerformGardenActivity(bool isSwipe)
 	{
 
 		// Before the day unlocks, input only clears the drag so it is not replayed later.
@@ -672,7 +671,7 @@ public class DailyActivityManager : MonoBehaviour
 
 						// update seed packed image if stage = 2
 						if (currentStage == 2) {
-							string path_veg = "Sprites/Vegetables/" + GetcurrentVegetable ().vegetableName;
+							string path_veg = "Sprites/Vegetables/" + GetCurrentVegetable ().vegetableName;
 							Sprite veg = Resources.Load<Sprite> (path_veg);
 							if (veg != null) {
 								act.transform.Find ("Seed_P/Image").GetComponent<Image> ().sprite = veg;
@@ -706,7 +705,7 @@ public class DailyActivityManager : MonoBehaviour
 	public void ShowOutputOfActivity()
 	{
 		// finding the result prefab path
-		string path = "Prefabs/DailyActivities/Result/" + GetcurrentVegetable().vegetableName +"/" + currentStage;
+		string path = "Prefabs/DailyActivities/Result/" + GetCurrentVegetable().vegetableName +"/" + currentStage;
 
 
 		// When there is no result prefab, the stage is saved immediately without a grow animation.
@@ -735,9 +734,9 @@ public class DailyActivityManager : MonoBehaviour
 		gardenName.transform.parent.Find ("Text_Calender").GetComponent<Text> ().text = currentActivity.DailyActivities [currentStage - 1].activityDay.ToString ();
 		if (currentStage == 6 || currentStage == 10 || currentStage == 12) {
 			if (GardenParentObject.FindChild ("bug" + (currentStage)) == null) {
-				GameObject bugs = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + (currentStage - 1)), GardenParentObject, false) as GameObject;
-				bugs.name = "bug" + (currentStage);
-				bugs.GetComponent<Animator> ().enabled = true;
+				GameObject pest = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + (currentStage - 1)), GardenParentObject, false) as GameObject;
+				pest.name = "bug" + (currentStage);
+				pest.GetComponent<Animator> ().enabled = true;
 			}
 		} else if (currentStage == 8) {
 			if (GardenParentObject.FindChild ("bunny" + (currentStage)) == null) {
@@ -812,7 +811,7 @@ public class DailyActivityManager : MonoBehaviour
 			for (int i = 0; i < GardenParentObject.childCount; i++) {
 				Destroy (GardenParentObject.GetChild (i).gameObject);
 			}
-			GameObject harvest = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + GetcurrentVegetable ().vegetableName + "/14"), GardenParentObject, false) as GameObject;
+			GameObject harvest = Instantiate (Resources.Load ("Prefabs/DailyActivities/Other/" + GetCurrentVegetable ().vegetableName + "/14"), GardenParentObject, false) as GameObject;
 			harvest.name = "harvest";
 			Destroy (harvest, 2);
 			Debug.Log("Activity Has Completed ");
@@ -820,9 +819,9 @@ public class DailyActivityManager : MonoBehaviour
 			// entry's reward.
 			currentTutorialStep = 15;
 			Invoke("ShowRewardsPopUp",2);
-			// This is marked completed so that the next GetcurrentVegetable call returns the next
+			// This is marked completed so that the next GetCurrentVegetable call returns the next
 			// vegetable in the list.
-			GetcurrentVegetable ().isCompleted = true;
+			GetCurrentVegetable ().isCompleted = true;
 			DailyActivityDataHandler.sharedInstance.SaveVegetableData (m_vegetables);
 		}
 		// The delay is just longer than the 2 s harvest and reset, so the tip is checked against
@@ -845,7 +844,7 @@ public class DailyActivityManager : MonoBehaviour
 		reward.transform.SetAsFirstSibling();
 		if (currentTutorialStep == 15)
 		{
-			GameObject greatJob = Instantiate (Resources.Load ("Prefabs/DailyActivities/Effects/Great Job"),GardenParentObject,false) as GameObject;
+			Instantiate (Resources.Load ("Prefabs/DailyActivities/Effects/Great Job"),GardenParentObject,false);
 		}
 	}
 
@@ -860,7 +859,7 @@ public class DailyActivityManager : MonoBehaviour
 	{
 		SoundManager.Instance.PlayClip ("Sounds/Hub/hub_swipe", 1, false);
 		isTutorialRunning = true;
-		WaitForSeconds temp = new WaitForSeconds (5);
+		WaitForSeconds wait = new WaitForSeconds (5);
 		// This spawns a hint and then rechecks every 5 s. The loop continues only while the user
 		// has not touched and the previous hint has been removed.
 		while (!isUserTouched && !GardenParentObject.FindChild ("handswipe")) {
@@ -879,7 +878,7 @@ public class DailyActivityManager : MonoBehaviour
 				_anim.m_event.AddListener(swipe.GetComponent<DailyActivityAnimationHandler>().OnTutorialAnimationEnd);
 			}
 
-			yield return temp;
+			yield return wait;
 		}
 	}
 
@@ -907,7 +906,7 @@ public class DailyActivityManager : MonoBehaviour
 	}
 	public void OnClickOkay()
 	{
-		hubScroll.transform.GetComponent<ScrollRect> ().enabled = true;
+		hubScroll.GetComponent<ScrollRect> ().enabled = true;
 	}
 
 
@@ -950,8 +949,8 @@ public class DailyActivityManager : MonoBehaviour
 	public void OnClickGardenClose()
 	{
 		if (!isActivityRunning && !isTutorialRunning && !isResultRunning) {
-			Analytics.Instance.AddExitEvent ("minigame_garden", global::ESCENES.HUB.ToString().ToLower(), "s_garden");
-			Analytics.Instance.AddEnterEvent("s_"+global::ESCENES.HUB.ToString().ToLower());
+			Analytics.Instance.AddExitEvent ("minigame_garden", ESCENES.HUB.ToString().ToLower(), "s_garden");
+			Analytics.Instance.AddEnterEvent("s_"+ESCENES.HUB.ToString().ToLower());
 			button_GardenBoard.enabled = true;
 			PulseEffectbowl(false);
 			if (GardenParentObject.FindChild ("handswipe") != null) {
