@@ -37,7 +37,7 @@ public class TP_DataHandler : MonoBehaviour {
 
 	public static ChallengeData ChallengeJsonData;
 
-	public static TP_DataHandler shraredInstance{ //making singleton
+	public static TP_DataHandler sharedInstance{ //making singleton
 		get{
 			// A component made with new compares equal to null, so the reference itself is tested.
 			if(ReferenceEquals(instance, null)){

@@ -7,8 +7,7 @@ public class DeviceDisplay : MonoBehaviour{
 	/// </summary>
 	public static int scaleFactor{
 		get{
-			int returnValue = 1;
-			return returnValue;
+			return 1;
 		}
 	}
 }

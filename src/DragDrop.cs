@@ -39,7 +39,7 @@ public class DragDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             {
                 Vector2 pos;
                 RectTransformUtility.ScreenPointToLocalPointInRectangle(myCanvas.transform as RectTransform, Input.mousePosition, myCanvas.worldCamera, out pos);
-                this.gameObject.transform.position = myCanvas.transform.TransformPoint(pos);
+                transform.position = myCanvas.transform.TransformPoint(pos);
 
             }
             else
@@ -54,7 +54,7 @@ public class DragDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             }
             Vector2 pos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(myCanvas.transform as RectTransform, Input.mousePosition, myCanvas.worldCamera, out pos);
-            this.gameObject.transform.position = myCanvas.transform.TransformPoint(pos);
+            transform.position = myCanvas.transform.TransformPoint(pos);
 
             // dragdistance is measured after the move, so this test uses the distance from the
             // previous drag event; the first event after Reset sees 99999 and never fires.
@@ -85,7 +85,7 @@ public class DragDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
                         // Disabling the script stops this item from reacting to further drags once
                         // it has been binned.
                         this.enabled = false;
-                        gameObject.transform.localPosition = new Vector3(Random.Range(300, 340), -42.2f, 0);
+                        transform.localPosition = new Vector3(Random.Range(300, 340), -42.2f, 0);
                         if (m_event != null)
                         {
                             m_event.Invoke();

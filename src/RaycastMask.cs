@@ -26,20 +26,20 @@ public class RaycastMask : MonoBehaviour,ICanvasRaycastFilter {
 
 			RectTransform r = (RectTransform)transform;
 			Vector2 posOnImage;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)transform, sp, eventCamera, out posOnImage);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle (r, sp, eventCamera, out posOnImage);
 			// From rect units to texture pixels.
 			posOnImage.x *= _sprite.texture.width / r.rect.width;
 			posOnImage.y *= _sprite.texture.height / r.rect.height;
 			
-			int tempX = (int)posOnImage.x;
-			int tempY = (int)posOnImage.y;
+			int pixelX = (int)posOnImage.x;
+			int pixelY = (int)posOnImage.y;
 			
 			// Local coordinates are centred on the pivot and are shifted here into pixel
 			// coordinates; GetPixel needs the texture to be readable.
-			tempX += _sprite.texture.width / 2;
-			tempY += _sprite.texture.height / 2;
+			pixelX += _sprite.texture.width / 2;
+			pixelY += _sprite.texture.height / 2;
 			
-			if (_sprite.texture.GetPixel (tempX, tempY).a > 0.9f) {
+			if (_sprite.texture.GetPixel (pixelX, pixelY).a > 0.9f) {
 				TP_Manager.CurrentselectedTeapotLayer = this.gameObject;
 			}
 		}

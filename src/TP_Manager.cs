@@ -109,7 +109,7 @@ public class TP_Manager : MonoBehaviour
     Image vaseShadow;
     Image vaseFlower;
     #endregion
-    #region TearSetting Variables
+    #region PlaceSetting Variables
     Image placeSettingImage;
     #endregion
     #region Sticker Variables
@@ -187,7 +187,7 @@ public class TP_Manager : MonoBehaviour
         SoundManager.Instance.PlayMusic("Sounds/TeapartyMusic", 1.0f, true);
         // Challenge data is loaded before any stage is shown, since the intro and reward checks
         // read it.
-        TP_DataHandler.shraredInstance.ReadJSONData();
+        TP_DataHandler.sharedInstance.ReadJSONData();
         #region Initialize PanelObjects
         panel_Story = transform.FindChild("Panel_Story").gameObject;
         panel_Items = transform.FindChild("Panel_Items").gameObject;
@@ -372,7 +372,7 @@ public class TP_Manager : MonoBehaviour
             {
                 if (!CheckStoryIsDisplayed())
                 {
-                    if (currentStage != 4 && currentStage != 6)
+                    if (currentStage != Const.TEAANIMATION && currentStage != Const.LASTSTORY)
                     {
                         OnClickBack();
                     }
@@ -382,7 +382,7 @@ public class TP_Manager : MonoBehaviour
             {
                 if (!panel_Story.activeSelf)
                 {
-                    if (currentStage != 4 && currentStage != 6)
+                    if (currentStage != Const.TEAANIMATION && currentStage != Const.LASTSTORY)
                     {
                         OnClickBack();
                     }
@@ -393,23 +393,23 @@ public class TP_Manager : MonoBehaviour
 
     public bool CheckStoryIsDisplayed()
     {
-        bool temp = false;
+        bool isDisplayed = false;
         // This returns true as soon as any story child is active, and false when there are no
         // children.
         for (int i = 0; i < panel_Story.transform.childCount; i++)
         {
             if (panel_Story.transform.GetChild(i).gameObject.activeSelf)
             {
-                temp = true;
+                isDisplayed = true;
                 break;
             }
             else
             {
-                temp = false;
+                isDisplayed = false;
             }
         } 
 
-        return temp;
+        return isDisplayed;
     }
 
     #region video player
@@ -468,7 +468,7 @@ public class TP_Manager : MonoBehaviour
                     button_Color.SetActive(true);
                     button_Pattern.SetActive(true);
                     button_Sticker.SetActive(true);
-                    OnClickMenuItem(0);
+                    OnClickMenuItem((int)TP_ITEM_TYPE.TEAPOT_SHAPE);
                 }
                 else if (currentStage == Const.VASE)
                 {
@@ -476,12 +476,12 @@ public class TP_Manager : MonoBehaviour
                     button_Color.SetActive(true);
                     button_Pattern.SetActive(true);
                     button_Flower.SetActive(true);
-                    OnClickMenuItem(1);
+                    OnClickMenuItem((int)TP_ITEM_TYPE.VASE_SHAPE);
                 }
                 else if (currentStage == Const.PLACESETTING)
                 {
                 
-                   OnClickMenuItem(10);
+                   OnClickMenuItem((int)TP_ITEM_TYPE.PLACE_SETTINGS);
                 }
                 else if (currentStage == Const.CUPCAKE)
                 {
@@ -489,7 +489,7 @@ public class TP_Manager : MonoBehaviour
                     button_Liner.SetActive(true);
                     button_Frosting.SetActive(true);
                     button_Sprinkles.SetActive(true);
-                    OnClickMenuItem(6);
+                    OnClickMenuItem((int)TP_ITEM_TYPE.CAKE);
                 }
                 reminderPopUp.SetActive(!isStoryMode);
                 break;
@@ -784,10 +784,8 @@ public class TP_Manager : MonoBehaviour
             // Default layer sprites are named by shape and layer, for example "Teapot/3_2" for
             // shape 3, layer index 1.
             string resourceSpritepath = spriteResourcePath + "Teapot/" + path + "_" + (i + 1);
-            var img = teaPotChangingLayer[i];
             Sprite sprite = Resources.Load<Sprite>(resourceSpritepath);
             teaPotChangingLayer[i].sprite = sprite;
-            img.sprite = sprite;
             teaPotChangingLayer[i].GetComponent<RaycastMask>().Updatesprite();
         }
     }
@@ -914,7 +912,7 @@ public class TP_Manager : MonoBehaviour
             }
             else if (currentStage == Const.TEAANIMATION)
             {
-                panel_Story.transform.gameObject.SetActive(false);
+                panel_Story.SetActive(false);
                 Instantiate(TP_GhostHand, transform.root, false);
 
             }
@@ -1182,20 +1180,16 @@ public class TP_Manager : MonoBehaviour
         float time = 0.0f;
         float totalTime = 1.12f;
         Vector3 startPos = item_TeaPot.transform.localPosition;
-        Vector3 targetPos = target;
         // Euler angles are lerped component by component. A start angle near 360 would swing the
         // long way round, so the pot is expected to start close to 0 degrees.
         Vector3 startAngle = item_TeaPot.transform.rotation.eulerAngles;
-        Vector3 targetAngle = targetAng;
         // Progress is time / totalTime and can go past 1 on the last frame. Vector3.Lerp clamps t,
         // so the pot lands exactly on the target.
         while (time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 tempPos = Vector3.Lerp(startPos, targetPos, time / totalTime);
-            Vector3 tempAng = Vector3.Lerp(startAngle, targetAngle, time / totalTime);
-            item_TeaPot.transform.localPosition = tempPos;
-            item_TeaPot.transform.rotation = Quaternion.Euler(tempAng);
+            item_TeaPot.transform.localPosition = Vector3.Lerp(startPos, target, time / totalTime);
+            item_TeaPot.transform.rotation = Quaternion.Euler(Vector3.Lerp(startAngle, targetAng, time / totalTime));
             yield return true;
         }
         // Only the return move passes Vector3.zero as its angle, so the approve button shows once
@@ -1300,9 +1294,9 @@ public class TP_Manager : MonoBehaviour
             {
                 MenuButtons[i].transform.FindChild("Selected").gameObject.SetActive(false);
             }
-            // 10 stands for the place-setting tray, which has no main-menu button, so no button is
-            // marked as selected for it.
-            if (typeNumber != 10)
+            // The place-setting tray has no main-menu button, so no button is marked as selected
+            // for it.
+            if (typeNumber != (int)TP_ITEM_TYPE.PLACE_SETTINGS)
             {
                 MenuButtons[typeNumber].transform.FindChild("Selected").gameObject.SetActive(true);
             }
@@ -1337,17 +1331,17 @@ public class TP_Manager : MonoBehaviour
                 // Item numbers are 1-based tray positions and must line up with the numbered
                 // sprite files under each resource folder.
                 thumb.itemNumber = (i + 1);
-                thumb.managerInstance = GetComponent<TP_Manager>();
+                thumb.managerInstance = this;
                 thumb.itemType = (TP_ITEM_TYPE)typeNumber;
                 // Only patterns, stickers and colors are dragged onto the item. Every other type
                 // is applied with a tap through ApplyTappableItem.
                 if (typeNumber == (int)TP_ITEM_TYPE.PATTERNS || typeNumber == (int)TP_ITEM_TYPE.STICKERS || typeNumber == (int)TP_ITEM_TYPE.COLOR)
                 {
-                    thumb.isDragagble = true;
+                    thumb.isDraggable = true;
                 }
                 else
                 {
-                    thumb.isDragagble = false;
+                    thumb.isDraggable = false;
                 }
             }
         }
@@ -1358,8 +1352,7 @@ public class TP_Manager : MonoBehaviour
         SoundManager.Instance.PlayClip("Sounds/Tap", 1.0f, false);
         PopUpInfo info = new PopUpInfo();
         // A confirmation popup asks before going back to the hub.
-        info.type = PopUpType
-        .CONFIRMATION;
+        info.type = PopUpType.CONFIRMATION;
         info.description = Const.BACK_HOME;
         info.yesDelegate = YesDelegate_OnClickHome;
         Utility.sharedInstance.CreatePopUp(info, transform.root);
@@ -1425,7 +1418,7 @@ public class TP_Manager : MonoBehaviour
         screenShotImage.sprite = cachedThumbNail;
         // Setting the aspect ratio from the captured size keeps the preview in proportion. For
         // example, a 2048×1536 capture gives 1.333.
-        screenShotImage.GetComponent<AspectRatioFitter>().aspectRatio = (float)TextureFromWeb.width / (float)TextureFromWeb.height;
+        screenShotImage.GetComponent<AspectRatioFitter>().aspectRatio = (float)TextureFromWeb.width / TextureFromWeb.height;
         screenShotImage.GetComponent<RectTransform>().localScale = new Vector3(0.7f,0.7f,0.7f);
         // High-density iPad screens get a smaller preview.
         if (DeviceDisplay.scaleFactor >= 2 && Utility.sharedInstance.FindTheAspectRatio() == EAspectRatio.IPAD)
@@ -1546,7 +1539,6 @@ public class TP_Manager : MonoBehaviour
         _obj.transform.localPosition = Vector3.zero;
         _obj.transform.localScale = Vector3.one*2.0f;
         _obj.SetActive(true);
-        _obj = go;
         return go;
     }
 
@@ -1607,7 +1599,7 @@ public class TP_Manager : MonoBehaviour
                 // named by its item number.
                 GameObject sticker = Instantiate(stickerPrefab, teaPotStickers, false) as GameObject;
                 sticker.transform.FindChild("Mask/Image").GetComponent<TP_DraggableItem>().parentObject = item_TeaPot;
-                sticker.transform.FindChild("Mask/Image").GetComponent<TP_DraggableItem>().managerInstance = GetComponent<TP_Manager>();
+                sticker.transform.FindChild("Mask/Image").GetComponent<TP_DraggableItem>().managerInstance = this;
 
                 sticker.name = itemNumber.ToString();
 
@@ -1704,10 +1696,10 @@ public class TP_Manager : MonoBehaviour
                     // The copy carries the decorations as they are at this moment, and its button
                     // is turned off so it cannot be bitten.
                     GameObject eatCake = Instantiate(item_CupCake, eatingCharacters.transform.GetChild(i).FindChild("Cake"), false) as GameObject;
-                    eatCake.transform.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.0f);
-                    eatCake.transform.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.0f);
+                    eatCake.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.0f);
+                    eatCake.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.0f);
                     eatCake.transform.localScale = Vector3.one * 0.5f;
-                    eatCake.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 101.0f);
+                    eatCake.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 101.0f);
                     eatCake.GetComponent<Button>().enabled = false;
                     eatCake.SetActive(true);
                 }
@@ -1769,7 +1761,7 @@ public class TP_Manager : MonoBehaviour
         LoadDefaultItem("cupcake");
         teaPour_Animation.GetComponent<Animator>().enabled = false;
         cup_Animation.GetComponent<Animator>().enabled = false;
-        TP_DataHandler.shraredInstance.SaveJSONData();
+        TP_DataHandler.sharedInstance.SaveJSONData();
         OnClickSplash();
     }
 
@@ -1787,16 +1779,16 @@ public class TP_Manager : MonoBehaviour
         // currentChallenge is used 1-based here: index = currentChallenge - 1, so 0 would read
         // index -1. The story run sets it to 0 in OnCompleteScreenShot, and StartChallengeMode
         // raises it to 1 before this runs again.
-        string temp = TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].criteria;
+        string criteria = TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].criteria;
         challengeDescription.text = Localization.instance.GetLocalizedText(TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].description);
-        if (temp == "pattern")
+        if (criteria == "pattern")
         {
             challengeCriteriaImage.color = Color.white;
             challengeCriteriaImage.sprite = Resources.Load<Sprite>(spriteResourcePath + "Patterns/" + TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].pattern[0]);
             reminderCriteria.color = Color.white;
             reminderCriteria.sprite = Resources.Load<Sprite>(spriteResourcePath + "Patterns/" + TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].pattern[0]);
         }
-        else if (temp == "color")
+        else if (criteria == "color")
         {
             challengeCriteriaImage.sprite = null;
             challengeCriteriaImage.color = TP_DataHandler.ChallengeJsonData.Challenges[TP_DataHandler.ChallengeJsonData.currentChallenge - 1].color;
@@ -2000,7 +1992,7 @@ public class TP_Manager : MonoBehaviour
         // Deleting the key makes the next Start treat this player as new and replay the story.
         PlayerPrefs.DeleteKey(Const.PP_TP_STORY);
         isStoryMode = true;
-		currentStage = 0;
+		currentStage = Const.INTRO;
         OnClickSplash();
         EnableEatingCharacters(false);
 	}

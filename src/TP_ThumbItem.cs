@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 public class TP_ThumbItem : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDragHandler {
 	[HideInInspector]
-	public bool isDragagble;
+	public bool isDraggable;
 	[HideInInspector]
 	public int itemNumber;
 	[HideInInspector]
@@ -17,7 +17,7 @@ public class TP_ThumbItem : MonoBehaviour, IDragHandler, IEndDragHandler, IBegin
 	private Vector3 offSet;
 
 	void Start (){
-		if(!isDragagble)
+		if(!isDraggable)
 			GetComponent<Button> ().onClick.AddListener (OnClickThumb);
 		else
 			objectTransform = transform;
@@ -26,7 +26,7 @@ public class TP_ThumbItem : MonoBehaviour, IDragHandler, IEndDragHandler, IBegin
 	public void OnBeginDrag (PointerEventData pointerData){
 		// The shared static slot allows only one drag at a time; a second thumbnail starting a
 		// drag is ignored until this one ends.
-		if (isDragagble && TP_Manager.draggedObject == null){
+		if (isDraggable && TP_Manager.draggedObject == null){
 			TP_Manager.draggedObject = gameObject;
 			draggedObject = Instantiate (gameObject, transform.root, true) as GameObject;
 			// The z of the pointer point is the thumbnail's own depth, so the offset keeps the
@@ -37,13 +37,13 @@ public class TP_ThumbItem : MonoBehaviour, IDragHandler, IEndDragHandler, IBegin
 			draggedObject.AddComponent <IgnoreRaycast>();
 			draggedObject = managerInstance.AddCircleMask (draggedObject);
 			draggedObject.transform.localScale = Vector3.one * 0.35f;
-			draggedObject.transform.GetChild (0).transform.localScale = Vector3.one * 3f;
+			draggedObject.transform.GetChild (0).localScale = Vector3.one * 3f;
 			draggedObject.AddComponent <IgnoreRaycast> ();
 		}
 	}
 
 	public void OnDrag (PointerEventData pointerData){
-		if (isDragagble && TP_Manager.draggedObject == gameObject){
+		if (isDraggable && TP_Manager.draggedObject == gameObject){
 			Vector3 newPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition) - offSet;
 			newPosition.z = 60;
 
@@ -52,7 +52,7 @@ public class TP_ThumbItem : MonoBehaviour, IDragHandler, IEndDragHandler, IBegin
 	}
 		
 	public void OnEndDrag (PointerEventData pointerData){
-		if (isDragagble && TP_Manager.draggedObject == gameObject){
+		if (isDraggable && TP_Manager.draggedObject == gameObject){
 			TP_Manager.draggedObject = null;
 
 			if (itemType != TP_ITEM_TYPE.STICKERS){
