@@ -74,7 +74,7 @@ public class HOG_Handler : MonoBehaviour
 
     #endregion
 
-    #region HidOG_LIFE_CYCLE
+    #region HOG_LIFE_CYCLE
 
 
     private AndroidNative nativePlayer;
@@ -104,7 +104,7 @@ public class HOG_Handler : MonoBehaviour
         // The progress file is read once here. Later writes go through the in-memory
         // hogURLDataInfo, so that copy and the file stay in step only while this object lives.
         string urlJsonDataFromFile = File.ReadAllText(Const.HOG_URL_JSON_PATH);
-        hogURLDataInfo = JsonUtility.FromJson<HOG_UrlInfo>(urlJsonDataFromFile.ToString());
+        hogURLDataInfo = JsonUtility.FromJson<HOG_UrlInfo>(urlJsonDataFromFile);
         // Only the first HiddenObjectUrlData entry is ever used, both here and in every
         // write-back.
         hiddenObjectURLData = hogURLDataInfo.HiddenObjectUrlData[0];
@@ -231,10 +231,10 @@ public class HOG_Handler : MonoBehaviour
 		{            
 			mediumButton.enabled = true;
 			mediumButton.transform.FindChild ("Text_Medium").GetComponent<Text> ().color = new Color (255, 255, 255, 255);
-			Vector3 tempVector3 = mediumButton.transform.localScale * 1.2f;
+			Vector3 startScale = mediumButton.transform.localScale * 1.2f;
 			// ScaleFrom starts at 1.2 times the size and eases back. oncomplete_2 then tweens the
 			// button to Vector3.one.
-			iTween.ScaleFrom (mediumButton.gameObject, iTween.Hash ("scale", tempVector3, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
+			iTween.ScaleFrom (mediumButton.gameObject, iTween.Hash ("scale", startScale, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
 				"oncompletetarget", gameObject,
 				"oncomplete", "oncomplete_2",
 				"oncompleteparams", mediumButton.gameObject));
@@ -251,8 +251,8 @@ public class HOG_Handler : MonoBehaviour
 			mediumButton.transform.FindChild ("Text_Medium").GetComponent<Text> ().color = new Color (255, 255, 255, 255);
 			hardButton.enabled = true;
 			hardButton.transform.FindChild ("Text_Hard").GetComponent<Text> ().color = new Color (255, 255, 255, 255);
-			Vector3 tempVector3 = hardButton.transform.localScale * 1.2f;
-			iTween.ScaleFrom (hardButton.gameObject, iTween.Hash ("scale", tempVector3, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
+			Vector3 startScale = hardButton.transform.localScale * 1.2f;
+			iTween.ScaleFrom (hardButton.gameObject, iTween.Hash ("scale", startScale, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
 				"oncompletetarget", gameObject,
 				"oncomplete", "oncomplete_2",
 				"oncompleteparams", hardButton.gameObject));
@@ -271,8 +271,8 @@ public class HOG_Handler : MonoBehaviour
 		// and the bird.
 		if (mediumButton.enabled == false)
 		{
-			Vector3 tempVector3 = easyButton.transform.localScale * 1.2f;
-			iTween.ScaleFrom (easyButton.gameObject, iTween.Hash ("scale", tempVector3, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
+			Vector3 startScale = easyButton.transform.localScale * 1.2f;
+			iTween.ScaleFrom (easyButton.gameObject, iTween.Hash ("scale", startScale, "time", 0.5f, "easeType", iTween.EaseType.easeInOutBack,
 				"oncompletetarget", gameObject,
 				"oncomplete", "oncomplete_2",
 				"oncompleteparams", easyButton.gameObject));
@@ -335,7 +335,7 @@ public class HOG_Handler : MonoBehaviour
     }
 
 	/// <summary>
-	/// Displaies the leve map.
+	/// Displays the level map.
 	/// </summary>
     public void DisplayLevelMap()
 	{
@@ -349,8 +349,7 @@ public class HOG_Handler : MonoBehaviour
 	/// <returns>The <see cref="LevelMap"/>.</returns>
 	private LevelMap LoadLevelMapDataFromJson(int levelNumber)
 	{
-		LevelMap levelMapInfo = hiddenObjectURLData.LevelMap.Find(pData => pData.LevelNumber == levelNumber);
-		return levelMapInfo;
+		return hiddenObjectURLData.LevelMap.Find(pData => pData.LevelNumber == levelNumber);
     }
 
     /// <summary>
@@ -364,7 +363,7 @@ public class HOG_Handler : MonoBehaviour
         {
             GameObject level = levelContent.GetChild(3).GetChild(i).gameObject;
             level.name = (i + 1).ToString();
-            level.GetComponent<HOG_Map_Item>().hogHandler = GetComponent<HOG_Handler>();
+            level.GetComponent<HOG_Map_Item>().hogHandler = this;
             level.GetComponent<HOG_Map_Item>().hogLevelMapInfo = LoadLevelMapDataFromJson(i + 1);
             level.GetComponent<HOG_Map_Item>().Init();
         }
@@ -471,14 +470,12 @@ public class HOG_Handler : MonoBehaviour
     {
         string hogURLPath = GetURLDataWithLevelNumber(levelNumber);
         Debug.Log("URL PATH = " + hogURLPath);
-        HOG_Info hogInfo = new HOG_Info();
-        string hOGDataFromFile = File.ReadAllText(Const.HOG_JSON_PATH + hogURLPath);
-        hogInfo = JsonUtility.FromJson<HOG_Info>(hOGDataFromFile);
-        return hogInfo;
+        string levelJson = File.ReadAllText(Const.HOG_JSON_PATH + hogURLPath);
+        return JsonUtility.FromJson<HOG_Info>(levelJson);
     }
 
     /// <summary>
-    /// UIs the type of the handler panel.
+    /// Shows the panel of the given type.
     /// </summary>
     /// <param name="panelType">Panel type.</param>
     public void EnablePanels(HOG_PANEL_TYPE panelType)
@@ -682,7 +679,7 @@ public class HOG_Handler : MonoBehaviour
     /// </summary>
     public void OnGameComplete(int levelNumber)
     {
-        string tempJson = string.Empty;
+        string json = string.Empty;
         if (SessionData.CURRENT_HOG_TYPE == HOG_TYPE.STORY)
         {
             if (levelNumber != totalLevels + 1)
@@ -692,10 +689,10 @@ public class HOG_Handler : MonoBehaviour
                 // The save happens before the next level is unlocked. The isLocked change below is
                 // held only in memory until the next write.
                 hogURLDataInfo.HiddenObjectUrlData[0].LevelMap[levelNumber - 1].CompletedLevel = "Story";
-                tempJson = JsonUtility.ToJson(hogURLDataInfo);
-                File.WriteAllText(Const.HOG_URL_JSON_PATH, tempJson);
+                json = JsonUtility.ToJson(hogURLDataInfo);
+                File.WriteAllText(Const.HOG_URL_JSON_PATH, json);
             }
-            if (levelNumber < this.totalLevels + 1)
+            if (levelNumber < totalLevels + 1)
             {
                 if (levelNumber < totalLevels)
                 {
@@ -735,8 +732,8 @@ public class HOG_Handler : MonoBehaviour
                 hogURLDataInfo.HiddenObjectUrlData[0].LevelMap[levelNumber - 1].isLocked = true;
             }
 
-            tempJson = JsonUtility.ToJson(hogURLDataInfo);
-            File.WriteAllText(Const.HOG_URL_JSON_PATH, tempJson);
+            json = JsonUtility.ToJson(hogURLDataInfo);
+            File.WriteAllText(Const.HOG_URL_JSON_PATH, json);
             // This goes back to whichever of the challenge or level panel was active.
             if (panelChallenge.activeSelf)
             {
@@ -792,8 +789,8 @@ public class HOG_Handler : MonoBehaviour
 		while(time < totalTime)
 		{
 			time += Time.deltaTime;
-			Vector3 tempPos = obj.GetComponent<RectTransform> ().anchoredPosition3D;
-			obj.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (tempPos, targetPos, time/totalTime);
+			Vector3 currentPos = obj.GetComponent<RectTransform> ().anchoredPosition3D;
+			obj.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp (currentPos, targetPos, time/totalTime);
             yield return true;
 		}
 	}
@@ -805,8 +802,8 @@ public class HOG_Handler : MonoBehaviour
         while(time < totalTime)
         {
             time += Time.deltaTime;
-            Vector3 tempPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
-            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+            Vector3 currentPos = obj.GetComponent<RectTransform>().anchoredPosition3D;
+            obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
             yield return true;
         }
 
@@ -820,9 +817,9 @@ public class HOG_Handler : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets the UR ldata with level number.
+    /// Gets the level JSON file name for the current HOG type and difficulty.
     /// </summary>
-    /// <returns>The UR ldata with level number.</returns>
+    /// <returns>The level JSON file name.</returns>
     /// <param name="levelNumber">Level number.</param>
     public string GetURLDataWithLevelNumber(int levelNumber)
     {
@@ -831,25 +828,21 @@ public class HOG_Handler : MonoBehaviour
         LevelMap levelMapInfo = hiddenObjectURLData.LevelMap.Find(pData => pData.LevelNumber == levelNumber);
         if (SessionData.CURRENT_HOG_TYPE == HOG_TYPE.STORY)
         {
-            Story storyInfo = levelMapInfo.Story[0];
-            return storyInfo.URL;
+            return levelMapInfo.Story[0].URL;
         }
         else if (SessionData.CURRENT_HOG_TYPE == HOG_TYPE.CHALLENGE)
         {
             if (SessionData.CURRENT_HOG_LEVEL_TYPE == HOG_LEVEL_TYPE.EASY)
             {
-                Easy storyInfo = levelMapInfo.Easy[0];
-                return storyInfo.URL;
+                return levelMapInfo.Easy[0].URL;
             }
             else if (SessionData.CURRENT_HOG_LEVEL_TYPE == HOG_LEVEL_TYPE.MEDIUM)
             {
-                Medium storyInfo = levelMapInfo.Medium[0];
-                return storyInfo.URL;
+                return levelMapInfo.Medium[0].URL;
             }
             else if (SessionData.CURRENT_HOG_LEVEL_TYPE == HOG_LEVEL_TYPE.HARD)
             {
-                Hard storyInfo = levelMapInfo.Hard[0];
-                return storyInfo.URL;
+                return levelMapInfo.Hard[0].URL;
             }
         }
         return string.Empty;
@@ -871,7 +864,6 @@ public class HOG_Handler : MonoBehaviour
         // restarts the story from the beginning.
         StoryHandler.sharedInstance.StoryCompletedLevel(0);
         transform.root.GetComponent<MiniGameManager>().StoryReplay();
-        int tutorialKey = PlayerPrefs.GetInt(Const.PP_HOG_TUTORIAL_KEY, 0);
         DisplayStoryItem();
         DestroyTimer();
     }

@@ -24,7 +24,7 @@ public class HOG_Level_Info : MonoBehaviour {
     bool canClickHint;
 	int hintCount;
 	Text hintCountText;
-	int foundItemName;
+	int foundItemNumber;
 	List<TrayItemInfo> trayItemsList;
     GameObject mask;
     GameObject timer;
@@ -106,7 +106,7 @@ public class HOG_Level_Info : MonoBehaviour {
 	void PopulateLevel(){
 
 		string sceneFolder = "Sprites/" + SessionData.CURRENT_CHARACTER.ToString ().ToLower () + "/" + levelInfo.SceneName + "/";
-		levelBg.sprite = Resources.Load<Sprite>("Sprites/" + SessionData.CURRENT_CHARACTER.ToString ().ToLower () + "/" + levelInfo.SceneName + "/" + levelInfo.SceneBg);
+		levelBg.sprite = Resources.Load<Sprite>(sceneFolder + levelInfo.SceneBg);
 		levelBg.SetNativeSize ();
 
 		for (int i = 0; i < levelInfo.HiddenItems.Count; i++) {
@@ -171,7 +171,7 @@ public class HOG_Level_Info : MonoBehaviour {
 	/// Locks further clicks until the tray has scrolled to the item and its tick has filled.
 	/// </summary>
 	public void UpdateObjectsFound(int itemNumber){
-		foundItemName = itemNumber;
+		foundItemNumber = itemNumber;
         if(mask != null)
         {
             mask.GetComponent<DirectionalTutorial>().OnClickNext();
@@ -184,16 +184,16 @@ public class HOG_Level_Info : MonoBehaviour {
 
 	void UpdateTrayItems(){
         // 0 means nothing is pending, so a sprite named "0" could never be ticked.
-        if (foundItemName != 0)
+        if (foundItemNumber != 0)
         {
-            trayContent.FindChild(foundItemName + "/Tick").gameObject.SetActive(true);
-            trayContent.FindChild(foundItemName + "/Image").GetComponent<Image>().material = null;
+            trayContent.FindChild(foundItemNumber + "/Tick").gameObject.SetActive(true);
+            trayContent.FindChild(foundItemNumber + "/Image").GetComponent<Image>().material = null;
 
             // Only an unfilled tick gets the effect and animation, so a repeat callback does not
             // restart it.
-            if (trayContent.FindChild(foundItemName + "/Tick").GetComponent<Image>().fillAmount != 1)
+            if (trayContent.FindChild(foundItemNumber + "/Tick").GetComponent<Image>().fillAmount != 1)
             {
-                GameObject effectobj = Instantiate(Resources.Load("Prefabs/Effects/HOGTrayItemFound"), trayContent.FindChild(foundItemName.ToString()), false) as GameObject;
+                Instantiate(Resources.Load("Prefabs/Effects/HOGTrayItemFound"), trayContent.FindChild(foundItemNumber.ToString()), false);
                 StartCoroutine(FillTick());
             }
         }
@@ -205,15 +205,15 @@ public class HOG_Level_Info : MonoBehaviour {
 		// Fills the tick over 0.3 s; at 60 fps that is about 18 frames.
 		while (time < totalTime) {
 			time += Time.deltaTime;
-			trayContent.FindChild (foundItemName + "/Tick").GetComponent<Image> ().fillAmount = time / totalTime;
+			trayContent.FindChild (foundItemNumber + "/Tick").GetComponent<Image> ().fillAmount = time / totalTime;
 			yield return true;
 		}
 
         HOG_Object_Item.canClickObject = true;
         HOG_Object_Item.isFullTick = true;
 
-        Destroy (trayContent.FindChild (foundItemName.ToString ()).gameObject);
-		foundItemName = 0;
+        Destroy (trayContent.FindChild (foundItemNumber.ToString ()).gameObject);
+		foundItemNumber = 0;
 		// Waits a frame so the Destroy above has removed the tray entry before childCount is
 		// checked.
 		yield return new WaitForEndOfFrame ();
@@ -344,7 +344,7 @@ public class HOG_Level_Info : MonoBehaviour {
             // matches. With every tray entry ticked there is no item left to point at.
             string unselected = GetUnSelectedObject();
             if (unselected == string.Empty) return;
-            GameObject scaleObj = levelBg.transform.FindChild(levelInfo.HiddenItems.Find(temp => temp.Sprite == unselected).Sprite).gameObject;
+            GameObject scaleObj = levelBg.transform.FindChild(levelInfo.HiddenItems.Find(item => item.Sprite == unselected).Sprite).gameObject;
             scaleObj.GetComponent<HOG_Object_Item>().ActivateHintAnimation();
             Vector3 scaleSize = scaleObj.transform.localScale * 1.5f;
             iTween.ScaleTo(scaleObj, iTween.Hash("scale", scaleSize, "time", 0.2f, "loopType", iTween.LoopType.pingPong, "easeType", iTween.EaseType.linear, "oncompletetarget", this.gameObject, "oncomplete", "oncomplete_2", "oncompleteparams", scaleObj));
@@ -363,7 +363,7 @@ public class HOG_Level_Info : MonoBehaviour {
 	/// </summary>
 	public void oncomplete_2(GameObject obj) {
 		iTween.Stop (obj);
-		iTween.ScaleTo(obj, iTween.Hash("scale", levelInfo.HiddenItems.Find(temp => temp.Sprite == obj.name).Scale, "time", 0.2f, "easeType", iTween.EaseType.linear));
+		iTween.ScaleTo(obj, iTween.Hash("scale", levelInfo.HiddenItems.Find(item => item.Sprite == obj.name).Scale, "time", 0.2f, "easeType", iTween.EaseType.linear));
 	}
 
 	public void OnClickPause(){

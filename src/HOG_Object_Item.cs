@@ -15,11 +15,11 @@ public class HOG_Object_Item : MonoBehaviour {
             return;
 
         if (canClickObject) {
-			GameObject effectobj = Instantiate(Resources.Load("Prefabs/Effects/HOGItemFound"), this.transform, false) as GameObject;
+			Instantiate(Resources.Load("Prefabs/Effects/HOGItemFound"), this.transform, false);
 			canClickObject = false;
 			isFullTick = false;
 			SoundManager.Instance.PlayClip ("Sounds/Camille Section/tap");
-			Vector3 scaleSize = this.gameObject.transform.localScale * 1.2f;
+			Vector3 scaleSize = this.transform.localScale * 1.2f;
 
 			iTween.ScaleTo(this.gameObject, iTween.Hash("scale", scaleSize, "time", 0.2f, "loopType", iTween.LoopType.pingPong, "easeType", iTween.EaseType.linear, "oncompletetarget", this.gameObject,"oncomplete","oncomplete_2"));
 		}

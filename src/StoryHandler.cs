@@ -29,21 +29,20 @@ public class StoryHandler : MonoBehaviour
 
     public StoryURLData GetStoryDataWithLevelNumber(int levelNumber)
     {
-        StoryURLData storyData = storyURLInfo.StoryURLData.Find(x => x.LevelNumber == (levelNumber + 1));
-        return storyData;
+        return storyURLInfo.StoryURLData.Find(x => x.LevelNumber == (levelNumber + 1));
     }
 
-    public void LoadStoryItem(ButtonClickCallback buttonClickHandler, Transform parentObjcet)
+    public void LoadStoryItem(ButtonClickCallback buttonClickHandler, Transform parentObject)
     {
         StorybuttonClickHandler = buttonClickHandler;
-        string currentSnapshotImagesPath = GetCurrentStoryPath();
-        string getJsonStringFromPath = File.ReadAllText(currentSnapshotImagesPath);
-        storyURLInfo = JsonUtility.FromJson<Story_URLInfo>(getJsonStringFromPath);
+        string storyPath = GetCurrentStoryPath();
+        string json = File.ReadAllText(storyPath);
+        storyURLInfo = JsonUtility.FromJson<Story_URLInfo>(json);
         GameObject curStoryItem = null;
         isStoryRunning = true;
 
-        curStoryItem = Instantiate(Resources.Load("Prefabs/Story/StoryItem_New"), parentObjcet, false) as GameObject;
-        parentObjcet.root.FindChild("camille").GetComponent<HOG_Handler>().DestroyTimer();
+        curStoryItem = Instantiate(Resources.Load("Prefabs/Story/StoryItem_New"), parentObject, false) as GameObject;
+        parentObject.root.FindChild("camille").GetComponent<HOG_Handler>().DestroyTimer();
 
         curStoryItem.GetComponent<StoryItem>().storyURLData = GetStoryDataWithLevelNumber(storyURLInfo.CompletedLevelNumber);
         curStoryItem.GetComponent<StoryItem>().Init(StoryItemCallBack);
@@ -65,37 +64,37 @@ public class StoryHandler : MonoBehaviour
     {
         if (storyURLInfo == null)
         {
-            storyURLInfo = JsonUtility.FromJson<Story_URLInfo>(File.ReadAllText(Const.MINIGAME_HOG_STORY_JSON_PATH).ToString());
+            storyURLInfo = JsonUtility.FromJson<Story_URLInfo>(File.ReadAllText(Const.MINIGAME_HOG_STORY_JSON_PATH));
         }
-        storyURLInfo.CompletedLevelNumber = (levelNumber);
+        storyURLInfo.CompletedLevelNumber = levelNumber;
 
         string jsonString = JsonUtility.ToJson(storyURLInfo);
-        string currentSnapshotImagesPath = GetCurrentStoryPath();
+        string storyPath = GetCurrentStoryPath();
 
-        File.WriteAllText(currentSnapshotImagesPath, jsonString);
+        File.WriteAllText(storyPath, jsonString);
     }
 
     public string GetCurrentStoryPath()
     {
-        string currentSnapshotImagesPath = string.Empty;
+        string storyPath = string.Empty;
         switch (SessionData.CURRENT_CHARACTER)
         {
             case ECHARACTER_TYPES.ASHLYNN:
-                currentSnapshotImagesPath = Const.MINIGAME_TEAPARTY_STORY_JSON_PATH;
+                storyPath = Const.MINIGAME_TEAPARTY_STORY_JSON_PATH;
                 break;
             case ECHARACTER_TYPES.EMERSON:
-                currentSnapshotImagesPath = Const.MINIGAME_EMERSON_STORY_JSON_PATH;
+                storyPath = Const.MINIGAME_EMERSON_STORY_JSON_PATH;
                 break;
             case ECHARACTER_TYPES.KENDALL:
-                currentSnapshotImagesPath = Const.MINIGAME_KENDALL_STORY_JSON_PATH;
+                storyPath = Const.MINIGAME_KENDALL_STORY_JSON_PATH;
                 break;
             case ECHARACTER_TYPES.WILLA:
-                currentSnapshotImagesPath = Const.MINIGAME_WILLA_STORY_JSON_PATH;
+                storyPath = Const.MINIGAME_WILLA_STORY_JSON_PATH;
                 break;
             case ECHARACTER_TYPES.CAMILLE:
-                currentSnapshotImagesPath = Const.MINIGAME_HOG_STORY_JSON_PATH;
+                storyPath = Const.MINIGAME_HOG_STORY_JSON_PATH;
                 break;
         }
-        return currentSnapshotImagesPath;
+        return storyPath;
     }
 }

@@ -85,7 +85,7 @@ public class StoryItem : MonoBehaviour {
 			bubbleImage.gameObject.SetActive (false);
 			// Color takes 0-1 floats; any alpha at or above 1 is fully opaque.
 			descriptionText.color = new Color(0, 0, 0, 255);
-			descriptionText.transform.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, 25f, 0);
+			descriptionText.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, 25f, 0);
 			if(SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE) {		
 				// LevelNumber is one-based and MoveContent's cases are zero-based, so level 1 maps
 				// to case 0.
@@ -153,13 +153,12 @@ public class StoryItem : MonoBehaviour {
 
 	StoryInfo GetCurrentStoryInfoWithLevelNumber (int storyLevelNumber) {
 		
-		StoryInfo storyInfo = storyURLData.StoryInfo.Find (
+		return storyURLData.StoryInfo.Find (
 			delegate (StoryInfo pData) {
 				// Converts the zero-based page index to the one-based StoryLevel.
 				return pData.StoryLevel == (storyLevelNumber + 1);
 			}
 		);
-		return storyInfo;
 	}
 
 	/// <summary>
@@ -268,8 +267,8 @@ public class StoryItem : MonoBehaviour {
 
 		while (time < totalTime) {
 			time += Time.deltaTime;
-			Vector3 tempPos = obj.GetComponent<RectTransform> ().anchoredPosition3D;
-			obj.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp(tempPos, targetPos, time / totalTime);
+			Vector3 currentPos = obj.GetComponent<RectTransform> ().anchoredPosition3D;
+			obj.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.Lerp(currentPos, targetPos, time / totalTime);
 			// Yielding any value waits one frame.
 			yield return true;
 		}

@@ -47,8 +47,8 @@ public class TimerTools : MonoBehaviour
 				{
 					// Both values are truncated separately, so with a limit of 90 and 10.7 s
 					// elapsed the display shows 80 seconds left.
-					int tempInt = (int)timeLimit - (int)currentTime;
-					FormatTime(tempInt);
+					int secondsLeft = (int)timeLimit - (int)currentTime;
+					FormatTime(secondsLeft);
 				}
 				else
 				{
@@ -67,9 +67,9 @@ public class TimerTools : MonoBehaviour
 
 	void FormatTime(int time)
 	{
-		string mins=((int)(time/60)).ToString("00");
+		string mins=(time/60).ToString("00");
 		// With 125 s this gives "02" minutes and "05" seconds, shown as "02 : 05".
-		string secs = ((int)(time%60)).ToString("00");
+		string secs = (time%60).ToString("00");
 		timerText.text = mins +" : " + secs;
 	}
 

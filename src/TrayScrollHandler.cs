@@ -36,7 +36,7 @@ public class TrayScrollHandler : MonoBehaviour
 	{
 		if(MySceneManager.sharedInstance.GetCurrentLevel()==ESCENES.MINIGAME)
 		{
-			if(SessionData.CURRENT_CHARACTER == 0)
+			if(SessionData.CURRENT_CHARACTER == ECHARACTER_TYPES.CAMILLE)
 			{
 				 InitialiseTray();
 			}
@@ -48,19 +48,18 @@ public class TrayScrollHandler : MonoBehaviour
 		GetComponent<RectTransform>().anchoredPosition3D=Vector3.zero;
 		totalTrayItems = transform.childCount;
 		// For 10 children and a capacity of 4 this gives 3 groups, the last holding 2 items.
-		totalTrayGroups = Mathf.CeilToInt((float)totalTrayItems/(float)trayCapacity);
+		totalTrayGroups = Mathf.CeilToInt((float)totalTrayItems/trayCapacity);
 		TrayItems = new List<TrayItemInfo>();
 
 		for(int i =0;i<transform.childCount;i++)
 		{
-			TrayItemInfo tempInfo;
-			tempInfo = new TrayItemInfo();
-			tempInfo.itemName = transform.GetChild(i).name;
+			TrayItemInfo itemInfo = new TrayItemInfo();
+			itemInfo.itemName = transform.GetChild(i).name;
 			// Group numbers are 1-based: sibling indexes 0 to 3 fall in group 1 and 4 to 7 in
 			// group 2 when capacity is 4.
-			tempInfo.groupNumber = Mathf.CeilToInt((float)(transform.GetChild(i).GetSiblingIndex()+1)/(float)trayCapacity);
+			itemInfo.groupNumber = Mathf.CeilToInt((float)(transform.GetChild(i).GetSiblingIndex()+1)/trayCapacity);
           
-            TrayItems.Add(tempInfo);
+            TrayItems.Add(itemInfo);
 		}
 
 		if(MySceneManager.sharedInstance.GetCurrentLevel()==ESCENES.COLLECTIONS)
@@ -84,16 +83,15 @@ public class TrayScrollHandler : MonoBehaviour
 	{
 		TrayItems.Clear();
 		totalTrayItems = transform.childCount;
-		totalTrayGroups = Mathf.CeilToInt((float)totalTrayItems/(float)trayCapacity);
+		totalTrayGroups = Mathf.CeilToInt((float)totalTrayItems/trayCapacity);
 		for(int i =0;i<totalTrayItems;i++)
 		{
-			TrayItemInfo tempInfo;
-			tempInfo = new TrayItemInfo();
-			tempInfo.itemName = transform.GetChild(i).name;
+			TrayItemInfo itemInfo = new TrayItemInfo();
+			itemInfo.itemName = transform.GetChild(i).name;
 		    // Rebuilt after children were added or removed; the position is not reset, so the
 		    // current group is kept.
-		    tempInfo.groupNumber = Mathf.CeilToInt((float)(i+1)/(float)trayCapacity);         
-			TrayItems.Add(tempInfo);
+		    itemInfo.groupNumber = Mathf.CeilToInt((float)(i+1)/trayCapacity);         
+			TrayItems.Add(itemInfo);
 		}
 		isScrollCompleted = true;
 		UpdateArrows();
@@ -273,8 +271,7 @@ public class TrayScrollHandler : MonoBehaviour
 			time+=Time.deltaTime;
 			// The last frame can overshoot time, but Lerp clamps t to 1, so the tray ends exactly
 			// on the target.
-			Vector3 tempPos = Vector3.Lerp(startPos,targetPos,time/totalTime);
-			transform.localPosition = tempPos;
+			transform.localPosition = Vector3.Lerp(startPos,targetPos,time/totalTime);
 			yield return true;
 		}
 		isScrollCompleted=true;
@@ -292,8 +289,7 @@ public class TrayScrollHandler : MonoBehaviour
 		while(time<totalTime)
 		{
 			time+=Time.deltaTime;
-			Vector3 tempPos = Vector3.Lerp(startPos,targetPos,time/totalTime);
-			transform.localPosition = tempPos;
+			transform.localPosition = Vector3.Lerp(startPos,targetPos,time/totalTime);
 			yield return true;
 		}
 		isScrollCompleted=true;
