@@ -111,15 +111,15 @@ public class EditorMain : MonoBehaviour {
 				Destroy(SpritePanel.GetChild(i).gameObject);
 			}
 		}
-		if (_sceneBg.gameObject.transform.childCount > 0) {
+		if (_sceneBg.transform.childCount > 0) {
 			for(int i = 0; i < _sceneBg.transform.childCount; i++)
 			{
 				Destroy(_sceneBg.transform.GetChild(i).gameObject);
 			}
 		}
 		_fileList = new Stack<string>();
-		string[] imagFiles = System.IO.Directory.GetFiles(folderPath,"*.png");
-		foreach(string t in imagFiles)
+		string[] imageFiles = Directory.GetFiles(folderPath,"*.png");
+		foreach(string t in imageFiles)
 		{
 			_fileList.Push(t);
 		}
@@ -147,8 +147,7 @@ public class EditorMain : MonoBehaviour {
 			
 			if(wStream.isDone)
 			{
-				Texture2D texture = new Texture2D(1, 1, TextureFormat.RGB24, false);
-				texture = wStream.texture;
+				Texture2D texture = wStream.texture;
 				texture.LoadImage(wStream.bytes);
 				texture.Apply();
 				
@@ -190,11 +189,11 @@ public class EditorMain : MonoBehaviour {
 		GameObject canvasImage = Instantiate(Resources.Load("HOG_Editor/HiddenItem")) as GameObject;
 		canvasImage.GetComponent<Image>().sprite = item.ItemSprite;
 		canvasImage.name = item.ItemSprite.name;
-		canvasImage.transform.GetComponent<Image>().SetNativeSize();
+		canvasImage.GetComponent<Image>().SetNativeSize();
 		canvasImage.transform.SetParent(_sceneBg.transform,false);
-		canvasImage.transform.GetComponent<RectTransform>().anchoredPosition = item.Location;
+		canvasImage.GetComponent<RectTransform>().anchoredPosition = item.Location;
 		canvasImage.GetComponent<DraggableItem>().Item = item;
-		item.SetGameObjectRefeence(canvasImage);
+		item.SetGameObjectReference(canvasImage);
 		_hiddenItemList.Add (item);
 		ItemSelect (item);
 
@@ -356,17 +355,17 @@ public class EditorMain : MonoBehaviour {
 			// with extra dots keeps only the part before the first dot.
 			sceneModel.MainBg = _sceneBg.sprite.name.Split(new char[]{'.'})[0];
 			List<HiddenItemModel> itemObjects = new List<HiddenItemModel> ();
-			foreach (HiddenItem hm in _hiddenItemList) {
+			foreach (HiddenItem hiddenItem in _hiddenItemList) {
 				HiddenItemModel model = new HiddenItemModel();
-				model.Id = hm.ItemID;
-				model.Sprite = hm.TextureName;
+				model.Id = hiddenItem.ItemID;
+				model.Sprite = hiddenItem.TextureName;
 				// Position, rotation and scale are taken from the live transforms, so drags and
 				// field edits since import are included.
-				model.Location = hm.GetTransformReference().localPosition;
-				model.Rotation = hm.GetTransformReference().localRotation.eulerAngles;
-				model.Scale = hm.GetTransformReference().localScale;
-				model.isInteractable = hm.isInteractable;
-				model.isMask = hm.isMask;
+				model.Location = hiddenItem.GetTransformReference().localPosition;
+				model.Rotation = hiddenItem.GetTransformReference().localRotation.eulerAngles;
+				model.Scale = hiddenItem.GetTransformReference().localScale;
+				model.isInteractable = hiddenItem.isInteractable;
+				model.isMask = hiddenItem.isMask;
 				itemObjects.Add(model);
 			}
 			sceneModel.isCompleted = false;
@@ -376,8 +375,7 @@ public class EditorMain : MonoBehaviour {
 			sceneModel.BestTime = "00 : 00";
 
 		
-				JSON serialized = new JSON();
-				serialized = (JSON)sceneModel;
+				JSON serialized = (JSON)sceneModel;
 				File.WriteAllText(exportPath + "HOG_"+_levelType+"_"+ _levelNumber + ".JSON",serialized.serialized);
 
 			// Images already in the export folder are left alone, so re-exporting does not
@@ -385,9 +383,9 @@ public class EditorMain : MonoBehaviour {
 			if (File.Exists (_rootFolder + "/" + _sceneBg.sprite.name) && !File.Exists (exportPath + _sceneBg.sprite.name)) {
 				File.Copy (_rootFolder + "/" + _sceneBg.sprite.name, exportPath + _sceneBg.sprite.name);
 			}
-			foreach (HiddenItem hm in _hiddenItemList) {
-				if (File.Exists (_rootFolder + "/" + hm.ItemSprite.name) && !File.Exists (exportPath + hm.ItemSprite.name)) {
-					File.Copy (_rootFolder + "/" + hm.ItemSprite.name, exportPath + hm.ItemSprite.name);
+			foreach (HiddenItem hiddenItem in _hiddenItemList) {
+				if (File.Exists (_rootFolder + "/" + hiddenItem.ItemSprite.name) && !File.Exists (exportPath + hiddenItem.ItemSprite.name)) {
+					File.Copy (_rootFolder + "/" + hiddenItem.ItemSprite.name, exportPath + hiddenItem.ItemSprite.name);
 					
 				}	
 				
@@ -403,22 +401,22 @@ public class EditorMain : MonoBehaviour {
 	public void ImportScene(string fileName)
 	{
 		JSON importScene = new JSON();
-		importScene.serialized = System.IO.File.ReadAllText (fileName);
-		SceneModel _importModel = (SceneModel)importScene;
-		Debug.Log ("Looking for : " + _importModel.MainBg + ".png");
-		_sceneBg.sprite = _completeTextures.Find (pData => pData.name == _importModel.MainBg + ".png");
-		for (int i = 0; i < _importModel.ObjectCount; i++) {
+		importScene.serialized = File.ReadAllText (fileName);
+		SceneModel importModel = (SceneModel)importScene;
+		Debug.Log ("Looking for : " + importModel.MainBg + ".png");
+		_sceneBg.sprite = _completeTextures.Find (pData => pData.name == importModel.MainBg + ".png");
+		for (int i = 0; i < importModel.ObjectCount; i++) {
 			HiddenItem item = new HiddenItem();
 
-			item.ItemID = _importModel.HiddenItemList[i].Id;
-			Debug.Log ("Looking for : " + _importModel.HiddenItemList[i].Sprite + ".png");
-			item.ItemSprite = _completeTextures.Find (pData => pData.name ==_importModel.HiddenItemList[i].Sprite + ".png");
-			item.TextureName = _importModel.HiddenItemList[i].Sprite;
-			item.Location = _importModel.HiddenItemList[i].Location;
-			item.Rotation = _importModel.HiddenItemList[i].Rotation;
-			item.Scale = _importModel.HiddenItemList[i].Scale;
-			item.isInteractable = _importModel.HiddenItemList[i].isInteractable;
-			item.isMask = _importModel.HiddenItemList[i].isMask;
+			item.ItemID = importModel.HiddenItemList[i].Id;
+			Debug.Log ("Looking for : " + importModel.HiddenItemList[i].Sprite + ".png");
+			item.ItemSprite = _completeTextures.Find (pData => pData.name ==importModel.HiddenItemList[i].Sprite + ".png");
+			item.TextureName = importModel.HiddenItemList[i].Sprite;
+			item.Location = importModel.HiddenItemList[i].Location;
+			item.Rotation = importModel.HiddenItemList[i].Rotation;
+			item.Scale = importModel.HiddenItemList[i].Scale;
+			item.isInteractable = importModel.HiddenItemList[i].isInteractable;
+			item.isMask = importModel.HiddenItemList[i].isMask;
 			AddItemToScene(item);
 			item.GetTransformReference().localRotation = Quaternion.Euler(item.Rotation);
 			item.GetTransformReference().localScale = item.Scale;

@@ -26,13 +26,13 @@ public class HiddenItem
 	}
 
     private GameObject _ObjectPointer;
-    public void SetGameObjectRefeence(GameObject obj)
+    public void SetGameObjectReference(GameObject obj)
     {
         _ObjectPointer = obj;
     }
 
     /// <summary>
-    /// Only valid after SetGameObjectRefeence has been called.
+    /// Only valid after SetGameObjectReference has been called.
     /// </summary>
     public RectTransform GetTransformReference()
     {

@@ -66,7 +66,7 @@ public class HorizontalInfiniteScroller : MonoBehaviour
 
 		//set position
 		itemList[0].transform.localPosition = new Vector3(itemList[itemList.Count - 1].transform.localPosition.x + itemWidth , 0, 0);
-		objectToChange = itemList[0].gameObject;
+		objectToChange = itemList[0];
 
 		//replace element
 		itemList.RemoveAt(0);
@@ -84,7 +84,7 @@ public class HorizontalInfiniteScroller : MonoBehaviour
 
 		//set position
 		itemList[itemList.Count - 1].transform.localPosition = new Vector3(itemList[0].transform.localPosition.x - itemWidth, 0, 0);
-		objectToChange = itemList[itemList.Count - 1].gameObject;
+		objectToChange = itemList[itemList.Count - 1];
 
 		//replace element
 		itemList.RemoveAt(itemList.Count - 1);

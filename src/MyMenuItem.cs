@@ -13,18 +13,18 @@ public class MyMenuItem : MonoBehaviour
 
     public void OnClick()
     {
-        HiddenItem Item = new HiddenItem();
+        HiddenItem item = new HiddenItem();
 
-        Item.ItemSprite = GetComponent<Image>().sprite;
-        Item.Location = Vector3.zero;
-        Item.Rotation = Vector3.zero;
+        item.ItemSprite = GetComponent<Image>().sprite;
+        item.Location = Vector3.zero;
+        item.Rotation = Vector3.zero;
         // Scale starts at zero, not one, just as location and rotation do.
-        Item.Scale = Vector3.zero;
+        item.Scale = Vector3.zero;
         // Drops only the last extension, e.g. "tree.big.png" becomes "tree.big"; a name with no
         // dot is kept whole.
-        int dotIndex = Item.ItemSprite.name.LastIndexOf(".");
-        Item.TextureName = dotIndex >= 0 ? Item.ItemSprite.name.Substring(0, dotIndex) : Item.ItemSprite.name;
+        int dotIndex = item.ItemSprite.name.LastIndexOf(".");
+        item.TextureName = dotIndex >= 0 ? item.ItemSprite.name.Substring(0, dotIndex) : item.ItemSprite.name;
 
-        _main.AddItemToScene(Item);
+        _main.AddItemToScene(item);
     }
 }

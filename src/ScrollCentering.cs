@@ -65,8 +65,7 @@ public class ScrollCentering : MonoBehaviour
 			time += Time.deltaTime;
 			// The final step can overshoot a ratio of 1; Vector3.Lerp clamps it, so the content
 			// ends exactly at endPos.
-			Vector3 temp = Vector3.Lerp(startPos, endPos, time / totalTime);
-			myContent.localPosition = temp;
+			myContent.localPosition = Vector3.Lerp(startPos, endPos, time / totalTime);
 			
 			yield return null;
 		}

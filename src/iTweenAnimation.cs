@@ -11,7 +11,7 @@ public class iTweenAnimation : MonoBehaviour
 	public static AnimationCompletedCallback AnimationClickHandler;
 	public static AnimationCompletedCallback OnStartHandler;
 
-	static iTweenAnimation instence;
+	static iTweenAnimation instance;
 	/// <summary>
 	/// Created on first access as a new scene object, so iTween has a live target for the
 	/// oncomplete messages.
@@ -20,16 +20,16 @@ public class iTweenAnimation : MonoBehaviour
 	{
 		get
 		{
-			if (instence == null)
+			if (instance == null)
 			{
 				GameObject obj = new GameObject ();
-				instence = obj.AddComponent<iTweenAnimation> ();
+				instance = obj.AddComponent<iTweenAnimation> ();
 			}
-			return instence;
+			return instance;
 		}
 	}
 
-	public void StartTextAniamtion(GameObject parent, string textString, AnimationCompletedCallback callBack, float speed = 1, float scaleValue = 3)
+	public void StartTextAnimation(GameObject parent, string textString, AnimationCompletedCallback callBack, float speed = 1, float scaleValue = 3)
 	{
 		AnimationClickHandler = callBack;
 		GameObject textObject = new GameObject ();
@@ -37,7 +37,7 @@ public class iTweenAnimation : MonoBehaviour
 		textObject.transform.localScale = new Vector3 (scaleValue, scaleValue, scaleValue);
 		Text txt = textObject.AddComponent<Text> ();
 		txt.text = textString;
-		txt.gameObject.GetComponent <RectTransform> ().sizeDelta = new Vector2 (1000, 500);
+		txt.GetComponent <RectTransform> ().sizeDelta = new Vector2 (1000, 500);
 		// Pulses between the starting scale and half of it; with the default scaleValue of 3 that
 		// is 3 to 1.5.
 		Vector3 animateScale = textObject.transform.localScale * 0.5f;
@@ -49,7 +49,7 @@ public class iTweenAnimation : MonoBehaviour
 			 "oncompletetarget", gameObject, "oncomplete", "onCompleteAnimation", "oncompleteparams", textObject));
 	}
 
-	public void StartImageAniamtion(GameObject imageObject, AnimationCompletedCallback callBack, float speed = 1, float scaleValue = 3)
+	public void StartImageAnimation(GameObject imageObject, AnimationCompletedCallback callBack, float speed = 1, float scaleValue = 3)
 	{
 		AnimationClickHandler = callBack;
 
@@ -79,13 +79,12 @@ public class iTweenAnimation : MonoBehaviour
 		}
 	}
 
-	public void StartMoveToAnimation(GameObject objectToMove, float xCoordinate, float time, AnimationCompletedCallback CallBack)
+	public void StartMoveToAnimation(GameObject objectToMove, float yCoordinate, float time, AnimationCompletedCallback CallBack)
 	{
 
 		AnimationClickHandler = CallBack;		
-		// The value is passed as the "y" target, so the object moves vertically despite the
-		// parameter name.
-		iTween.MoveTo (objectToMove, iTween.Hash ("y", xCoordinate, "time", time,
+		// The value is the "y" target, so the object moves vertically.
+		iTween.MoveTo (objectToMove, iTween.Hash ("y", yCoordinate, "time", time,
 			"oncompletetarget", gameObject, "oncomplete", "onCompleteMoveToAnimation", "oncompleteparams", objectToMove));
 	}
 

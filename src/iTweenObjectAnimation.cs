@@ -10,10 +10,10 @@ public class iTweenObjectAnimation:MonoBehaviour
 		// type leaves the object still.
 		switch (iTweenAnimationType) {
 		case EANIMATIONTYPE.BOUNCE:
-			iTween.MoveFrom (transform.gameObject, iTween.Hash ("y", 8 , "easetype", iTween.EaseType.easeOutBounce, "time", 1));
+			iTween.MoveFrom (gameObject, iTween.Hash ("y", 8 , "easetype", iTween.EaseType.easeOutBounce, "time", 1));
 			break;
 		case EANIMATIONTYPE.CIRCLE:
-			iTween.RotateAdd (transform.gameObject, iTween.Hash ("z", 360, "speed", 40, "loopType", iTween.LoopType.loop, "easetype", iTween.EaseType.linear, "time", 1f));
+			iTween.RotateAdd (gameObject, iTween.Hash ("z", 360, "speed", 40, "loopType", iTween.LoopType.loop, "easetype", iTween.EaseType.linear, "time", 1f));
 			break;
 		default:
 			break;
